@@ -1,0 +1,10 @@
+namespace DalraVan.ModelObjects.General
+{
+    /// <summary>
+    /// For objects that can report whether they are valid.
+    /// </summary>
+    public interface IValidable
+    {
+        bool IsValid();
+    }
+}
