@@ -1,4 +1,3 @@
-using DalraVan.Helpers;
 using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.Material;
 

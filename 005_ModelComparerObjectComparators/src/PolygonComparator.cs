@@ -1,7 +1,6 @@
 using System.Linq;
 using ModelComparer.ObjectComparators.ComparisonParameters;
 using DalraVan.Constants;
-using DalraVan.Helpers;
 using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.Geometry;
 
@@ -85,7 +84,7 @@ public class PolygonComparator : IModelObjectComparator
     {
         // Edges are paired by index, so the same outline listed from a different start edge or in
         // reverse order compares unequal.
-        foreach ((IEdge edgeA, IEdge edgeB) in a.Edges.Zip(b.Edges))
+        foreach ((IEdge edgeA, IEdge edgeB) in a.Edges.Zip(b.Edges, (x, y) => (x, y)))
         {
             EdgeComparator comparer = new();
             if (!comparer.AreEqualEdges(edgeA, edgeB))
@@ -117,7 +116,7 @@ public class PolygonComparator : IModelObjectComparator
 
     private static bool CompareHoles(Polygon a, Polygon b)
     {
-        foreach ((Polygon edgeA, Polygon edgeB) in a.Holes.Zip(b.Holes))
+        foreach ((Polygon edgeA, Polygon edgeB) in a.Holes.Zip(b.Holes, (x, y) => (x, y)))
         {
             // Only the edges of each hole are compared; hole polygon types and nested holes are
             // not checked.

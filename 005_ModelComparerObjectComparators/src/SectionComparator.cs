@@ -19,7 +19,7 @@ internal class SectionComparator : IModelObjectComparator
     public bool AreEqual(Section a, Section b)
     {
         // Catalogue sections are identified by name alone; parameters are ignored for them.
-        if (a.SectionType == SectionType.Catalogue && b.SectionType == SectionType.Catalogue)
+        if (a.SectionType == SectionType.Steel_Standard && b.SectionType == SectionType.Steel_Standard)
         {
             return a.Name == b.Name;
         }

@@ -35,8 +35,13 @@ namespace DalraVan.Connection
         {
             // Server pipes are listed as entries under the local pipe namespace; only names
             // containing "NorroRex" are kept, so a renamed server would not show up here.
-            return Directory.GetFiles(@"\\.\pipe\").Where(x => x.Contains("NorroRex")).Select(x => Path.GetFileName(x)).ToList();
+            // Elsewhere (Mono, .NET on Unix) a server pipe is the socket file CoreFxPipe_<name> in the temp folder.
+            bool windows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+            return Directory.GetFiles(windows ? @"\\.\pipe\" : Path.GetTempPath(), windows ? "*" : "CoreFxPipe_*").Where(x => x.Contains("NorroRex")).Select(x => Path.GetFileName(x).Substring(windows ? 0 : "CoreFxPipe_".Length)).ToList();
         }
+
+        // WaitForPipeDrain is Windows-only; elsewhere the socket keeps the written bytes until the server reads them.
+        private static void WaitForPipeDrain() { if (Environment.OSVersion.Platform == PlatformID.Win32NT) toNorroRexPipe.WaitForPipeDrain(); }
 
         private static IEnumerable<ObjectType> _types => (IEnumerable<ObjectType>)Enum.GetValues(typeof(ObjectType));
 
@@ -209,7 +214,7 @@ namespace DalraVan.Connection
                 // WaitForPipeDrain blocks until the server has read all bytes written so far, so
                 // the returned dictionary is only handed back after NorroRex has consumed the
                 // data.
-                toNorroRexPipe.WaitForPipeDrain();
+                WaitForPipeDrain();
 
                 return savedObjects;
 
@@ -242,7 +247,7 @@ namespace DalraVan.Connection
             writer1.Write(IPCCommands.DeleteAll);
             writer1.Flush();
             writer1.Write(IPCCommands.WaitForNorroRex);
-            toNorroRexPipe.WaitForPipeDrain();
+            WaitForPipeDrain();
         }
 
         /// <summary>
@@ -280,7 +285,7 @@ namespace DalraVan.Connection
 
             writer.Write(IPCCommands.WaitForNorroRex);
 
-            toNorroRexPipe.WaitForPipeDrain();
+            WaitForPipeDrain();
 
         }
 
@@ -344,11 +349,11 @@ namespace DalraVan.Connection
 
                 // The message body is drained before the wait command is sent, so the server has
                 // read the full script request first.
-                toNorroRexPipe.WaitForPipeDrain();
+                WaitForPipeDrain();
                 writer1.Flush();
                 writer1.Write(IPCCommands.WaitForNorroRex);
 
-                toNorroRexPipe.WaitForPipeDrain();
+                WaitForPipeDrain();
             }, timeout);
         }
 
@@ -367,11 +372,11 @@ namespace DalraVan.Connection
                     writer.Write(cspi);
                 });
 
-                toNorroRexPipe.WaitForPipeDrain();
+                WaitForPipeDrain();
                 writer1.Flush();
                 writer1.Write(IPCCommands.WaitForNorroRex);
 
-                toNorroRexPipe.WaitForPipeDrain();
+                WaitForPipeDrain();
             }, timeout);
         }
 
@@ -442,7 +447,7 @@ namespace DalraVan.Connection
 
             writer.Write(IPCCommands.WaitForNorroRex);
 
-            toNorroRexPipe.WaitForPipeDrain();
+            WaitForPipeDrain();
         }
 
         /// <summary>
@@ -666,7 +671,7 @@ namespace DalraVan.Connection
             writer1.Write(IPCCommands.CreatePreviewModel);
             writer1.Flush();
             writer1.Write(IPCCommands.WaitForNorroRex);
-            toNorroRexPipe.WaitForPipeDrain();
+            WaitForPipeDrain();
         }
         public static void ClosePreviewModel()
         {
@@ -677,7 +682,7 @@ namespace DalraVan.Connection
             writer1.Write(IPCCommands.ClosePreviewModel);
             writer1.Flush();
             writer1.Write(IPCCommands.WaitForNorroRex);
-            toNorroRexPipe.WaitForPipeDrain();
+            WaitForPipeDrain();
         }
         public static Vector3D? GetPoint(Vector3D boundingBoxMin, Vector3D boundingBoxMax, Vector3D startCoord)
         {
@@ -702,7 +707,7 @@ namespace DalraVan.Connection
             });
 
             writer1.Write(IPCCommands.WaitForNorroRex);
-            toNorroRexPipe.WaitForPipeDrain();
+            WaitForPipeDrain();
 
             using BinaryReader reader = new BinaryReader(toNorroRexPipe, ElroFenFile.Encoding, true);
 
@@ -727,7 +732,7 @@ namespace DalraVan.Connection
             writer1.Write(IPCCommands.OpenMeteorologicalEffects);
             writer1.Flush();
             writer1.Write(IPCCommands.WaitForNorroRex);
-            toNorroRexPipe.WaitForPipeDrain();
+            WaitForPipeDrain();
         }
 
         public static void OpenSurfacePlacement()
@@ -739,7 +744,7 @@ namespace DalraVan.Connection
             writer1.Write(IPCCommands.OpenSurfacePlacement);
             writer1.Flush();
             writer1.Write(IPCCommands.WaitForNorroRex);
-            toNorroRexPipe.WaitForPipeDrain();
+            WaitForPipeDrain();
         }
 
         public static string GetModelFileInfo()
@@ -753,7 +758,7 @@ namespace DalraVan.Connection
 
             writer1.Write(IPCCommands.WaitForNorroRex);
 
-            toNorroRexPipe.WaitForPipeDrain();
+            WaitForPipeDrain();
 
             using BinaryReader reader = new BinaryReader(toNorroRexPipe, ElroFenFile.BinaryEncoding, true);
             return reader.ReadString();
@@ -779,7 +784,7 @@ namespace DalraVan.Connection
             }
             writer1.Write(IPCCommands.WaitForNorroRex);
 
-            toNorroRexPipe.WaitForPipeDrain();
+            WaitForPipeDrain();
 
             using BinaryReader reader = new BinaryReader(toNorroRexPipe, ElroFenFile.BinaryEncoding, true);
             return reader.ReadBoolean();
@@ -806,7 +811,7 @@ namespace DalraVan.Connection
             });
 
             writer1.Write(IPCCommands.WaitForNorroRex);
-            toNorroRexPipe.WaitForPipeDrain();
+            WaitForPipeDrain();
 
             using BinaryReader reader = new BinaryReader(toNorroRexPipe, ElroFenFile.BinaryEncoding, true);
 

@@ -6,7 +6,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Text;
 using NorroRex.Serialization;
-using DalraVan.SerializationHelpers;
 using System.Collections.Generic;
 using System.Linq;
 using DalraVan.ModelObjects.Sections;

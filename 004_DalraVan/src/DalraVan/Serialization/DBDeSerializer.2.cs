@@ -1,11 +1,11 @@
-using NorroRex.ModelObjects.Accessories;
-using NorroRex.ModelObjects.Accessories.SectionComponents;
 using NorroRex.ModelObjects.Sections;
 using NorroRex.Serialization.CSDBDeserialization;
 using DalraVan.ModelObjects.General;
 using DalraVan.Serialization.Desc;
 using DalraVan.Serialization.Diff;
 using DalraVan.Serialization.Errors;
+using DynamicDesc = DalraVan.Serialization.Diff.DynamicDesc;
+using DiffProxy = DalraVan.Serialization.Diff.DiffProxy;
 using DalraVan.Util.SimpleJson;
 using System;
 using System.Collections.Generic;

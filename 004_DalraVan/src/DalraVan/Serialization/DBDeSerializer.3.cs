@@ -13,7 +13,7 @@ using DalraVan.Serialization.SerializationAtrributes;
 using DalraVan.Util.Other;
 
 namespace DalraVan.Serialization {
-    public class DBDeSerializer {
+    public partial class DBDeSerializer {
         public ModelObject Deserialize(ICSDBReader reader, CSDBSchema schema, BasicErrorHandler errorHandler, IReadOnlyDictionary<ObjectType, KeyValuePair<Type, Func<ICSDBReader, ObjDesc, BasicErrorHandler, ModelObject>>> deserializerFuncs) {
             // The type id is read through an attribute description with an invalid name, so it is
             // expected as the first int value at the reader's current position.
@@ -46,17 +46,6 @@ namespace DalraVan.Serialization {
         public static IReadOnlyDictionary<string, Func<ICSDBReader, DynamicObjDesc, BasicErrorHandler, ModelObject>> DynamicDeserializers {
             get { return _dynamicDeserializers; }
         }
-
-        /// <summary>
-        /// Static and filled by registration calls; registration has to finish before
-        /// deserialization starts, since Dictionary is not safe to read during concurrent writes.
-        /// </summary>
-        private static readonly Dictionary<string, Func<ICSDBReader, DynamicObjDesc, BasicErrorHandler, ModelObject>> _dynamicDeserializers = new Dictionary<string, Func<ICSDBReader, DynamicObjDesc, BasicErrorHandler, ModelObject>>();
-        /// <summary>
-        /// Converters must be registered before the target type is registered, because the lookup
-        /// happens once while the deserializer is built.
-        /// </summary>
-        private static readonly Dictionary<PropertyInfo, Delegate> _propertyConverters = new Dictionary<PropertyInfo, Delegate>();
 
         /// <summary>
         /// Function used for converting from the stored serialization type to the deserialization target type. For discription see "AddDeserializationTarget"
@@ -107,10 +96,10 @@ namespace DalraVan.Serialization {
         /// </summary>
         public static Func<ICSDBReader, DynamicObjDesc, BasicErrorHandler, ModelObject> BuildDynamicDeserializerMethod(Type targetType) {
             var targetTypeName = targetType.Name;
-            // Cast<PropertyInfo> throws if the attribute sits on a field or method, so only
-            // properties may be marked.
-            var serializedProperties = targetType.GetMembers().Where(member => Attribute.IsDefined(member, typeof(SerializePropertyAttribute))).Cast<PropertyInfo>();
-            var serializedCollections = targetType.GetMembers().Where(member => Attribute.IsDefined(member, typeof(SerializeCollectionAttribute))).Cast<PropertyInfo>();
+            // [CustomSerializedName] properties: generic ones are collections to add to, the others
+            // need a setter.
+            var serializedProperties = targetType.GetProperties().Where(p => Attribute.IsDefined(p, typeof(CustomSerializedNameAttribute)) && !p.PropertyType.IsGenericType && p.CanWrite);
+            var serializedCollections = targetType.GetProperties().Where(p => Attribute.IsDefined(p, typeof(CustomSerializedNameAttribute)) && p.PropertyType.IsGenericType);
 
             var deserializers = new Dictionary<string, Action<object, ICSDBReader, DynamicAttrDesc, IErrorHandler>>();
 
@@ -274,13 +263,12 @@ namespace DalraVan.Serialization {
         }
 
         /// <summary>
-        /// Both guid attribute names fill the instance guid; if both are present the later one in
-        /// schema order wins. Everything unrecognised is kept as a dynamic attribute.
+        /// The InstanceGuid attribute fills the instance guid and OwnerGuid the owner guid.
+        /// Everything unrecognised is kept as a dynamic attribute.
         /// </summary>
         private static void DeserializeCommonAttribs(ICSDBReader reader, IDeserializationProxy proxy, DynamicAttrDesc attr) {
             switch (attr.AttributeName) {
-                case AttributeName.Guid:
-                case AttributeName.OBJDESC_InstanceGuid:
+                case AttributeName.InstanceGuid:
                     proxy.InstanceGuid = reader.GetGuid(attr);
                     break;
 

@@ -2,24 +2,17 @@ using NorroRex.Serialization.CSDBDeserialization;
 using DalraVan.Serialization.Errors;
 using DalraVan.Serialization.Desc;
 using DalraVan.Serialization.Diff.DynamicDesc;
-using DalraVan.Core;
 using DalraVan.ModelObjects.Sections;
 using DalraVan.ModelObjects.Geometry;
 using DalraVan.ModelObjects.Material;
 using DalraVan.ModelObjects.Structural.Concrete;
-using ModelObjects.Concrete;
 using DalraVan.Constants;
 using System.Text;
 using DalraVan.ModelObjects.Structural;
-using DalraVan.ModelObjects.Structural.Symmetry;
 using DalraVan.ModelObjects.Load;
-using DalraVan.ModelObjects.Load.LoadInfluenceData;
-using DalraVan.ModelObjects.Load.LoadGroupData;
-using static DalraVan.ModelObjects.General.CommonAttributes;
+using static DalraVan.ModelObjects.Load.LoadGroupData;
 using DalraVan.CsMath;
 using DalraVan.ModelObjects.General;
-using DalraVan.ModelObjects.PostProcess;
-using static DalraVan.ModelObjects.Sections.Composite;
 
 namespace DalraVan.Serialization
 {

@@ -2,20 +2,15 @@ using System;
 using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.Geometry;
 using DalraVan.ModelObjects.Structural;
-using DalraVan.Serialization.Debug;
-using ExtensionMethods;
 using NorroRex.Serialization.CSDBDeserialization;
 using DalraVan.Serialization.Diff.DynamicDesc;
-using NorroRex.Serialization.CSDBSerialization;
 using DalraVan.ModelObjects;
 using DalraVan.Serialization.Desc;
 using DalraVan.ModelObjects.Load;
-using DalraVan.ModelObjects.Load.LoadGroupData;
+using static DalraVan.ModelObjects.Load.LoadGroupData;
 using DalraVan.Serialization.Errors;
-using DalraVan.ModelObjects.Connection;
 using DalraVan.ModelObjects.Result;
 using DalraVan.Constants;
-using DalraVan.ModelObjects.Info;
 using DalraVan.ModelObjects.Calculation.Analysis;
 
 namespace DalraVan.Serialization

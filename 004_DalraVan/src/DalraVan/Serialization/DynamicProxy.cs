@@ -1,4 +1,5 @@
 using DalraVan.Serialization.Diff;
+using DiffProxy = DalraVan.Serialization.Diff.DiffProxy;
 using System;
 using System.Collections.Generic;
 

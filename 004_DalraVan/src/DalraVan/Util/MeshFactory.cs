@@ -8,13 +8,10 @@ using DalraVan.ModelObjects.Geometry;
 using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.Load;
 using DalraVan.ModelObjects.Structural;
-using DalraVan.CsMath.Preview;
 using Arc = DalraVan.ModelObjects.Geometry.Arc;
 using Point = DalraVan.CsMath.Point3D;
 using Line = DalraVan.ModelObjects.Geometry.Line;
-using Line2D = DalraVan.Util.Poly2Tri.Line2D;
 using Constants = DalraVan.Constants;
-using DalraVan.Exceptions;
 
 namespace DalraVan.Util;
 

@@ -42,26 +42,27 @@ public class NorroRexModelComparator
     {
         var result = new ComparisonResult();
 
-        // Deleted starts with all of A, and each match is removed from it, so whatever is left at
-        // the end has no counterpart in B.
-        result.Deleted.Add(a.AsList);
+        // Matches are only recorded, so A is left as it is; whatever of A is unmatched at the end
+        // has no counterpart in B and goes to Deleted.
+        var indexA = new NorroRexModelGuidProxy(a);
+        var matched = new HashSet<Guid>();
 
         foreach (var objectB in b.AsList)
         {
-            // A guid not in Deleted is new in B, or it was already matched by an earlier B object
+            // A guid not in A is new in B, or it was already matched by an earlier B object
             // with the same guid.
-            if (!result.Deleted.ContainsGuid(objectB.InstanceGuid))
+            if (!indexA.ContainsGuid(objectB.InstanceGuid) || matched.Contains(objectB.InstanceGuid))
             {
                 result.Added.Add(objectB);
             }
             else
             {
-                var objectA = result.Deleted.GetObjectByGuid(objectB.InstanceGuid);
+                var objectA = indexA.GetObjectByGuid(objectB.InstanceGuid);
                 // The null check skips a guid that is listed but yields no object, leaving that B
                 // object in no bucket.
                 if (objectA is not null)
                 {
-                    result.Deleted.Remove(objectB.InstanceGuid);
+                    matched.Add(objectB.InstanceGuid);
                     // Types without a registered comparator count as unchanged once their guid
                     // matches.
                     if (!Comparators.Comparators.TryGetValue(objectB.GetType(), out var comparator) ||
@@ -78,6 +79,7 @@ public class NorroRexModelComparator
                 }
             }
         }
+        result.Deleted.Add(a.AsList.Where(o => !matched.Contains(o.InstanceGuid)));
 
         return result;
     }

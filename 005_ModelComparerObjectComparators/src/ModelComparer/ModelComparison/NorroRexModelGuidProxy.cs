@@ -95,8 +95,8 @@ public class NorroRexModelGuidProxy : INorroRexModel
         // adds them.
         if (@object is SystemModelObject || @object is GlobalSettingsObject) return;
         Model.Add(@object);
-        // TryAdd keeps the first indexed object when the Guid is already present.
-        objectsGuidStore.TryAdd(@object.InstanceGuid, @object);
+        // The first indexed object is kept when the Guid is already present.
+        if (!objectsGuidStore.ContainsKey(@object.InstanceGuid)) objectsGuidStore.Add(@object.InstanceGuid, @object);
     }
     public void Add(IReadOnlyList<ModelObject> objects) => Add((IEnumerable<ModelObject>)objects);
     public void Add(INorroRexModel other) => Add(other.AsList.ToList());

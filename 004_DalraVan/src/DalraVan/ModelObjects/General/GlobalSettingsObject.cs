@@ -1,7 +1,4 @@
 using NorroRex.Serialization;
-using DalraVan.CrossSections.CrossSections;
-using DalraVan.CrossSections.GetDimensions;
-using DalraVan.Interfaces.Impl;
 using DalraVan.ModelObjects.Geometry;
 using DalraVan.ModelObjects.Load;
 using DalraVan.Serialization.SerializationAtrributes;

@@ -1,10 +1,7 @@
 using NorroRex.Serialization;
 using NorroRex.Serialization.CSDBDeserialization;
-using DalraVan.ModelObjects.General.ValidityCheck;
 using DalraVan.Serialization.Diff.DiffProxy;
 using DalraVan.Serialization.Diff.DynamicDesc;
-using DalraVan.ModelObjects.OSCEObjects;
-using DalraVan.ModelObjects.OSCEObjects.Loading.OSCE852Loading;
 using DalraVan.Serialization.SerializationAtrributes;
 using System;
 using System.Collections;

@@ -1,5 +1,4 @@
 using NorroRex.Serialization;
-using DalraVan.FunctionalityClasses;
 using DalraVan.ModelObjects.General.NorroRexModelHelpers;
 using DalraVan.ModelObjects.General.Portions;
 using System;

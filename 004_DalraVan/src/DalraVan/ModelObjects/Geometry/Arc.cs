@@ -8,8 +8,6 @@ using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.Sections;
 using DalraVan.ModelObjects.Structural;
 using DalraVan.Serialization;
-using CSEngInterface;
-using IObject = CSEngInterface.IObject;
 
 
 

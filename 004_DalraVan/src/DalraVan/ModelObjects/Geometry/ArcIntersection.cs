@@ -61,8 +61,8 @@ namespace DalraVan.ModelObjects.Geometry
                 double relativeAngle = arc.Plane.X.GetAbsoluteAngleRad(other.Plane.X, arc.Plane.Z);
                 // Both arcs are brought to clockwise direction so their angle ranges run the same
                 // way before they are compared.
-                Arc cArc = arc.Clockwise == eBool.TRUE ? arc : arc.Reverse();
-                Arc cOther = other.Clockwise == eBool.TRUE ? other : other.Reverse();
+                Arc cArc = arc.Clockwise == eBool.TRUE ? arc : (Arc)arc.Reverse();
+                Arc cOther = other.Clockwise == eBool.TRUE ? other : (Arc)other.Reverse();
 
                 double arcStart = cArc.StartAngleRad;
                 // For a clockwise arc the end angle must be below the start; when it is not, one

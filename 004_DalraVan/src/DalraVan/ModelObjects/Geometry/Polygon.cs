@@ -1,6 +1,5 @@
 using DalraVan.CsMath;
 using DalraVan.Serialization.Diff.DiffProxy;
-using DalraVan.Serialization.Diff.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -133,7 +133,7 @@ namespace DalraVan.ModelObjects.Load
             OwnerGuid = ownerGuid;
         }
 
-        public override bool IsValid() => Type != LoadCombinationType.Undefined;
+        public override bool IsValid() => Type != LoadCombinationType.INVALID;
 
         public override void Serialize(NorroRex.Serialization.ISerializer serializer) => serializer.Serialize(this);
 

@@ -27,7 +27,7 @@ public class MassGroup : ModelObjectWithName
     {
         // Enum.IsDefined rejects integer values cast to the enum that have no named member, such
         // as a bad value read from a file.
-        return MassGroupType != MassGroupType.eNotSet && Enum.IsDefined(typeof(MassGroupType), MassGroupType);
+        return MassGroupType != MassGroupType.LGType_Invalid && Enum.IsDefined(typeof(MassGroupType), MassGroupType);
     }
 
     public class DeserializationProxy : CSModelObjectProxy<MassGroup>
@@ -38,7 +38,7 @@ public class MassGroup : ModelObjectWithName
         /// The proxy does not run the Enum.IsDefined check, so an undefined type still builds an
         /// object that later fails IsValid.
         /// </summary>
-        protected override bool IsSetDerived => MassGroupType != MassGroupType.eNotSet && Name != null;
+        protected override bool IsSetDerived => MassGroupType != MassGroupType.LGType_Invalid && Name != null;
         protected override MassGroup DeserializeDerived() => new MassGroup(Name, MassGroupType, InstanceGuid, OwnerGuid);
     }
     

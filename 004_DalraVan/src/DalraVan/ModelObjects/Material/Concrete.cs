@@ -1,5 +1,4 @@
 using NorroRex.Serialization;
-using DalraVan.CsExceptions;
 using DalraVan.ModelObjects.General;
 using DalraVan.Serialization;
 using DalraVan.Serialization.Desc;

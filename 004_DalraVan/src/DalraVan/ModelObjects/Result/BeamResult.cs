@@ -6,7 +6,7 @@ using DalraVan.CsMath;
 using DalraVan.ModelObjects.Structural;
 using DalraVan.Serialization.Errors;
 using DalraVan.Util.Other;
-using DalraVan.Util.Other.Serialization;
+using DalraVan.ModelObjects.General;
 
 namespace DalraVan.ModelObjects.Result
 {

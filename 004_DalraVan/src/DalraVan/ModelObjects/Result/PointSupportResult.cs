@@ -1,6 +1,5 @@
 using DalraVan.CsMath;
 using DalraVan.ModelObjects.Load;
-using DalraVan.ModelObjects.Result.StresStrain;
 using DalraVan.ModelObjects.Structural;
 using DalraVan.Serialization;
 using DalraVan.Serialization.Desc;

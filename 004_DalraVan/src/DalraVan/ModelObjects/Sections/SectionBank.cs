@@ -5,7 +5,6 @@ using DalraVan.IO;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using NorroRex.ModelObjects.General;
 using NorroRex.Serialization;
 using DalraVan.Constants;
 

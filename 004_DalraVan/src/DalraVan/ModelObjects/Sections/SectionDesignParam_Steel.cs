@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NorroRex.ModelObjects.General;
 using NorroRex.ModelObjects.Sections;
 using NorroRex.Serialization;
 using DalraVan.Constants;

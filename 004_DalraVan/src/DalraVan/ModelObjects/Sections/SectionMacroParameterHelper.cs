@@ -1,4 +1,3 @@
-using NorroRex.Interface;
 using NorroRex.ModelObjects.Sections;
 using System;
 

@@ -1,6 +1,7 @@
 using NorroRex.ModelObjects.Sections;
 using NorroRex.Serialization;
 using DalraVan.ModelObjects.General;
+using DalraVan.ModelObjects.Sections;
 using DalraVan.ModelObjects.Structural.Concrete;
 using DalraVan.Serialization.Desc;
 using DalraVan.Serialization.SerializationAtrributes;

@@ -18,6 +18,7 @@ namespace DalraVan.ModelObjects.Structural
     public enum HaunchType
     {
         HaunchWelded,
-        HaunchRolled
+        HaunchRolled,
+        HaunchCustom
     }
 }

@@ -1,7 +1,6 @@
 using NorroRex.Serialization;
 using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.Geometry;
-using DalraVan.ModelObjects.Loads;
 using DalraVan.ModelObjects.Material;
 using DalraVan.Serialization.SerializationAtrributes;
 using System.Collections.Generic;

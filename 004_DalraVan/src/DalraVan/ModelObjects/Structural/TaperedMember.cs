@@ -6,7 +6,6 @@ using NorroRex.ModelObjects.Sections;
 using NorroRex.Serialization;
 using DalraVan.CsMath;
 using DalraVan.ModelObjects.General;
-using DalraVan.ModelObjects.Helpers;
 using DalraVan.ModelObjects.Sections;
 using DalraVan.Serialization.Desc;
 using ModelObject = DalraVan.ModelObjects.General.ModelObject;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DalraVan.Serialization.Diff;
 using DalraVan.Serialization.Diff.DynamicDesc;
-using DalraVan.Serialization.Diff.Json;
 using DalraVan.Util;
 using DalraVan.Util.SimpleJson;
 

@@ -135,7 +135,7 @@ namespace NorroRex.ModelObjects.Sections
             /// defined code. A null SectionMacroData list also gives false here, because the lifted
             /// comparison with null is false.
             /// </summary>
-            protected override bool IsSetDerived => SectionMacroData?.Count() > 0 && Section != null && SecMacroCode != SectionMacroCode.eUndefined;
+            protected override bool IsSetDerived => SectionMacroData?.Count() > 0 && Section != null && SecMacroCode != SectionMacroCode.Unset;
             /// <summary>
             /// Returns null instead of throwing when the proxy is incomplete.
             /// </summary>

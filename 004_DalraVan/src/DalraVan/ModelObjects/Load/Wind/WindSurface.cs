@@ -1,14 +1,12 @@
 namespace DalraVan.ModelObjects.Load.Wind
 {
     using Serialization.SerializationAtrributes;
-    using Serialization.SerializationFilters;
     using General;
     using Geometry;
     using Structural;
     using System.Collections.Generic;
     using System.Linq;
     using NorroRex.Serialization;
-    using ManagedErrorHandlingEntities;
     using static DalraVan.ModelObjects.General.ModelObject;
 
     /// <summary>

@@ -607,7 +607,7 @@ namespace DalraVan.ModelObjects.Sections.SectionBuilders
                     // items; plate segments and design parameters keep their centric coordinates.
                     foreach(var edge in section.GetBackRefHoldersWhere<SectionItem>(eReferenceType.eOwnedBy).SelectMany(sectionItem => sectionItem.Polygon.Edges))
                     {
-                        edge.Translate(0, tappEccentricity);
+                        edge.Translate(0, tappEccentricity, 0);
                     }
                 }
                 else

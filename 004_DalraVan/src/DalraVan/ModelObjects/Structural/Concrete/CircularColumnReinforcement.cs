@@ -1,6 +1,5 @@
 using NorroRex.Serialization;
 using DalraVan.ModelObjects.General;
-using DalraVan.Serialization.Exceptions;
 using DalraVan.Serialization.SerializationAtrributes;
 
 namespace DalraVan.ModelObjects.Structural.Concrete

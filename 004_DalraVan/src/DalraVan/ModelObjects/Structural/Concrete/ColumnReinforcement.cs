@@ -3,7 +3,6 @@ using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.Material;
 using DalraVan.ModelObjects.Sections;
 using DalraVan.Serialization.Desc;
-using DalraVan.Serialization.Exceptions;
 using DalraVan.Serialization.SerializationAtrributes;
 
 namespace DalraVan.ModelObjects.Structural.Concrete

@@ -3,7 +3,6 @@ using DalraVan.Serialization.Desc;
 using NorroRex.Serialization;
 using DalraVan.ModelObjects.General;
 using DalraVan.Serialization.SerializationAtrributes;
-using DalraVan.Serialization.Exceptions;
 
 namespace DalraVan.ModelObjects.Structural.Concrete
 {

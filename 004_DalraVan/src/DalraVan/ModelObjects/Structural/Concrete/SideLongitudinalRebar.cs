@@ -1,7 +1,6 @@
 using NorroRex.Serialization;
 using DalraVan.ModelObjects.General;
 using DalraVan.Serialization.Desc;
-using DalraVan.Serialization.Exceptions;
 using DalraVan.Serialization.SerializationAtrributes;
 
 namespace DalraVan.ModelObjects.Structural.Concrete

@@ -2,7 +2,6 @@ using NorroRex.Serialization;
 using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.Material;
 using DalraVan.Serialization.Desc;
-using DalraVan.Serialization.Exceptions;
 using DalraVan.Serialization.SerializationAtrributes;
 
 namespace DalraVan.ModelObjects.Structural.Concrete

@@ -1,18 +1,10 @@
 using NorroRex.ModelObjects.Sections;
-using NorroRex.ModelObjects.Surfaces;
 using NorroRex.Serialization;
 using System;
 using DalraVan.Constants;
-using DalraVan.LanguageHelper;
-using DalraVan.Serialization.Geom;
-using DalraVan.Serialization.Sections;
 using DalraVan.ModelObjects.General;
 using ModelObject = DalraVan.ModelObjects.General.ModelObject;
-using DalraVan.ModelObjects.Coord;
 using DalraVan.ModelObjects.Geometry;
-using DalraVan.LanguageHelper.Texts;
-using DalraVan.ModelObjects.Helpers;
-using DalraVan.ModelObjects.ModelCheck;
 using System.IO.Compression;
 using SerializationAtt = DalraVan.Serialization.SerializationAtrributes;
 
@@ -99,6 +91,12 @@ namespace DalraVan.ModelObjects.Structural.Purlin
             serializer.Serialize(this);
         }
 
+        /// <summary>
+        /// The points and edges belong to the beams, so the layer is not passed on.
+        /// </summary>
+        protected override void SetLayerRecursiveDerived(ILayer layer, HashSet<ModelObjectWithLayer> alreadyDone)
+        {
+        }
 
         ///<summary>
         /// Checks if every required field is assigned.

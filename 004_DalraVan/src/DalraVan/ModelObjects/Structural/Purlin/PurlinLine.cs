@@ -1,7 +1,5 @@
 using NorroRex.Serialization;
 using DalraVan.Constants;
-using DalraVan.LanguageHelper;
-using DalraVan.Serialization.Geom;
 using DalraVan.ModelObjects.General;
 using NorroRex.ModelObjects.Sections;
 using DalraVan.ModelObjects.Sections;

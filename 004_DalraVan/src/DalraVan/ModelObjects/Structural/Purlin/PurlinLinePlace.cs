@@ -3,7 +3,6 @@ using DalraVan.Constants;
 using DalraVan.Serialization.Desc;
 using DalraVan.Serialization.SerializationAtrributes;
 using DalraVan.ModelObjects.General;
-using DalraVan.Serialization.Exceptions;
 
 namespace DalraVan.ModelObjects.Structural.Purlin
 {

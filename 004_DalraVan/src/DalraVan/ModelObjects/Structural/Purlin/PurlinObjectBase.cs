@@ -2,7 +2,6 @@ using NorroRex.Serialization;
 using DalraVan.Serialization.Desc;
 using DalraVan.Serialization.SerializationAtrributes;
 using DalraVan.ModelObjects.General;
-using DalraVan.Serialization.Exceptions;
 
 namespace DalraVan.ModelObjects.Structural.Purlin
 {

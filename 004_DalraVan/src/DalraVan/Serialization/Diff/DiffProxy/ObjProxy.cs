@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DalraVan.Customs;
 using DalraVan.ModelObjects.General;
 using DalraVan.Serialization.Desc;
 using DalraVan.Serialization.Diff.DynamicDesc;

@@ -1,0 +1,9 @@
+namespace DalraVan.ModelObjects.General
+{
+    /// <summary>
+    /// An object with both an owner Guid and an instance Guid.
+    /// </summary>
+    public interface IOwnedInstance : IOwnedObject, IInstanceObject
+    {
+    }
+}
