@@ -89,7 +89,7 @@ public class ReleaseType : BaseCSType<Release>
         // stays anchored at the member end.
         var doubleReleaseSymbolTransform = Rhino.Geometry.Transform.Scale(crossSectionPlane.Origin, scalingFactor * GlobalMenuItemContainer.GlobalScalingFactor) * elemTransform;
 
-        if (release.X_type != DalraVan.Constants.eReleaseType.Rigid)
+        if (release.X_type != DalraVan.Constants.eReleaseType.Fix)
         {
             foreach (var crv in ReleaseCurvesX)
             {
@@ -101,7 +101,7 @@ public class ReleaseType : BaseCSType<Release>
             }
         }
 
-        if (release.Y_type != DalraVan.Constants.eReleaseType.Rigid)
+        if (release.Y_type != DalraVan.Constants.eReleaseType.Fix)
         {
             foreach (var crv in ReleaseCurvesY)
             {
@@ -111,7 +111,7 @@ public class ReleaseType : BaseCSType<Release>
             }
         }
 
-        if (release.Z_type != DalraVan.Constants.eReleaseType.Rigid)
+        if (release.Z_type != DalraVan.Constants.eReleaseType.Fix)
         {
             foreach (var crv in ReleaseCurvesZ)
             {
@@ -121,7 +121,7 @@ public class ReleaseType : BaseCSType<Release>
             }
         }
 
-        if (release.XX_type != DalraVan.Constants.eReleaseType.Rigid)
+        if (release.XX_type != DalraVan.Constants.eReleaseType.Fix)
         {
             foreach (var crv in ReleaseCurvesXX)
             {
@@ -131,7 +131,7 @@ public class ReleaseType : BaseCSType<Release>
             }
         }
 
-        if (release.YY_type != DalraVan.Constants.eReleaseType.Rigid)
+        if (release.YY_type != DalraVan.Constants.eReleaseType.Fix)
         {
             foreach (var crv in ReleaseCurvesYY)
             {
@@ -141,7 +141,7 @@ public class ReleaseType : BaseCSType<Release>
             }
         }
 
-        if (release.ZZ_type != DalraVan.Constants.eReleaseType.Rigid)
+        if (release.ZZ_type != DalraVan.Constants.eReleaseType.Fix)
         {
             foreach (var crv in ReleaseCurvesZZ)
             {
@@ -151,7 +151,7 @@ public class ReleaseType : BaseCSType<Release>
             }
         }
 
-        if (release.W_type != DalraVan.Constants.eReleaseType.Rigid)
+        if (release.W_type != DalraVan.Constants.eReleaseType.Fix)
         {
             foreach (var crv in ReleaseCurvesW)
             {

@@ -94,9 +94,9 @@ namespace Pangolin.Components
             }
 
             _sectionMacroCode = newSectionMacroCode;
-            if (SectionMacroCode == SectionMacroCode.None)
+            if (SectionMacroCode == SectionMacroCode.Unset)
             {
-                Message = SectionMacroCode.None.ToString();
+                Message = SectionMacroCode.Unset.ToString();
             }
             else
             {
@@ -116,7 +116,7 @@ namespace Pangolin.Components
             DynamicParameters.Clear();
 
             // Create new Parameters
-            if (SectionMacroCode != SectionMacroCode.None)
+            if (SectionMacroCode != SectionMacroCode.Unset)
             {
                 foreach (MacroParamDesc paramDesc in MacroTypes[SectionMacroCode].Params)
                 {
@@ -149,17 +149,15 @@ namespace Pangolin.Components
                     IGH_Param param = null;
                     switch (stiffenerDesc.MacroStiffenerAttribute.StiffenerType)
                     {
-                        case StiffenerType.TopEdge:
-                        case StiffenerType.BottomEdge:
-                        case StiffenerType.LeftEdge:
-                        case StiffenerType.RightEdge:
+                        case StiffenerType.CFSEdgeTop:
+                        case StiffenerType.CFSEdgeBottom:
                             {
                                 param = new EdgeStiffenerParam();
                             }
                             break;
-                        case StiffenerType.Vertical:
-                        case StiffenerType.Horizontal:
-                        case StiffenerType.Longitudinal:
+                        case StiffenerType.CFSWeb:
+                        case StiffenerType.CFSFlangeTop:
+                        case StiffenerType.CFSFlangeBottom:
                             {
                                 param = new IntermediateStiffenerParam();
                             }
@@ -221,7 +219,7 @@ namespace Pangolin.Components
         protected sealed override GH_Goo<Section> SolveInstanceDerived(IGH_DataAccess DA)
         {
             // Nothing is built until a macro is chosen; null is returned with an error instead.
-            if (SectionMacroCode == SectionMacroCode.None)
+            if (SectionMacroCode == SectionMacroCode.Unset)
             {
                 this.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Choose a Section Macro!.");
                 return null;
@@ -242,8 +240,8 @@ namespace Pangolin.Components
         {
             writer.SetString(KEY_SectionMacroCode, SectionMacroCode.ToString());
             // The token records the macro's current parameter layout; Read compares it against the
-            // live one to detect changes. With no macro, the "None" text is stored instead.
-            writer.SetString(KEY_MacroDescriptionToken, SectionMacroCode == SectionMacroCode.None ? SectionMacroCode.None.ToString() : MacroTypes[SectionMacroCode].GetSerializationToken());
+            // live one to detect changes. With no macro, the "Unset" text is stored instead.
+            writer.SetString(KEY_MacroDescriptionToken, SectionMacroCode == SectionMacroCode.Unset ? SectionMacroCode.Unset.ToString() : MacroTypes[SectionMacroCode].GetSerializationToken());
             writer.SetBoolean(KEY_IsObsolete, IsObsolete);
             writer.SetBoolean(KEY_NameNickFlipped, NameNickFlipped);
 
@@ -298,7 +296,7 @@ namespace Pangolin.Components
             {
                 // A token mismatch keeps the component loaded but marks it obsolete, so the error
                 // appears on solve instead of failing the file.
-                if (SectionMacroCode != SectionMacroCode.None)
+                if (SectionMacroCode != SectionMacroCode.Unset)
                 {
                     if (descriptionToken != MacroTypes[SectionMacroCode].GetSerializationToken())
                     {
@@ -378,7 +376,7 @@ namespace Pangolin.Components
                     GH_Capsule capsule = GH_Capsule.CreateTextCapsule(
                         ButtonBounds,
                         ButtonBounds,
-                        _owner.SectionMacroCode == SectionMacroCode.None ? GH_Palette.Warning : GH_Palette.Black,
+                        _owner.SectionMacroCode == SectionMacroCode.Unset ? GH_Palette.Warning : GH_Palette.Black,
                         ButtonText,
                         2, 0);
 

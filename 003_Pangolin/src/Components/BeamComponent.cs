@@ -6,17 +6,12 @@ using Pangolin.Parameters;
 using Pangolin.Parameters.Structure.Sections;
 using Pangolin.Properties;
 using Pangolin.Util;
-using Pangolin.Util.HelperHolders;
 using Rhino;
 using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
 using DalraVan.Constants;
 using DalraVan.ModelObjects.Geometry;
-using DalraVan.ModelObjects.Loading.Combinations;
-using DalraVan.ModelObjects.Model;
 using DalraVan.ModelObjects.Structural;
-using DalraVan.ModelObjects.Structural.Analysis;
-using DalraVan.UtilClasses;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -209,19 +204,19 @@ namespace Pangolin.Components
 
             angle += sectionAngle;
 
-            // Beam_column_warping maps to novalue, which is also the default if the value matches
+            // Beam_column_warping maps to FE_Type_7dofElem, which is also the default if the value matches
             // no case.
-            eFE_Type_7dofElem type = eFE_Type_7dofElem.novalue;
+            eFE_Type_7dofElem type = eFE_Type_7dofElem.FE_Type_7dofElem;
             switch (finiteElementType)
             {
                 case eLineFiniteElementGUI.Beam_column_warping:
-                    type = eFE_Type_7dofElem.novalue;
+                    type = eFE_Type_7dofElem.FE_Type_7dofElem;
                     break;
                 case eLineFiniteElementGUI.Beam_column:
-                    type = eFE_Type_7dofElem.Beam_column;
+                    type = eFE_Type_7dofElem.FE_Type_6dofElem;
                     break;
                 case eLineFiniteElementGUI.Tension_bar:
-                    type = eFE_Type_7dofElem.Tension_bar;
+                    type = eFE_Type_7dofElem.FE_Type_TensionBar;
                     break;
             }
 
@@ -272,7 +267,7 @@ namespace Pangolin.Components
 
             // Detach every haunch that referred to this beam on an earlier solve, so the old
             // haunches don't pile up next to the new copies.
-            var toDeleteHaunch = beam.GetBackRefHoldersWhere<HaunchedMember>(DalraVan.ModelObjects.General.eReferenceType.ReferenceOneMandatory);
+            var toDeleteHaunch = beam.GetBackRefHoldersWhere<HaunchedMember>(DalraVan.ModelObjects.General.eReferenceType.eOwnedBy);
             foreach (var haunch in toDeleteHaunch)
             {
                 haunch.Beam = null;
@@ -280,7 +275,7 @@ namespace Pangolin.Components
 
             if (haunchedMembers.ToList().Count > 0)
             {
-                var sectionMacro = section.GetBackRefHoldersWhere<SectionMacro>(DalraVan.ModelObjects.General.eReferenceType.ReferenceOneMandatory);
+                var sectionMacro = section.GetBackRefHoldersWhere<SectionMacro>(DalraVan.ModelObjects.General.eReferenceType.eOwnedBy);
                 if (sectionMacro.Count != 1 
                     || (sectionMacro.First() is not RolledIorH
                         && sectionMacro.First() is not WeldedIorH))

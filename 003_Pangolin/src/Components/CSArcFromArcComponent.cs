@@ -21,7 +21,7 @@ namespace Pangolin.Components
     /// </summary>
     public class CSArcFromArcComponent : BaseCSLayeredComponent<Arc>
     {
-        protected override Bitmap Icon => Resources.ArcfromArcComponent;
+        protected override Bitmap Icon => Properties.Resources.ArcfromArcComponent;
         public override Guid ComponentGuid => new("8813b4d2-ca24-4b99-909a-4030c35c1493");
         
         public CSArcFromArcComponent()
@@ -64,7 +64,7 @@ namespace Pangolin.Components
                 res.EndAngleRad = arc.EndAngle;
                 res.StartAngleRad = arc.StartAngle;
                 // Direction is always set counter-clockwise on reuse.
-                res.Clockwise = eBool.F;
+                res.Clockwise = eBool.FALSE;
 
                 // Reused arcs are re-stamped with this instance as owner; unlike the line
                 // component there is no prior owner check.

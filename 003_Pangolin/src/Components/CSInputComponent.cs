@@ -55,9 +55,9 @@ namespace Pangolin.Components
                 {
                     alreadyChecked.Add(item);
                     result.Add(item);
-                    // Follows only owned forward references, plus objects that hold a plain
+                    // Follows only owned forward references, plus objects that hold any
                     // reference back to this one; forward plain references are not followed.
-                    var objectsToBeChecked = item.AsModelObject.Refs.Where(r => r.ReferenceType == eReferenceType.Owned).Select(r => r.Get).Union(item.AsModelObject.GetBackRefHoldersWhere<IModelObject>(eReferenceType.Reference));
+                    var objectsToBeChecked = item.AsModelObject.Refs.Where(r => r.ReferenceType == eReferenceType.eOwn).Select(r => r.Get).Union(item.AsModelObject.GetBackRefHoldersWhere<IModelObject>(eReferenceType.eNotSet));
                     foreach (var i in GetRefOrOwnedBackRefObjects(objectsToBeChecked, alreadyChecked))
                         result.Add(i);
                 }

@@ -6,12 +6,12 @@ using Pangolin.Parameters.General;
 using static Pangolin.Resources.Strings.General.Layer;
 using System;
 using System.Drawing;
-using NorroRex = DalraVan.ModelObjects.General;
+using CSGeneral = DalraVan.ModelObjects.General;
 
 
 namespace Pangolin.Components
 {
-    public class CSLayerComponent : General.CSObjectCreatorComponent<NorroRex.Layer>
+    public class CSLayerComponent : General.CSObjectCreatorComponent<CSGeneral.Layer>
     {
         public CSLayerComponent()
             : base(
@@ -53,7 +53,7 @@ namespace Pangolin.Components
         {
             pManager.AddParameter(new CSLayerParam(), "CSLayer", "La", "The created NorroRex layer.", GH_ParamAccess.item);
         }
-        protected override GH_Goo<NorroRex.Layer> SolveInstanceDerived(IGH_DataAccess DA)
+        protected override GH_Goo<CSGeneral.Layer> SolveInstanceDerived(IGH_DataAccess DA)
         {
             int paramIndex = 0;
 
@@ -76,7 +76,7 @@ namespace Pangolin.Components
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Remark, $"Note: {useTypeStyleStr} must be set to false for the objects to take on the layer color.");
             }
 
-            NorroRex.Layer newLayer;
+            CSGeneral.Layer newLayer;
             
             // Objects created by an earlier solve are reused in order by modifyIndex so their
             // identity persists across recomputes instead of new layers being made.
@@ -87,7 +87,7 @@ namespace Pangolin.Components
                 if (ownedCSObjects[modifyIndex].OwnerGuid != InstanceGuid)
                     throw new Exception("Component instance-object owner object GUID mismatch!");
 
-                newLayer = (NorroRex.Layer)ownedCSObjects[modifyIndex++];
+                newLayer = (CSGeneral.Layer)ownedCSObjects[modifyIndex++];
                 newLayer.Name = name;
                 newLayer.Visible = visible;
                 newLayer.Locked = locked;
@@ -95,7 +95,7 @@ namespace Pangolin.Components
             }
             else
             {
-                newLayer = new NorroRex.Layer(name, visible, locked, useTypeStyle, InstanceGuid);
+                newLayer = new CSGeneral.Layer(name, visible, locked, useTypeStyle, InstanceGuid);
             }
 
            

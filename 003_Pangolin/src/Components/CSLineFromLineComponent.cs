@@ -19,7 +19,7 @@ namespace Pangolin.Components
     /// </summary>
     public class CSLineFromLineComponent : BaseCSLayeredComponent<Line>
     {
-        protected override Bitmap Icon => Resources.LinefromLineComponent;
+        protected override Bitmap Icon => Properties.Resources.LinefromLineComponent;
         public override Guid ComponentGuid => new("26a1cee9-85d9-49c5-a538-6304d5accbf4");
 
         public CSLineFromLineComponent()

@@ -12,8 +12,8 @@ using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel.Parameters;
 
 using static Pangolin.Resources.Strings.General.InputComponent;
-using static NorroRex.Serialization.CSDBDeserialization;
-using static RenroDor.Connection.ConnectionHandler;
+using NorroRex.Serialization.CSDBDeserialization;
+using static DalraVan.Connection.ConnectionHandler;
 using static DalraVan.ModelObjects.General.GlobalSettingsObject;
 
 using Desc = DalraVan.Serialization.Desc;
@@ -73,36 +73,35 @@ namespace Pangolin.Components
         /// </summary>
         public static Dictionary<NorroRexObjectTypes, Desc.ObjectType> ObjectTypeMap = new Dictionary<NorroRexObjectTypes, Desc.ObjectType>()
         {
-            { NorroRexObjectTypes.ALL, Desc.ObjectType.All},
-            { NorroRexObjectTypes.Beam, Desc.ObjectType.Beam},
-            { NorroRexObjectTypes.Section, Desc.ObjectType.Section},
-            { NorroRexObjectTypes.Release, Desc.ObjectType.Release},
-            { NorroRexObjectTypes.Steel, Desc.ObjectType.Steel},
-            { NorroRexObjectTypes.CoatedSteel, Desc.ObjectType.CoatedSteel},
-            { NorroRexObjectTypes.Concrete, Desc.ObjectType.Concrete},
-            { NorroRexObjectTypes.SupportModel, Desc.ObjectType.SupportModel},
-            { NorroRexObjectTypes.SupportPoint, Desc.ObjectType.SupportPoint},
-            { NorroRexObjectTypes.SupportEdge, Desc.ObjectType.SupportEdge},
-            { NorroRexObjectTypes.SupportPlate, Desc.ObjectType.SupportPlate},
-            { NorroRexObjectTypes.Link, Desc.ObjectType.Link},
-            { NorroRexObjectTypes.Plate, Desc.ObjectType.Plate},
-            { NorroRexObjectTypes.RigidBody, Desc.ObjectType.RigidBody},
-            { NorroRexObjectTypes.Diaphragm, Desc.ObjectType.Diaphragm},
-            { NorroRexObjectTypes.StructuralGroup, Desc.ObjectType.StructuralGroup},
-            { NorroRexObjectTypes.LoadGroup, Desc.ObjectType.LoadGroup},
-            { NorroRexObjectTypes.LoadCase, Desc.ObjectType.LoadCase},
-            { NorroRexObjectTypes.LoadCombination, Desc.ObjectType.LoadCombination},
-            { NorroRexObjectTypes.NodeLoad, Desc.ObjectType.NodeLoad},
-            { NorroRexObjectTypes.LineLoad, Desc.ObjectType.LineLoad},
-            { NorroRexObjectTypes.LoadTransferSurface, Desc.ObjectType.LoadTransferSurface},
-            { NorroRexObjectTypes.Line, Desc.ObjectType.Line},
-            { NorroRexObjectTypes.Arc, Desc.ObjectType.Arc},
-            { NorroRexObjectTypes.Polygon, Desc.ObjectType.Polygon},
-            { NorroRexObjectTypes.MassDirection, Desc.ObjectType.MassDirection},
-            { NorroRexObjectTypes.MassGroup, Desc.ObjectType.MassGroup},
-            { NorroRexObjectTypes.MassCase, Desc.ObjectType.MassCase},
-            { NorroRexObjectTypes.MassCombination, Desc.ObjectType.MassCombination},
-            { NorroRexObjectTypes.SurfaceLoad, Desc.ObjectType.SurfaceLoad}
+            { NorroRexObjectTypes.Beam, Desc.ObjectType.STRUCTURAL_MEMBER},
+            { NorroRexObjectTypes.Section, Desc.ObjectType.SECTION},
+            { NorroRexObjectTypes.Release, Desc.ObjectType.RELEASE},
+            { NorroRexObjectTypes.Steel, Desc.ObjectType.STEEL},
+            { NorroRexObjectTypes.CoatedSteel, Desc.ObjectType.COATED_STEEL},
+            { NorroRexObjectTypes.Concrete, Desc.ObjectType.CONCRETE},
+            { NorroRexObjectTypes.SupportModel, Desc.ObjectType.SUPPORT},
+            { NorroRexObjectTypes.SupportPoint, Desc.ObjectType.SUPPORT_POINT},
+            { NorroRexObjectTypes.SupportEdge, Desc.ObjectType.SUPPORT_EDGE},
+            { NorroRexObjectTypes.SupportPlate, Desc.ObjectType.SUPPORT_PLATE},
+            { NorroRexObjectTypes.Link, Desc.ObjectType.LINK},
+            { NorroRexObjectTypes.Plate, Desc.ObjectType.STRUCTURAL_PLATE},
+            { NorroRexObjectTypes.RigidBody, Desc.ObjectType.STRUCTURAL_RIGIDBODY},
+            { NorroRexObjectTypes.Diaphragm, Desc.ObjectType.STRUCTURAL_DIAPHRAGM},
+            { NorroRexObjectTypes.StructuralGroup, Desc.ObjectType.STRUCTURAL_GROUP},
+            { NorroRexObjectTypes.LoadGroup, Desc.ObjectType.LOADGROUP},
+            { NorroRexObjectTypes.LoadCase, Desc.ObjectType.LOADCASE},
+            { NorroRexObjectTypes.LoadCombination, Desc.ObjectType.LOADCOMBINATION},
+            { NorroRexObjectTypes.NodeLoad, Desc.ObjectType.NODEFORCE},
+            { NorroRexObjectTypes.LineLoad, Desc.ObjectType.MEMBERFORCE},
+            { NorroRexObjectTypes.LoadTransferSurface, Desc.ObjectType.LOADTRANSFERSURFACE},
+            { NorroRexObjectTypes.Line, Desc.ObjectType.LINE},
+            { NorroRexObjectTypes.Arc, Desc.ObjectType.CIRCLEARC},
+            { NorroRexObjectTypes.Polygon, Desc.ObjectType.POLYGON},
+            { NorroRexObjectTypes.MassDirection, Desc.ObjectType.MASSDIRECTION},
+            { NorroRexObjectTypes.MassGroup, Desc.ObjectType.MASSGROUP},
+            { NorroRexObjectTypes.MassCase, Desc.ObjectType.MASSCASE},
+            { NorroRexObjectTypes.MassCombination, Desc.ObjectType.MASSCOMBINATION},
+            { NorroRexObjectTypes.SurfaceLoad, Desc.ObjectType.PLATEFORCE}
         };
 
         #region ------ COMPONENT INHERITANCE ---------
@@ -172,48 +171,46 @@ namespace Pangolin.Components
             if (csObjectTypes.Contains(NorroRexObjectTypes.ALL))
             {
                 // ALL requests a wider set than the map offers, including section parts, points,
-                // stories, grids and mass factors, presumably so selected objects arrive with what
+                // and mass combination items, presumably so selected objects arrive with what
                 // they depend on.
                 queryObjectTypes = new List<Desc.ObjectType>
                 {
-                    Desc.ObjectType.Layer,
-                    Desc.ObjectType.Point,
-                    Desc.ObjectType.Line, 
-                    Desc.ObjectType.Arc,
-                    Desc.ObjectType.Polygon,
-                    Desc.ObjectType.Steel, 
-                    Desc.ObjectType.Section, 
-                    Desc.ObjectType.SectionFamily,
-                    Desc.ObjectType.SectionShape,
-                    Desc.ObjectType.SectionPlate,
-                    Desc.ObjectType.SectionHole,
-                    Desc.ObjectType.SectionStiffener,
-                    Desc.ObjectType.Release, 
-                    Desc.ObjectType.Beam, 
-                    Desc.ObjectType.Plate, 
-                    Desc.ObjectType.SupportModel,
-                    Desc.ObjectType.SupportPoint, 
-                    Desc.ObjectType.SupportEdge, 
-                    Desc.ObjectType.SupportPlate, 
-                    Desc.ObjectType.Link, 
-                    Desc.ObjectType.RigidBody, 
-                    Desc.ObjectType.Diaphragm, 
-                    Desc.ObjectType.StructuralGroup, 
-                    Desc.ObjectType.LoadGroup,
-                    Desc.ObjectType.LoadCase, 
-                    Desc.ObjectType.LoadCombination, 
-                    Desc.ObjectType.NodeLoad, 
-                    Desc.ObjectType.LineLoad, 
-                    Desc.ObjectType.LoadTransferSurface, 
-                    Desc.ObjectType.SurfaceLoad,
-                    Desc.ObjectType.MassDirection,
-                    Desc.ObjectType.MassGroup,
-                    Desc.ObjectType.MassCase,
-                    Desc.ObjectType.MassCombination,
-                    Desc.ObjectType.MassFactor,
-                    Desc.ObjectType.Story,
-                    Desc.ObjectType.Grid,
-                    Desc.ObjectType.Concrete
+                    Desc.ObjectType.LAYER,
+                    Desc.ObjectType.POINT,
+                    Desc.ObjectType.LINE, 
+                    Desc.ObjectType.CIRCLEARC,
+                    Desc.ObjectType.POLYGON,
+                    Desc.ObjectType.STEEL, 
+                    Desc.ObjectType.SECTION, 
+                    Desc.ObjectType.SECTIONMACRO,
+                    Desc.ObjectType.SECDRAFT_SECTION,
+                    Desc.ObjectType.SECDRAFT_PLATE_SEGMENT,
+                    Desc.ObjectType.SECTIONITEM,
+                    Desc.ObjectType.SECDRAFT_EDGE_STIFFENER, Desc.ObjectType.SECDRAFT_INTERMEDIATE_STIFFENER,
+                    Desc.ObjectType.RELEASE, 
+                    Desc.ObjectType.STRUCTURAL_MEMBER, 
+                    Desc.ObjectType.STRUCTURAL_PLATE, 
+                    Desc.ObjectType.SUPPORT,
+                    Desc.ObjectType.SUPPORT_POINT, 
+                    Desc.ObjectType.SUPPORT_EDGE, 
+                    Desc.ObjectType.SUPPORT_PLATE, 
+                    Desc.ObjectType.LINK, 
+                    Desc.ObjectType.STRUCTURAL_RIGIDBODY, 
+                    Desc.ObjectType.STRUCTURAL_DIAPHRAGM, 
+                    Desc.ObjectType.STRUCTURAL_GROUP, 
+                    Desc.ObjectType.LOADGROUP,
+                    Desc.ObjectType.LOADCASE, 
+                    Desc.ObjectType.LOADCOMBINATION, 
+                    Desc.ObjectType.NODEFORCE, 
+                    Desc.ObjectType.MEMBERFORCE, 
+                    Desc.ObjectType.LOADTRANSFERSURFACE, 
+                    Desc.ObjectType.PLATEFORCE,
+                    Desc.ObjectType.MASSDIRECTION,
+                    Desc.ObjectType.MASSGROUP,
+                    Desc.ObjectType.MASSCASE,
+                    Desc.ObjectType.MASSCOMBINATION,
+                    Desc.ObjectType.MASSCOMB_ITEM,
+                    Desc.ObjectType.CONCRETE
                 };
             }
             else

@@ -11,7 +11,6 @@ using Pangolin.DataTypes;
 using DalraVan.ModelObjects.Structural;
 using Pangolin.Components.General;
 using Pangolin.Resources.Strings.Loads;
-using DalraVan.CustomObjects;
 
 namespace Pangolin.Components
 {
@@ -158,9 +157,9 @@ namespace Pangolin.Components
                 }
             }
 
-            eBeamDefType beamDefType = selectedBeams ? eBeamDefType.SELECTED : eBeamDefType.SELECT_ALL;
-            // UniformDistribution true maps to BY_WEIGHT, false to BY_STIFFNESS.
-            eDistMethod distMethod = uniform ? eDistMethod.BY_WEIGHT : eDistMethod.BY_STIFFNESS;
+            eBeamDefType beamDefType = selectedBeams ? eBeamDefType.BySelection : eBeamDefType.ByPlane;
+            // UniformDistribution true maps to DisMethodUniform, false to DisMethodStructPoint.
+            eDistMethod distMethod = uniform ? eDistMethod.DisMethodUniform : eDistMethod.DisMethodStructPoint;
 
 
             LoadTransferSurface loadTransferSurface;

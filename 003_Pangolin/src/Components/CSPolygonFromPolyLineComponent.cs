@@ -6,7 +6,6 @@ using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using DalraVan.Constants;
 using DalraVan.CsMath;
-using DalraVan.CustomObjects;
 using DalraVan.ModelObjects.Geometry;
 
 namespace Pangolin.Components
@@ -259,9 +258,9 @@ namespace Pangolin.Components
                     }
                 }
 
-                // Each hole becomes its own polygon of GENERAL type, owned by this component's
+                // Each hole becomes its own polygon of normal type, owned by this component's
                 // instance.
-                Polygon poly = new Polygon(holeEdges, InstanceGuid, POLYGON_type.GENERAL);
+                Polygon poly = new Polygon(holeEdges, InstanceGuid, POLYGON_type.normal);
                 holes.Add(poly);
             }
 

@@ -6,7 +6,6 @@ using Pangolin.Parameters.Structure.Material;
 using Pangolin.Properties;
 using Pangolin.Resources.Strings;
 using Pangolin.Util;
-using Pangolin.Util.HelperHolders;
 using DalraVan.ModelObjects.Material;
 using System;
 using static Pangolin.Resources.Strings.Struct.Concrete;
@@ -59,7 +58,7 @@ namespace Pangolin.Components
             nextIndex++;
             pManager.AddNumberParameter($"FinalCreep", "FCreep", "Final creep", GH_ParamAccess.item, 2.1);
             nextIndex++;
-            AddEnumParam(pManager, nextIndex, materialModelParamName, "MM", "Material model type", GH_ParamAccess.item, ConcreteMaterialModelType.Parabola_rectangle_diagram_decreasing_descending_branch);
+            AddEnumParam(pManager, nextIndex, materialModelParamName, "MM", "Material model type", GH_ParamAccess.item, ConcreteMaterialModelType.DiagramParabolaRect);
             nextIndex++;
             // The labels say 1/1000, but the defaults such as 0.0035 are passed through unchanged,
             // without any conversion.

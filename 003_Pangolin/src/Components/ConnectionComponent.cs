@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using NorroRex.Serialization;
 using NorroRex.Serialization.CSDBDeserialization;
-using RenroDor.Connection;
+using DalraVan.Connection;
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
@@ -21,7 +21,7 @@ using Pangolin.Parameters.General;
 using Pangolin.Util;
 using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.Structural;
-using DalraVan.Serialization.DBSerializer;
+using static DalraVan.Serialization.DBSerializer;
 using DalraVan.Serialization.Diff.Diffs;
 using DalraVan.Serialization.Errors;
 using ModelObject = DalraVan.ModelObjects.General.ModelObject;
@@ -272,7 +272,7 @@ namespace Pangolin.Components
         private static void GetResultsFromNorroRex(TimeSpan timeout, out List<BeamType> beamResults,
             out List<SupportPointType> supportPointResults, out IErrorLog errors)
         {
-            var receivedObjects = ConnectionHandler.GetObjsByType(out errors, out _, out _, timeout: timeout);
+            var receivedObjects = ConnectionHandler.GetObjsByType(out errors, out _, out _, _timeout: timeout);
             beamResults = receivedObjects.GetObjectList<Beam>().Select(b => new BeamType(b)).ToList();
             supportPointResults =
                 receivedObjects.GetObjectList<SupportPoint>().Select(p => new SupportPointType(p)).ToList();

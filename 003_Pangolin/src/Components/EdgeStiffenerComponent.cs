@@ -31,11 +31,11 @@ namespace Pangolin.Components
         {
             int index = 0;
             // Input order here must match the read order in SolveInstance, which reads by index.
-            AddEnumParam<EdgeStiffnerType>(pManager, index, "Type", "T", "Single or double folded edge stiffener type specification.", GH_ParamAccess.item, EdgeStiffnerType.Basic); index++;
+            AddEnumParam<EdgeStiffnerType>(pManager, index, "Type", "T", "Single or double folded edge stiffener type specification.", GH_ParamAccess.item, EdgeStiffnerType.Stiffener_Edge_OneFolding); index++;
             pManager.AddNumberParameter("B1 [mm]", "B1", "Length of the first fold in mm-s.", GH_ParamAccess.item, 20.0); index = index + 1;
             pManager.AddNumberParameter("Angle1 [deg]", "A1", "Angle of the first fold in degrees.", GH_ParamAccess.item, 90.0); index = index + 1;
             pManager.AddNumberParameter("R1 [mm]", "R1", "Radius of the first fold in mm-s.", GH_ParamAccess.item, 4.0); index = index + 1;
-            // B2, A2 and R2 are still required inputs for the Basic type; they carry defaults so
+            // B2, A2 and R2 are still required inputs for the one-folding type; they carry defaults so
             // they are always present, but their values are then ignored.
             pManager.AddNumberParameter("B2 [mm]", "B2", "Length of the second fold in mm-s. Note: only relevant if Type is set to double folded.", GH_ParamAccess.item, 20.0); index = index + 1;
             pManager.AddNumberParameter("Angle2 [deg]", "A2", "Angle of the second fold in degrees. Note: only relevant if Type is set to double folded.", GH_ParamAccess.item, 90.0); index = index + 1;
@@ -52,7 +52,7 @@ namespace Pangolin.Components
             int index = 0;
 
             //input
-            EdgeStiffnerType edgeStiffnerType = EdgeStiffnerType.Basic;
+            EdgeStiffnerType edgeStiffnerType = EdgeStiffnerType.Stiffener_Edge_OneFolding;
 
             double b1 = 0.0, a1 = 0.0, r1 = 0.0, b2 = 0.0, a2 = 0.0, r2 = 0.0;
 
@@ -73,16 +73,16 @@ namespace Pangolin.Components
             // mm is stored only to single precision.
             switch (edgeStiffnerType)
             {
-                case EdgeStiffnerType.Doubled:
+                case EdgeStiffnerType.Stiffener_Edge_TwoFoldings:
                     es = new SecDraft_EdgeStiffener((float)b1, (float)a1, (float)r1, (float)b2, (float)a2, (float)r2);
                     DA.SetData(0, new EdgeStiffenerType(es));
                     break;
 
-                case EdgeStiffnerType.Basic:
+                case EdgeStiffnerType.Stiffener_Edge_OneFolding:
                     es = new SecDraft_EdgeStiffener((float)b1, (float)a1, (float)r1);
                     DA.SetData(0, new EdgeStiffenerType(es));
                     break;
-                // Only reached if the enum input yields a value outside Basic and Doubled; the
+                // Only reached if the enum input yields a value outside the one- and two-folding types; the
                 // output is then left empty.
                 default:
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Error: unexpected error, edgeStiffnerType was not recognized");

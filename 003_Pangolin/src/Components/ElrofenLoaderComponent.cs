@@ -18,7 +18,7 @@ namespace Pangolin.Components
     {
         public static Guid ComponentGuidStatic => new(ElrofenLoader.ComponentGuidStatic);
 
-        protected override Bitmap Icon => Resources.ReadFromFileComponent;
+        protected override Bitmap Icon => Properties.Resources.ReadFromFileComponent;
         public override Guid ComponentGuid => ComponentGuidStatic;
         
         /// <summary>

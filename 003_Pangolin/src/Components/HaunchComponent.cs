@@ -14,6 +14,7 @@ using DalraVan.ModelObjects.Structural;
 using System;
 using System.Linq;
 using NorroRex.ModelObjects.Sections;
+using HaunchType = DalraVan.ModelObjects.Structural.HaunchType;
 
 namespace Pangolin.Components
 {
@@ -92,13 +93,13 @@ namespace Pangolin.Components
             if (!DA.GetData(index, ref width)) { return; }
             index++;
 
-            HaunchType haunchType = HaunchType.HotRolled;
+            HaunchType haunchType = HaunchType.HaunchRolled;
 
             // With no section the haunch is welded and all three plate sizes must be positive and
             // above 0.25 mm.
             if (section == null)
             {
-                haunchType = HaunchType.Welded;
+                haunchType = HaunchType.HaunchCustom;
                 if (webThickness <= 0 || flangeThickness <= 0 || width <= 0)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Error: Provide either a HotRolled I section, or greater than 0.25mm parameters for the welded haunch profile.");
@@ -133,7 +134,7 @@ namespace Pangolin.Components
                 // The section must come from exactly one RolledIorH section macro; no macro or a
                 // different macro type is rejected. SingleOrDefault throws if more than one macro
                 // is linked.
-                RolledIorH section1 = section.GetBackRefHoldersWhere<SectionMacro>(DalraVan.ModelObjects.General.eReferenceType.SectionMacro).SingleOrDefault() as RolledIorH;
+                RolledIorH section1 = section.GetBackRefHoldersWhere<SectionMacro>(DalraVan.ModelObjects.General.eReferenceType.eOwnedBy).SingleOrDefault() as RolledIorH;
                 if (section1 == null)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Error: only RolledIorH sections can be used as a haunch.");

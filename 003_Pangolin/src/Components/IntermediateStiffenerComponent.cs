@@ -29,7 +29,7 @@ namespace Pangolin.Components
         {
             int index = 0;
             // Input order must match the index-based reads in SolveInstance.
-            AddEnumParam<IntermediateStiffnerType>(pManager, index, "Type", "T", "Rounded, triangle or plated intermediate stiffener type specification.", GH_ParamAccess.item, IntermediateStiffnerType.Rounded); index++;
+            AddEnumParam<IntermediateStiffnerType>(pManager, index, "Type", "T", "Rounded, triangle or plated intermediate stiffener type specification.", GH_ParamAccess.item, IntermediateStiffnerType.Stiffener_Inter_Rounded); index++;
             // Every geometric input has a default and all are always read, even those that only
             // apply to one stiffener type, such as R and D for rounded or Alpha for plated.
             pManager.AddNumberParameter("L [mm]", "L", "Length of the intermediate stiffener, as measured along the stiffened plate segments axis, in mm-s.", GH_ParamAccess.item, 6.0); index = index + 1;
@@ -40,7 +40,7 @@ namespace Pangolin.Components
             AddEnumParam<PlateSide>(pManager, index, "PlateSide", "PS", "Specifies which side of the plate the stiffener should face.", GH_ParamAccess.item, PlateSide.Center); index = index + 1;
             // Depending on this value, X and X2 are read either as ratios of the segment length
             // (0.5 means halfway) or as millimetres.
-            AddEnumParam<eEnd>(pManager, index, "PositionFrom", "PF", "Specifies how to interpret the following position value. Relative expects a value between 0.0 and 1.0, with 0 meaning at the start, 0.5 meaning halfway, etc. Otherwise in mm-s.", GH_ParamAccess.item, eEnd.None); index = index + 1;
+            AddEnumParam<eEnd>(pManager, index, "PositionFrom", "PF", "Specifies how to interpret the following position value. Relative expects a value between 0.0 and 1.0, with 0 meaning at the start, 0.5 meaning halfway, etc. Otherwise in mm-s.", GH_ParamAccess.item, eEnd.Relative); index = index + 1;
             pManager.AddNumberParameter("X [mm or ratio]", "X", "Position of the stiffener's center along the stiffened plate segment's axis. The PositionFrom parameter specifies how to interpret the value.", GH_ParamAccess.item, 0.5); index = index + 1;
             pManager.AddBooleanParameter("Doubled", "Do", "Set to true, if you wish to create a double intermediate stiffener.", GH_ParamAccess.item, false); index = index + 1;
             // X2 is measured from the first stiffener, not from the segment start, so with
@@ -61,9 +61,9 @@ namespace Pangolin.Components
 
             //input
             double l = 0.0, r = 0.0, h = 0.0, d = 0.0, alpha = 0.0, x = 0.0, x2 = 0.0;
-            IntermediateStiffnerType intermediateStiffnerType = IntermediateStiffnerType.Rounded;
+            IntermediateStiffnerType intermediateStiffnerType = IntermediateStiffnerType.Stiffener_Inter_Rounded;
 
-            eEnd eEnd = eEnd.None;
+            eEnd eEnd = eEnd.Relative;
 
             PlateSide plateSide = PlateSide.Center, plateSide2 = PlateSide.Center;
 

@@ -7,7 +7,6 @@ using Pangolin.Parameters.Structure;
 using Pangolin.Parameters.Structure.Material;
 using Pangolin.Parameters.Structure.Sections;
 using static Pangolin.Resources.Strings.Struct.Section;
-using Pangolin.Utils;
 using DalraVan.ModelObjects.Material;
 using DalraVan.ModelObjects.Sections;
 using DalraVan.ModelObjects.Sections.SectionBuilders;
@@ -141,11 +140,11 @@ public class MacroSectionComponent : BaseMacroComponent
 		}
 
 		// The omega's feet already act as the first fold, so only one manual folded stiffener per
-		// edge is accepted; a right web-folded one or one with more than one radius is rejected.
+		// edge is accepted; a two-folding one or one with more than one radius is rejected.
 		if (macro is ColdOmegaWithCFS coldOmega)
 		{
 			var stiffList = from s in coldOmega.Stiffeners
-							where s is SecDraft_EdgeStiffener { Type: DalraVan.Constants.EdgeStiffnerType.WEB_FOLDED_EDGE_STIFFNER_RIGHT }
+							where s is SecDraft_EdgeStiffener { Type: DalraVan.Constants.EdgeStiffnerType.Stiffener_Edge_TwoFoldings }
 							select s;
 			var stiffList1 = from s in coldOmega.Stiffeners
 							 where s is SecDraft_EdgeStiffener { Radius.Count: > 1 }
@@ -191,11 +190,11 @@ public class MacroSectionComponent : BaseMacroComponent
 			if (ownedCSObjects[modifyIndex].OwnerGuid != InstanceGuid)
 				throw new Exception("Component instance-object owner object GUID mismatch!");
 			cSec = (Section)ownedCSObjects[modifyIndex++];
-			cSec = SectionBuilder.BuildSectionByMacro(macro, material, sectionName, DalraVan.Constants.eShapingMethod.OTH, out errMess, cSec);
+			cSec = SectionBuilder.BuildSectionByMacro(macro, material, sectionName, DalraVan.Constants.eShapingMethod.ShapingMethod_OtherColdFormed, out errMess, cSec);
 		}
 		else
 		{
-			cSec = SectionBuilder.BuildSectionByMacro(macro, material, sectionName, DalraVan.Constants.eShapingMethod.OTH, out errMess);
+			cSec = SectionBuilder.BuildSectionByMacro(macro, material, sectionName, DalraVan.Constants.eShapingMethod.ShapingMethod_OtherColdFormed, out errMess);
 		}
 		// Builder errors are reported before the null check, so a failed build shows the builder's
 		// message and not the generic one.

@@ -20,7 +20,7 @@ namespace Pangolin.Components
     /// </summary>
     public class ModelPortionComponent : CSObjectCreatorComponent<ModelPortion>
     {
-        protected override Bitmap Icon => Resources.ModelPortionComponent;
+        protected override Bitmap Icon => Properties.Resources.ModelPortionComponent;
         public override Guid ComponentGuid => new("76922b47-5402-45c5-81bb-a33555a5574c");
 
         private const string CornerTypeParamName = "CornerType";
@@ -49,7 +49,7 @@ namespace Pangolin.Components
             pManager.AddParameter(new CSModelObjectParam(), "Items", "I", "Items in this portion", GH_ParamAccess.list);
             ix++;
             
-            // Defaults to NotSet, which becomes FrameCornerType.Unresolved in the solver.
+            // Defaults to NotSet, which becomes FrameCornerType.Warping_NotSet in the solver.
             AddEnumParam<FrameCornerTypeUI>(
                 pManager, 
                 ix,
@@ -100,13 +100,13 @@ namespace Pangolin.Components
                 frameCornerTypeUI = FrameCornerTypeUI.NotSet;
             }
 
-            // Any UI value not matched below stays Unresolved.
-            FrameCornerType frameCornerType = FrameCornerType.Unresolved;
+            // Any UI value not matched below stays Warping_NotSet.
+            FrameCornerType frameCornerType = FrameCornerType.Warping_NotSet;
 
             switch (frameCornerTypeUI)
             {
                 case FrameCornerTypeUI.NotSet:
-                    frameCornerType = FrameCornerType.Unresolved;
+                    frameCornerType = FrameCornerType.Warping_NotSet;
                     break;
                 case FrameCornerTypeUI.Diagonal:
                     frameCornerType = FrameCornerType.Diagonal;

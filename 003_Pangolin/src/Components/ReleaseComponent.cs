@@ -1,4 +1,5 @@
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Types;
 using Pangolin.DataTypes;
 using static Pangolin.Resources.Strings.Struct.Release;
 using DalraVan.Constants;

@@ -41,7 +41,7 @@ namespace Pangolin.Components
             pManager.AddTextParameter("Name", "N", "Name of the support type", GH_ParamAccess.item, "Custom support");
             index++;
             supportTypeParamIndex = index;
-            AddEnumParam<eSupportType>(pManager, index, "SupportType", "ST", "Geometric Type of the support, eg.: point (0), edge (1) or surface (2).", GH_ParamAccess.item, eSupportType.POINT);
+            AddEnumParam<eSupportType>(pManager, index, "SupportType", "ST", "Geometric Type of the support, eg.: point (0), edge (1) or surface (2).", GH_ParamAccess.item, eSupportType.SupportPoint);
             index++;
             // All stiffness inputs default to -1, so an unconnected direction is Fix rather than
             // Free.
@@ -67,7 +67,7 @@ namespace Pangolin.Components
         {
             int index = 0;
             string name = null;
-            eSupportType type = eSupportType.POINT;
+            eSupportType type = eSupportType.SupportPoint;
             double XTranslation = 0, YTranslation = 0, ZTranslation = 0, XRotation = 0, YRotation = 0, ZRotation = 0, WWarping = 0;
             bool CompressionOnly = false;
             if (!DA.GetData(index++, ref name)) return null;
@@ -113,7 +113,7 @@ namespace Pangolin.Components
             else output = new Support(name, type, XTranslation, YTranslation, ZTranslation, XRotation, YRotation, ZRotation, WWarping);
             // Only ever sets compression-only; when false, Z_type is left as it was, including on
             // a reused object.
-            if (CompressionOnly) output.Z_type = eReleaseType.COMPRESSION;
+            if (CompressionOnly) output.Z_type = eReleaseType.ContactNegative;
             return new SupportType(output);
         }
     }

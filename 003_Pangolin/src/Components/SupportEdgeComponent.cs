@@ -37,7 +37,7 @@ namespace Pangolin.Components
             index++;
             pManager.AddBooleanParameter("Use LCS", "L", "Use Local Coordinate System. If set to true, the reference edge's local coordinate system will be used for the support, at the given point, overriding the provided coordinate system.", GH_ParamAccess.item, false);
             index++;
-            AddEnumParam<eEccType>(pManager, index, "Eccentricity type", "E", "Type of the eccentricity, eg as measured from the beam's reference line, cross section middle point, top-left edge, etc. Only relevant if the supported structural member is a beam.", GH_ParamAccess.item, eEccType.MIDDLE);
+            AddEnumParam<eEccType>(pManager, index, "Eccentricity type", "E", "Type of the eccentricity, eg as measured from the beam's reference line, cross section middle point, top-left edge, etc. Only relevant if the supported structural member is a beam.", GH_ParamAccess.item, eEccType.EccType_C);
             index++;
             pManager.AddNumberParameter("Eccentricity Y", "EY", "Eccentricity in Y direction.", GH_ParamAccess.item, 0);
             index++;
@@ -62,7 +62,7 @@ namespace Pangolin.Components
             SupportType supportType = null;
             Plane plane = Plane.WorldXY;
             bool LCS = false;
-            eEccType eccType = eEccType.MIDDLE;
+            eEccType eccType = eEccType.EccType_C;
             double eccY = 0, eccZ = 0;
             CSEdgeType supEdgeType = null;
 
@@ -151,7 +151,7 @@ namespace Pangolin.Components
             Support support = supportType.Value;
             // Checked after the geometry so geometry messages appear first; a point or surface
             // support model is rejected here.
-            if (support.SupportType != eSupportType.EDGE)
+            if (support.SupportType != eSupportType.SupportEdge)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "The support model must be of SupportEdge type.");
                 return null;
@@ -159,7 +159,7 @@ namespace Pangolin.Components
 
             // Use LCS wins over the plane; the world XY plane otherwise means global coordinates,
             // any other plane a custom system.
-            eDirectionType supportDirType = LCS ? eDirectionType.LCS : plane == Plane.WorldXY ? eDirectionType.GCS : eDirectionType.CS;
+            eDirectionType supportDirType = LCS ? eDirectionType.Local : plane == Plane.WorldXY ? eDirectionType.Global : eDirectionType.UserCoordSys;
 
             SupportEdge outCSObj;
             // Reuses owned objects in order through modifyIndex, like the support model component.

@@ -68,7 +68,7 @@ namespace Pangolin.Components
             Plate plate = plateType.Value;
             global::DalraVan.ModelObjects.Structural.Support support = supportType.Value;
             // Only surface-type support models are accepted.
-            if (support.SupportType != eSupportType.SURFACE)
+            if (support.SupportType != eSupportType.SupportSurface)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "The support model must be of surface support type.");
                 return null;
@@ -76,7 +76,7 @@ namespace Pangolin.Components
 
             // Use LCS wins over the plane; the world XY plane otherwise means global coordinates,
             // any other plane a custom system.
-            eDirectionType supportDirType = LCS ? eDirectionType.LCS : plane == Plane.WorldXY ? eDirectionType.GCS : eDirectionType.CS;
+            eDirectionType supportDirType = LCS ? eDirectionType.Local : plane == Plane.WorldXY ? eDirectionType.Global : eDirectionType.UserCoordSys;
 
             SupportPlate outCSObj;
             // Reused objects are updated in place and must be owned by this component instance.

@@ -51,7 +51,7 @@ namespace Pangolin.Components
             i++;
             pManager.AddBooleanParameter("Use LCS", "L", "Use Local Coordinate System. If set to true, the structural member's local coordinate system will be used for the support, at the given point, overriding the provided coordinate system.", GH_ParamAccess.item, false);
             i++;
-            AddEnumParam<eEccType>(pManager, i, "Eccentricity type", "E", "Type of the eccentricity, eg as measured from the beam's reference line, cross section middle point, top-left edge, etc.", GH_ParamAccess.item, eEccType.CenterOfMassElastic);
+            AddEnumParam<eEccType>(pManager, i, "Eccentricity type", "E", "Type of the eccentricity, eg as measured from the beam's reference line, cross section middle point, top-left edge, etc.", GH_ParamAccess.item, eEccType.EccType_C);
             i++;
             pManager.AddNumberParameter("Eccentricity Y", "EY", "Eccentricity in Y direction.", GH_ParamAccess.item, 0.0);
             i++;
@@ -76,7 +76,7 @@ namespace Pangolin.Components
             Rhino.Geometry.Plane coordinateSystem = Rhino.Geometry.Plane.Unset;
             bool useLCS = false;
 
-            eEccType eccType = eEccType.CenterOfMassElastic;
+            eEccType eccType = eEccType.EccType_C;
             double ecc_y = 0.0, ecc_z = 0.0;
             
             // Input
@@ -117,7 +117,7 @@ namespace Pangolin.Components
             {
                 // A null edge means the point does not lie on the reference geometry, so the
                 // support cannot be placed.
-                edge = structural_object.GetReferenceEdgeAtPoint(reference_point , curvatureCoefficient:0.0);
+                edge = structural_object.GetReferenceEdgeAtPoint(reference_point , tolerance:0.0);
                 if (edge is null)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "The specified point is not on the structural objects reference geometry. Iteration: " + DA.Iteration);
@@ -138,7 +138,7 @@ namespace Pangolin.Components
 
                 // Plates ignore eccentricities, so any value other than the defaults only raises a
                 // warning and is still stored.
-                if (ecc_y != 0 || ecc_z != 0 || eccType != eEccType.CenterOfMassElastic)
+                if (ecc_y != 0 || ecc_z != 0 || eccType != eEccType.EccType_C)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "In case of plates, the eccentricities are not taken into account.");
                 }
@@ -151,8 +151,8 @@ namespace Pangolin.Components
             #region Get direction type
             // Use LCS wins over a supplied plane; with no plane and no LCS the support uses the
             // global XYZ directions.
-            var dirType = useLCS ? eDirectionType.XLocalYLocal :
-                (coordinateSystem == Rhino.Geometry.Plane.Unset) ? eDirectionType.XYZ : eDirectionType.XYZLocal;
+            var dirType = useLCS ? eDirectionType.Local :
+                (coordinateSystem == Rhino.Geometry.Plane.Unset) ? eDirectionType.Global : eDirectionType.UserCoordSys;
             #endregion
 
             #region Get CS
@@ -168,7 +168,7 @@ namespace Pangolin.Components
 
                 // Overwrites cs_plane with the member's local system at the point; failure stops
                 // this iteration.
-                if (!structural_object.GetLocalCoordinateSystemAtPoint(ref cs_plane, reference_point))
+                if (!structural_object.GetLocalCoordinateSystemAtPoint(out cs_plane, reference_point))
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Could not calculate the local coordinate system at the specified point. Iteration: " + DA.Iteration);
                     return null;

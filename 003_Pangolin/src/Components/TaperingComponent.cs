@@ -42,7 +42,7 @@ namespace Pangolin.Components
       // Defaults are Bottom placement and no eccentricity change, so only the heights must be
       // supplied.
       AddEnumParam(pManager, i, "Format", "F", "Format of the Tapering, eg.: bottom, top, symmetric.", GH_ParamAccess.item, Placement.Bottom); i++;
-      AddEnumParam(pManager, i, "Eccentricity Adjustment", "EA", "How the tapering should adjust the beams eccentricity. Eg.: SecSmaller: the beam's reference edge will go through the smaller end section's centroid.", GH_ParamAccess.item, TaperedEccAdjustment.NoChange); i++;
+      AddEnumParam(pManager, i, "Eccentricity Adjustment", "EA", "How the tapering should adjust the beams eccentricity. Eg.: SecSmaller: the beam's reference edge will go through the smaller end section's centroid.", GH_ParamAccess.item, TaperedEccAdjustment.SecOriginal); i++;
     }
 
     protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -55,7 +55,7 @@ namespace Pangolin.Components
       int i = 0;
       string name = null;
       Placement format = Placement.Bottom;
-      TaperedEccAdjustment eccAdjustment = TaperedEccAdjustment.NoChange;
+      TaperedEccAdjustment eccAdjustment = TaperedEccAdjustment.SecOriginal;
       double startHeight, endHeight;
       startHeight = endHeight = 0.0;
 

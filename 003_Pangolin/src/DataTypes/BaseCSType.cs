@@ -1,7 +1,6 @@
 using Grasshopper.Kernel.Types;
 using Pangolin.DataTypes.General;
 using Pangolin.Util;
-using DalraVan.Materials;
 using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.General.Portions;
 using System.Collections.Generic;

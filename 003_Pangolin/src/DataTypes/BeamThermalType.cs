@@ -80,8 +80,8 @@ public class BeamThermalType : BaseCSLoadType<BeamThermal>
             })
         );
 
-        // Direction falls back to Y when the input gives no value.
-        parameters.Add(new NorroRexPropertyParameter(typeof(BeamThermal).GetProperty(nameof(BeamThermal.Direction))!, new EnumParam<ThermalDirection>(ThermalDirection.Y)
+        // Direction falls back to LeftRight (Y) when the input gives no value.
+        parameters.Add(new NorroRexPropertyParameter(typeof(BeamThermal).GetProperty(nameof(BeamThermal.Direction))!, new EnumParam<ThermalDirection>(ThermalDirection.LeftRight)
         {
             Name = Pangolin.Resources.Strings.Loads.BeamThermal.Direction_Name,
             NickName = Pangolin.Resources.Strings.Loads.BeamThermal.Direction_NickName,
@@ -125,9 +125,9 @@ public class BeamThermalType : BaseCSLoadType<BeamThermal>
             // The label sits 10 units along the turned plane's Y axis so it does not overlap the
             // beam.
             plane.Translate(plane.YAxis * 10);
-            // Any direction other than Z is labelled Y; for example T1=20, T2=30, Tref=10 shows
+            // Any direction other than TopBottom (Z) is labelled Y; for example T1=20, T2=30, Tref=10 shows
             // "dT Y:[20/30], T.ref=10 C".
-            return new Text3d($"dT {(Value.Direction == ThermalDirection.Z ? "Z" : "Y")}:[{Value.T1}/{Value.T2}], T.ref={Value.Tref} C", plane, Values.LabelFontSize);
+            return new Text3d($"dT {(Value.Direction == ThermalDirection.TopBottom ? "Z" : "Y")}:[{Value.T1}/{Value.T2}], T.ref={Value.Tref} C", plane, Values.LabelFontSize);
         }
     }
 

@@ -5,7 +5,6 @@ using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Types.Transforms;
 using Pangolin.DataTypes.General;
 using Pangolin.DataTypes.Geometry;
-using Pangolin.DataTypes.Structure.Sections;
 using Pangolin.Parameters;
 using Pangolin.Parameters.EnumParameters;
 using Pangolin.Parameters.Structure;
@@ -13,19 +12,13 @@ using Pangolin.Parameters.Structure.Sections;
 using static Pangolin.Resources.Strings.Struct.Beam;
 using Pangolin.Util;
 using Rhino.Geometry;
-using DalraVan.NorroRex.ConvertToOld;
 using DalraVan.Constants;
 using DalraVan.CsMath;
-using DalraVan.CsMath.ToRhino;
-using DalraVan.Exceptions;
-using DalraVan.ExternalAccess;
 using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.Geometry;
-using DalraVan.ModelObjects.NonThreaded;
 using DalraVan.ModelObjects.Result;
 using DalraVan.ModelObjects.Sections;
 using DalraVan.ModelObjects.Structural;
-using DalraVan.Util.Measurement;
 using DalraVan.Util.Other;
 using System;
 using System.Collections.Generic;
@@ -34,6 +27,8 @@ using System.Reflection;
 using System.Reflection.Emit;
 using Line = Rhino.Geometry.Line;
 using Plane = Rhino.Geometry.Plane;
+using BoundingBox = Rhino.Geometry.BoundingBox;
+using Transform = Rhino.Geometry.Transform;
 
 namespace Pangolin.DataTypes
 {
@@ -42,7 +37,7 @@ namespace Pangolin.DataTypes
         /// <summary>
         /// Each entry binds a Beam property, looked up by name through reflection, to the parameter
         /// that edits it. Renaming a Beam property breaks this silently, because GetProperty
-        /// returns null. The finite element type defaults to Hermitian.
+        /// returns null. The finite element type defaults to FE_Type_7dofElem.
         /// </summary>
         public static IReadOnlyList<NorroRexPropertyParameter> Parameters() => new List<NorroRexPropertyParameter>{
                         new  ( typeof(Beam).GetProperty("Layer")
@@ -126,7 +121,7 @@ namespace Pangolin.DataTypes
                                     Access = GH_ParamAccess.item
                                     })
                         , new ( typeof(Beam).GetProperty("FiniteElementType")
-                                , new EnumParam<eFE_Type_7dofElem>(eFE_Type_7dofElem.Hermitian)
+                                , new EnumParam<eFE_Type_7dofElem>(eFE_Type_7dofElem.FE_Type_7dofElem)
                                     {
                                     Name = FiniteElementType_Name,
                                     NickName= FiniteElementType_NickName,
@@ -360,34 +355,34 @@ namespace Pangolin.DataTypes
                     // must stay in step or the bounds will not match the mesh.
                     switch (Value.EccType)
                     {
-                        case eEccType.Centroid:
+                        case eEccType.EccType_C:
                             edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(sectionAMP.Centroid.X, sectionAMP.Centroid.Y, 0));
                             break;
-                        case eEccType.LeftBottom:
+                        case eEccType.EccType_BL:
                             edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Min.X, bbox.Min.Y, 0));
                             break;
-                        case eEccType.MidBottom:
+                        case eEccType.EccType_BM:
                             edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Center.X, bbox.Min.Y, 0));
                             break;
-                        case eEccType.RightBottom:
+                        case eEccType.EccType_BR:
                             edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Max.X, bbox.Min.Y, 0));
                             break;
-                        case eEccType.LeftMid:
+                        case eEccType.EccType_ML:
                             edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Min.X, bbox.Center.Y, 0));
                             break;
-                        case eEccType.MidMid:
+                        case eEccType.EccType_MM:
                             edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Center.X, bbox.Center.Y, 0));
                             break;
-                        case eEccType.RightMid:
+                        case eEccType.EccType_MR:
                             edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Max.X, bbox.Center.Y, 0));
                             break;
-                        case eEccType.LeftTop:
+                        case eEccType.EccType_TL:
                             edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Min.X, bbox.Max.Y, 0));
                             break;
-                        case eEccType.MidTop:
+                        case eEccType.EccType_TM:
                             edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Center.X, bbox.Max.Y, 0));
                             break;
-                        case eEccType.RightTop:
+                        case eEccType.EccType_TR:
                             edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Max.X, bbox.Max.Y, 0));
                             break;
                         default:
@@ -424,7 +419,7 @@ namespace Pangolin.DataTypes
                 if (cSEdgeType.CastTo(ref cvTarget))
                 {
                     var curve = cvTarget.Value;
-                    var tm = Value.GetBackRefHoldersWhere<TaperedMember>(eReferenceType.ReferencedBy).FirstOrDefault();
+                    var tm = Value.GetBackRefHoldersWhere<TaperedMember>(eReferenceType.eOwnedBy).FirstOrDefault();
                     var section = new SectionType(Value.Section);
                     var sectionScaleBakeCurve = section.GetOutlineWithHoles();
                     //Create parameters where to take transforms
@@ -478,8 +473,8 @@ namespace Pangolin.DataTypes
                         // load-combination result and its beam result. If either is missing, or
                         // more than one exists, SingleOrDefault yields null or throws, and no
                         // contour is added.
-                        var loadComb = displacement.GetBackRefHoldersWhere<LoadCombinationResult>(eReferenceType.None).SingleOrDefault();
-                        var beamOf = loadComb?.GetBackRefHoldersWhere<BeamResult>(eReferenceType.None).SingleOrDefault();
+                        var loadComb = displacement.GetBackRefHoldersWhere<LoadCombinationResult>(eReferenceType.eNotSet).SingleOrDefault();
+                        var beamOf = loadComb?.GetBackRefHoldersWhere<BeamResult>(eReferenceType.eNotSet).SingleOrDefault();
                         var parameters = beamOf?.Parameters;
                         if (parameters != null)
                         {
@@ -517,34 +512,34 @@ namespace Pangolin.DataTypes
             BoundingBox bbox = GeometryCache.GetBoundingBox(Value.Section);
             switch (Value.EccType)
             {
-                case eEccType.Centroid:
+                case eEccType.EccType_C:
                     edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(sectionAMP.Centroid.X, sectionAMP.Centroid.Y, 0));
                     break;
-                case eEccType.LeftBottom:
+                case eEccType.EccType_BL:
                     edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Min.X, bbox.Min.Y, 0));
                     break;
-                case eEccType.MidBottom:
+                case eEccType.EccType_BM:
                     edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Center.X, bbox.Min.Y, 0));
                     break;
-                case eEccType.RightBottom:
+                case eEccType.EccType_BR:
                     edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Max.X, bbox.Min.Y, 0));
                     break;
-                case eEccType.LeftMid:
+                case eEccType.EccType_ML:
                     edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Min.X, bbox.Center.Y, 0));
                     break;
-                case eEccType.MidMid:
+                case eEccType.EccType_MM:
                     edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Center.X, bbox.Center.Y, 0));
                     break;
-                case eEccType.RightMid:
+                case eEccType.EccType_MR:
                     edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Max.X, bbox.Center.Y, 0));
                     break;
-                case eEccType.LeftTop:
+                case eEccType.EccType_TL:
                     edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Min.X, bbox.Max.Y, 0));
                     break;
-                case eEccType.MidTop:
+                case eEccType.EccType_TM:
                     edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Center.X, bbox.Max.Y, 0));
                     break;
-                case eEccType.RightTop:
+                case eEccType.EccType_TR:
                     edgeRefPlane.Translate(new Rhino.Geometry.Vector3d(bbox.Max.X, bbox.Max.Y, 0));
                     break;
                 default:
@@ -568,7 +563,7 @@ namespace Pangolin.DataTypes
             // contours then pair with the wrong neighbour in BuildBeamMesh.
             if (beam.Edge.EvaluateEdgeAtParameter(out var OpenCADPoint, parameter))
             {
-                var tm = Value.GetBackRefHoldersWhere<TaperedMember>(eReferenceType.ReferencedBy).FirstOrDefault();
+                var tm = Value.GetBackRefHoldersWhere<TaperedMember>(eReferenceType.eOwnedBy).FirstOrDefault();
                 Section? modifiedSection;
                 // A tapered member may supply a section that varies with the parameter. Without
                 // one, or when no cached variant exists at this parameter, the beam's own section
@@ -621,7 +616,7 @@ namespace Pangolin.DataTypes
         }
         List<Mesh> BuildBeamMesh(Beam beam, IReadOnlyList<KeyValuePair<float, KeyValuePair<Transform, Transform>>> contourParameters)
         {
-            var tm = Value.GetBackRefHoldersWhere<TaperedMember>(eReferenceType.ReferencedBy).FirstOrDefault();
+            var tm = Value.GetBackRefHoldersWhere<TaperedMember>(eReferenceType.eOwnedBy).FirstOrDefault();
             var mesh = new Mesh();
             List<List<OutlineWithHoles>> contours = new List<List<OutlineWithHoles>>();
             foreach (var loc in contourParameters)
@@ -688,7 +683,7 @@ namespace Pangolin.DataTypes
             // exists at the start node. Curved members show no haunches.
             if (Value.Edge is DalraVan.ModelObjects.Geometry.Line line && GetSectionTransformAtPoint(line.StartNode.Value.Point3dToPoint3d(), out var transform))
             {
-                var haunches = Value.GetBackRefHoldersWhere<HaunchedMember>(eReferenceType.ReferencedBy);
+                var haunches = Value.GetBackRefHoldersWhere<HaunchedMember>(eReferenceType.eOwnedBy);
                 //If the edge (curves) is the reference location
                 Rhino.Geometry.Plane ccsPlane1 = Value.StartCrossSectionPlane.PlaneToPlane();
                 //If section placement reference
@@ -697,7 +692,7 @@ namespace Pangolin.DataTypes
                 foreach (var haunch in haunches)
                 {
                     var mesh = HaunchedMemberType.CalculateMesh(haunch);
-                    if (haunch.Placement == Placement.Both || haunch.Placement == Placement.Front)
+                    if (haunch.Placement == Placement.Centric || haunch.Placement == Placement.Top)
                     {
                         // The front haunch is placed at the section top (bbox Max.Y), horizontally
                         // centred, and moved StartSum along the member axis. It is then mapped by
@@ -710,7 +705,7 @@ namespace Pangolin.DataTypes
                         edgedHaunch.Transform(moveHaunch);
                         meshes.Add(edgedHaunch);
                     }
-                    if (haunch.Placement == Placement.Both || haunch.Placement == Placement.Back)
+                    if (haunch.Placement == Placement.Centric || haunch.Placement == Placement.Bottom)
                     {
                         // The back haunch sits at -Max.Y and is mirrored across WorldZX so that it
                         // hangs below rather than above. This assumes the section's bounding box
@@ -792,12 +787,12 @@ namespace Pangolin.DataTypes
             HaunchedMember closestHaunch = null;
             // Only the six top and bottom corners are adjusted for haunches. For Centroid and the
             // mid-height types the section's own offsets are returned unchanged.
-            if (eEccType == eEccType.LeftBottom || eEccType == eEccType.MidBottom || eEccType == eEccType.RightBottom
-                || eEccType == eEccType.LeftTop || eEccType == eEccType.MidTop || eEccType == eEccType.RightTop)
+            if (eEccType == eEccType.EccType_BL || eEccType == eEccType.EccType_BM || eEccType == eEccType.EccType_BR
+                || eEccType == eEccType.EccType_TL || eEccType == eEccType.EccType_TM || eEccType == eEccType.EccType_TR)
             {
                 //Get haunch on bottom, 
                 closestHaunch = Value.GetHaunchesOverlappingPoint(point.Point3dToPoint3d())
-                    .Where(h => h.Placement == Placement.Back || h.Placement == Placement.Both)
+                    .Where(h => h.Placement == Placement.Bottom || h.Placement == Placement.Centric)
                     .FirstOrDefault();
                 //If found, then search is there a trimmed line which could on top of it
                 if (closestHaunch != null)
@@ -819,17 +814,17 @@ namespace Pangolin.DataTypes
                             var height = closestHaunch.HeightStart - distToStart * (closestHaunch.HeightStart - closestHaunch.HeightEnd) / closestHaunch.L;
                             switch (eEccType)
                             {
-                                case eEccType.LeftBottom:
-                                case eEccType.MidBottom:
-                                case eEccType.RightBottom:
+                                case eEccType.EccType_BL:
+                                case eEccType.EccType_BM:
+                                case eEccType.EccType_BR:
                                     // Bottom corners move down by the haunch depth and top corners
                                     // move up, so the reference corner follows the haunch's outer
                                     // face.
                                     eccY -= height;
                                     break;
-                                case eEccType.LeftTop:
-                                case eEccType.MidTop:
-                                case eEccType.RightTop:
+                                case eEccType.EccType_TL:
+                                case eEccType.EccType_TM:
+                                case eEccType.EccType_TR:
                                     eccY += height;
                                     break;
                                 default:

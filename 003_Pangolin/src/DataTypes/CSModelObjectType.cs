@@ -5,7 +5,6 @@ using Pangolin.DataTypes.General;
 using Pangolin.Properties;
 using Pangolin.Resources.Strings.Deconstruct;
 using DalraVan.ModelObjects.General;
-using DalraVan.PointModel;
 
 namespace Pangolin.DataTypes
 {

@@ -43,7 +43,7 @@ namespace Pangolin.DataTypes
         /// Casting is decided by the concrete wrapper, so what a beam can cast to may differ from
         /// what a plate can.
         /// </summary>
-        protected override bool CastToDerived<Q>(ref Q target) => _concreteType.CastTo(out target);
+        protected override bool CastToDerived<Q>(ref Q target) => _concreteType.CastTo(ref target);
 
         public override string ToString() => _concreteType.ToString();
 

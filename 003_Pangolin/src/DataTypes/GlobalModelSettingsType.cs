@@ -1,8 +1,6 @@
-using Pangolin.DataTypes.Prop3D;
 using NorroRex;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
-using DalraVan.Materials;
 using DalraVan.ModelObjects.General;
 using DalraVan;
 using Pangolin.DataTypes.Calculation.Analysis;

@@ -4,9 +4,7 @@ using System.Linq;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
-using Pangolin.Constants;
 using Pangolin.DataTypes.General;
-using Pangolin.DataTypes.StructTypes.Sectionss;
 using Pangolin.Parameters.EnumParameters;
 using Pangolin.Parameters.Structure.Sections;
 using Pangolin.Util;
@@ -156,9 +154,9 @@ namespace Pangolin.DataTypes
                     Description = Resources.Strings.Struct.HaunchedMember.Start_Description,
                     Access = GH_ParamAccess.item
                 }));
-            // Placement defaults to centered in the enum parameter.
+            // Placement defaults to Centric (both) in the enum parameter.
             parameters.Add(new NorroRexPropertyParameter(typeof(UserT).GetProperty(nameof(UserT.Placement)),
-            new EnumParam<Placement>(Placement.centered)
+            new EnumParam<Placement>(Placement.Centric)
             {
                 Name = Resources.Strings.Struct.HaunchedMember.Placement_Name,
                 NickName = Resources.Strings.Struct.HaunchedMember.Placement_NickName,
@@ -219,7 +217,7 @@ namespace Pangolin.DataTypes
             if (haunchedMember?.Section != null)
             {
                 var sectionObjs = haunchedMember.Section.GetBackRefHoldersWhere<NorroRex.ModelObjects.Sections.RolledIorH>(
-                    DalraVan.ModelObjects.General.eReferenceType.webTapperedStart);
+                    DalraVan.ModelObjects.General.eReferenceType.eOwnedBy);
                 // Zero or several matching rolled sections give no mesh (null) rather than picking
                 // one.
                 if (sectionObjs.Count == 1)

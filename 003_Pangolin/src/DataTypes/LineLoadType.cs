@@ -16,7 +16,9 @@ using DalraVan.Constants;
 using DalraVan.CsMath;
 using DalraVan.ModelObjects.Load;
 using DalraVan.ModelObjects.Structural;
-using static GH_IO.GH_IChunkDictionary;
+using Color = System.Drawing.Color;
+using Transform = Rhino.Geometry.Transform;
+using BoundingBox = Rhino.Geometry.BoundingBox;
 using Point3d = Rhino.Geometry.Point3d;
 using static Pangolin.Resources.Strings.Loads.LineLoad;
 using Plane = Rhino.Geometry.Plane;
@@ -64,15 +66,15 @@ public class LineLoadType : BaseCSLoadType<LineLoad>
             Description = Edge_Description,
             Access = GH_ParamAccess.item
         }));
-        // DirectionType defaults to Direction1, which keeps the plain local frame in the preview.
-        types.Add(new(typeof(LineLoad).GetProperty(nameof(LineLoad.DirectionType))!, new EnumParam<eDirectionType>(eDirectionType.Direction1)
+        // DirectionType defaults to Global, which keeps the plain local frame in the preview.
+        types.Add(new(typeof(LineLoad).GetProperty(nameof(LineLoad.DirectionType))!, new EnumParam<eDirectionType>(eDirectionType.Global)
         {
             Name = DirectionType_Name,
             NickName = DirectionType_NickName,
             Description = DirectionType_Description,
             Access = GH_ParamAccess.item
         }));
-        types.Add(new(typeof(LineLoad).GetProperty(nameof(LineLoad.LocalCoordinateSystem))!, new EnumParam<eDirectionType>(eDirectionType.GlobalZ)
+        types.Add(new(typeof(LineLoad).GetProperty(nameof(LineLoad.LocalCoordinateSystem))!, new EnumParam<eDirectionType>(eDirectionType.Global)
         {
             Name = LocalCoordinateSys_Name,
             NickName = LocalCoordinateSys_NickName,
@@ -128,9 +130,9 @@ public class LineLoadType : BaseCSLoadType<LineLoad>
             Description = Multiplier_Description,
             Access = GH_ParamAccess.item
         }));
-        // EccType defaults to Centroid. It selects which section corner offset
+        // EccType defaults to EccType_C (centroid). It selects which section corner offset
         // TranslationBySectionCorner returns.
-        types.Add(new(typeof(LineLoad).GetProperty(nameof(LineLoad.EccType))!, new EnumParam<eEccType>(eEccType.Centroid)
+        types.Add(new(typeof(LineLoad).GetProperty(nameof(LineLoad.EccType))!, new EnumParam<eEccType>(eEccType.EccType_C)
         {
             Name = EccType_Name,
             NickName = EccType_NickName,
@@ -151,7 +153,7 @@ public class LineLoadType : BaseCSLoadType<LineLoad>
             Description = EccZ_Description,
             Access = GH_ParamAccess.item
         }));
-        types.Add(new(typeof(LineLoad).GetProperty(nameof(LineLoad.End1))!, new EnumParam<eEnd>(eEnd.I)
+        types.Add(new(typeof(LineLoad).GetProperty(nameof(LineLoad.End1))!, new EnumParam<eEnd>(eEnd.EndA)
         {
             Name = End1_Name,
             NickName = End1_NickName,
@@ -165,7 +167,7 @@ public class LineLoadType : BaseCSLoadType<LineLoad>
             Description = Pos1_Description,
             Access = GH_ParamAccess.item
         }));
-        types.Add(new(typeof(LineLoad).GetProperty(nameof(LineLoad.End2))!, new EnumParam<eEnd>(eEnd.J)
+        types.Add(new(typeof(LineLoad).GetProperty(nameof(LineLoad.End2))!, new EnumParam<eEnd>(eEnd.EndB)
         {
             Name = End2_Name,
             NickName = End2_NickName,
@@ -284,12 +286,12 @@ public class LineLoadType : BaseCSLoadType<LineLoad>
             return;
         }
         Point3D start = default;
-        if (!Value.TryGetRealStartPoint(ref start))
+        if (!Value.TryGetRealStartPoint(out start))
         {
             return;
         }
         Point3D end = default;
-        if (!Value.TryGetRealEndPoint(ref end))
+        if (!Value.TryGetRealEndPoint(out end))
         {
             return;
         }
@@ -372,9 +374,9 @@ public class LineLoadType : BaseCSLoadType<LineLoad>
             // by the eccentricities. Other structural objects keep the plain local frame.
             if (Value.StructuralObject is Beam beam && new BeamType(beam).GetRotatedSectionPlaneAtPoint(out var sectionPlane, pt))
             {
-                if (Value.DirectionType == eDirectionType.Direction2)
+                if (Value.DirectionType == eDirectionType.Local)
                 {
-                    // Direction2 rebuilds the plane from the section's Z and X axes, so the load
+                    // Local rebuilds the plane from the section's Z and X axes, so the load
                     // components are measured in section-oriented axes.
                     plane = new Plane(plane.Origin, sectionPlane.ZAxis, sectionPlane.XAxis);
                 }

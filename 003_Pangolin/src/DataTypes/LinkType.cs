@@ -11,6 +11,9 @@ using DalraVan.CsMath;
 using DalraVan.ModelObjects.Structural;
 using Point3d = DalraVan.CsMath.Point3D;
 using Vector3d = DalraVan.CsMath.Vector3D;
+using BoundingBox = Rhino.Geometry.BoundingBox;
+using Plane = Rhino.Geometry.Plane;
+using Transform = Rhino.Geometry.Transform;
 
 namespace Pangolin.DataTypes
 {

@@ -6,9 +6,7 @@ using Pangolin.DataTypes.General;
 using Pangolin.Parameters;
 using Pangolin.Parameters.Calculation.Analysis;
 using Pangolin.Parameters.EnumParameters;
-using Pangolin.Utils.Extensions;
 using DalraVan.Constants;
-using DalraVan.Helpers;
 using DalraVan.ModelObjects.Load;
 
 namespace Pangolin.DataTypes;

@@ -6,9 +6,7 @@ using Pangolin.DataTypes.General;
 using Pangolin.Parameters;
 using Pangolin.Parameters.Calculation.Analysis;
 using Pangolin.Parameters.EnumParameters;
-using Pangolin.Utils.Extensions;
 using DalraVan.Constants;
-using DalraVan.Helpers;
 using DalraVan.ModelObjects.Load;
 
 namespace Pangolin.DataTypes;
@@ -56,7 +54,7 @@ public class LoadCombinationType : BaseCSType<LoadCombination> {
                                                                  }),
                                             new(
                                                 typeof(LoadCombination).GetProperty(nameof(LoadCombination.Type))!,
-                                                new EnumParam<DalraVan.Constants.LoadCombinationType>(DalraVan.Constants.LoadCombinationType.NONE) {
+                                                new EnumParam<DalraVan.Constants.LoadCombinationType>(DalraVan.Constants.LoadCombinationType.INVALID) {
                                                                                                                      Name        = Pangolin.Resources.Strings.Loads.LoadCombination.Type_Name,
                                                                                                                      NickName    = Pangolin.Resources.Strings.Loads.LoadCombination.Type_NickName,
                                                                                                                      Description = Pangolin.Resources.Strings.Loads.LoadCombination.Type_Description,

@@ -3,7 +3,7 @@ using Grasshopper.Kernel.Types;
 using Pangolin.DataTypes.General;
 using Pangolin.Parameters.EnumParameters;
 using DalraVan.Constants;
-using DalraVan.ModelObjects.Load.LoadGroupData;
+using static DalraVan.ModelObjects.Load.LoadGroupData;
 using System.Collections.Generic;
 
 namespace Pangolin.DataTypes
@@ -268,11 +268,11 @@ namespace Pangolin.DataTypes
                     Access = Grasshopper.Kernel.GH_ParamAccess.item
                 }));
 
-            // Percentile80 is the value this parameter starts with until an input sets something
+            // Psi.2.1 is the value this parameter starts with until an input sets something
             // else.
             parameters.Add(new NorroRexPropertyParameter(
                 typeof(Fire).GetProperty(nameof(Fire.FireCombinationFacQ1)!),
-                new EnumParam<eFireCombinationFacQ1>(defaultVal: eFireCombinationFacQ1.Percentile80)
+                new EnumParam<eFireCombinationFacQ1>(defaultValue: eFireCombinationFacQ1.LG_FIRE_Psi21Q1)
                 {
                     Name = Pangolin.Resources.Strings.Loads.LoadGroup.FireCombinationFacQ1_Name,
                     NickName = Pangolin.Resources.Strings.Loads.LoadGroup.FireCombinationFacQ1_NickName,

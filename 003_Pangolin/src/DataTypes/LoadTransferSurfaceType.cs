@@ -68,10 +68,10 @@ namespace Pangolin.DataTypes
                 })
             );
 
-            // AreaDivision is the value used when the input is left unset.
+            // DisMethodUniform (area division) is the value used when the input is left unset.
             parameterList.Add(new NorroRexPropertyParameter(
                 typeof(LoadTransferSurface).GetProperty("DistributionMethod"),
-                new EnumParam<eDistMethod>(DalraVan.Constants.eDistMethod.AreaDivision)
+                new EnumParam<eDistMethod>(DalraVan.Constants.eDistMethod.DisMethodUniform)
                 {
                     Name = LTS.DistributionMethod_Name,
                     NickName = LTS.DistributionMethod_NickName,
@@ -80,10 +80,10 @@ namespace Pangolin.DataTypes
                 })
             );
 
-            // DoNotDefine is the value used when the input is left unset.
+            // ByPlane (beams not defined one by one) is the value used when the input is left unset.
             parameterList.Add(new NorroRexPropertyParameter(
                 typeof(LoadTransferSurface).GetProperty("BeamDefType"),
-                new EnumParam<eBeamDefType>(DalraVan.Constants.eBeamDefType.DoNotDefine)
+                new EnumParam<eBeamDefType>(DalraVan.Constants.eBeamDefType.ByPlane)
                 {
                     Name = LTS.BeamDefType_Name,
                     NickName = LTS.BeamDefType_NickName,

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Pangolin.DataTypes.Prop3D;
 using NorroRex;
 using Grasshopper.Kernel;
-using DalraVan.Materials;
 using DalraVan.ModelObjects.General;
 using DalraVan;
 using Pangolin.DataTypes.Calculation.Analysis;
@@ -33,8 +31,8 @@ namespace Pangolin.DataTypes
             parameters.Add(new NorroRexPropertyParameter(typeof(ModelPortion).GetProperty("Name"), new Grasshopper.Kernel.Parameters.Param_String() { Name = Resources.Strings.General.ModelPortion.Name_Name, NickName = Resources.Strings.General.ModelPortion.Name_NickName, Description = Resources.Strings.General.ModelPortion.Name_Description, Access = GH_ParamAccess.item }));
             parameters.Add(new NorroRexPropertyParameter(typeof(ModelPortion).GetProperty("Visible"), new Grasshopper.Kernel.Parameters.Param_Boolean() { Name = Resources.Strings.General.ModelPortion.Visible_Name, NickName = Resources.Strings.General.ModelPortion.Visible_NickName, Description = Resources.Strings.General.ModelPortion.Visible_Description, Access = GH_ParamAccess.item }));
             parameters.Add(new NorroRexPropertyParameter(typeof(ModelPortion).GetProperty("Items"), new CSModelObjectParam() { Name = Resources.Strings.General.ModelPortion.Items_Name, NickName = Resources.Strings.General.ModelPortion.Items_NickName, Description = Resources.Strings.General.ModelPortion.Items_Description, Access = GH_ParamAccess.list }));
-            // The enum parameter is built with corner as its default frame corner type.
-            parameters.Add(new NorroRexPropertyParameter(typeof(ModelPortion).GetProperty("CornerType"), new EnumParam<FrameCornerType>(FrameCornerType.corner) { Name = Resources.Strings.General.ModelPortion.CornerType_Name, NickName = Resources.Strings.General.ModelPortion.CornerType_NickName, Description = Resources.Strings.General.ModelPortion.CornerType_Description, Access = GH_ParamAccess.item }));
+            // The enum parameter is built with Warping_NotSet as its default frame corner type.
+            parameters.Add(new NorroRexPropertyParameter(typeof(ModelPortion).GetProperty("CornerType"), new EnumParam<FrameCornerType>(FrameCornerType.Warping_NotSet) { Name = Resources.Strings.General.ModelPortion.CornerType_Name, NickName = Resources.Strings.General.ModelPortion.CornerType_NickName, Description = Resources.Strings.General.ModelPortion.CornerType_Description, Access = GH_ParamAccess.item }));
             return parameters;
         }
 

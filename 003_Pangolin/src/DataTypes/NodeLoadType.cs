@@ -136,7 +136,7 @@ namespace Pangolin.DataTypes
                     }),
                 new NorroRexPropertyParameter(
                     typeof(NodeLoad).GetProperty(nameof(NodeLoad.EccType)),
-                    new EnumParam<eEccType>(eEccType.Center)
+                    new EnumParam<eEccType>(eEccType.EccType_C)
                     {
                         Name = Strings.Loads.NodeLoad.EccType_Name,
                         NickName = Strings.Loads.NodeLoad.EccType_NickName,
@@ -170,7 +170,7 @@ namespace Pangolin.DataTypes
         {
             public BoundingBox BoundingBox;
 
-            public IEnumerable<Line> Shafts => shafts;
+            public IReadOnlyList<Line> Shafts => shafts;
             public IReadOnlyList<Line> MomentShafts => momentShafts;
             public IReadOnlyList<Arc> Arcs => arcs;
 

@@ -1,6 +1,5 @@
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
-using Pangolin.Attributes;
 using Pangolin.DataTypes.General;
 using Pangolin.Parameters;
 using Rhino.Display;

@@ -9,6 +9,8 @@ using DalraVan.CsMath;
 using DalraVan.ModelObjects.Load;
 using DalraVan.ModelObjects.Structural;
 using Arc = Rhino.Geometry.Arc;
+using Transform = Rhino.Geometry.Transform;
+using BoundingBox = Rhino.Geometry.BoundingBox;
 
 namespace Pangolin.DataTypes;
 

@@ -3,7 +3,6 @@ using Grasshopper.Kernel.Types;
 using Pangolin.Parameters;
 using static Pangolin.Resources.Strings.Loads.Pretension;
 using DalraVan.CsMath;
-using DalraVan.Loads;
 using DalraVan.ModelObjects;
 using DalraVan.ModelObjects.Load;
 using DalraVan.ModelObjects.Structural;
@@ -90,13 +89,13 @@ public class PretensionType : BaseCSLoadType<Pretension>
             Point3D point = Point3D.GlobalOrigo;
             // The preview point is the beam edge at parameter 0.5; a null value, beam or edge, or
             // a failed evaluation, skips drawing.
-            if (!Value?.Beam?.Edge?.EvaluateEdgeAtParameter(ref point, 0.5) ?? true)
+            if (!Value?.Beam?.Edge?.EvaluateEdgeAtParameter(out point, 0.5) ?? true)
                 return;
 
             Plane globalXy = Plane.GlobalXY;
             // The local plane at that point supplies the beam axis (X) used for the arrows and the
             // offset (Z) used for the label.
-            if (!Value?.Beam?.GetLocalCoordinateSystemAtPoint(ref globalXy, point) ?? true)
+            if (!Value?.Beam?.GetLocalCoordinateSystemAtPoint(out globalXy, point) ?? true)
                 return;
 
             // Both arrows end at the evaluated point and start on opposite sides along local X, so

@@ -1,7 +1,7 @@
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
-using DalraVan.ModelObjects.Sections.SectionBank;
+using static DalraVan.ModelObjects.Sections.SectionBank;
 using SectionPreviewResource = Pangolin.Resources.Strings.Struct.SectionPreview;
 
 

@@ -226,46 +226,46 @@ namespace Pangolin.DataTypes
 
             switch (eEccType)
             {
-                case eEccType.eSectionCenter:
+                case eEccType.EccType_C:
                     eccX = areaMassProperties.Centroid.X;
                     eccY = areaMassProperties.Centroid.Y;
                     break;
 
-                case eEccType.eBottomLeft:
+                case eEccType.EccType_BL:
                     eccX = boundingbox.Min.X;
                     eccY = boundingbox.Min.Y;
                     break;
-                case eEccType.eBottomCenter:
+                case eEccType.EccType_BM:
                     eccX = boundingbox.Center.X;
                     eccY = boundingbox.Min.Y;
                     break;
-                case eEccType.eBottomRight:
+                case eEccType.EccType_BR:
                     eccX = boundingbox.Max.X;
                     eccY = boundingbox.Min.Y;
                     break;
 
-                case eEccType.eCenterLeft:
+                case eEccType.EccType_ML:
                     eccX = boundingbox.Min.X;
                     eccY = boundingbox.Center.Y;
                     break;
-                case eEccType.eCenter:
+                case eEccType.EccType_MM:
                     eccX = boundingbox.Center.X;
                     eccY = boundingbox.Center.Y;
                     break;
-                case eEccType.eCenterRight:
+                case eEccType.EccType_MR:
                     eccX = boundingbox.Max.X;
                     eccY = boundingbox.Center.Y;
                     break;
 
-                case eEccType.eTopLeft:
+                case eEccType.EccType_TL:
                     eccX = boundingbox.Min.X;
                     eccY = boundingbox.Max.Y;
                     break;
-                case eEccType.eTopCenter:
+                case eEccType.EccType_TM:
                     eccX = boundingbox.Center.X;
                     eccY = boundingbox.Max.Y;
                     break;
-                case eEccType.eTopRight:
+                case eEccType.EccType_TR:
                     eccX = boundingbox.Max.X;
                     eccY = boundingbox.Max.Y;
                     break;

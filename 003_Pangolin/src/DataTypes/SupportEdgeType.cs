@@ -193,13 +193,13 @@ namespace Pangolin.DataTypes
           // replace or move this plane.
           Plane plane = new Plane(point, Value.LocalCoordinateSystem.Value.X.Vector3dToVector3d(), Value.LocalCoordinateSystem.Value.Y.Vector3dToVector3d());
 
-          if (Value.DirectionType == eDirectionType.Relative)
+          if (Value.DirectionType == eDirectionType.Local)
           {
             DalraVan.CsMath.Plane ccp = default(DalraVan.CsMath.Plane);
             // In relative mode the plane follows the edge's cross-section at this point; failing
             // to get one aborts drawing with an exception instead of silently falling back to
             // local axes.
-            if(Value.Edge.GetCrossSectionPlaneAtPoint(ref ccp, point.Point3dToPoint3d()))
+            if(Value.Edge.GetCrossSectionPlaneAtPoint(out ccp, point.Point3dToPoint3d()))
             {
               plane = new Plane(point, ccp.X.Vector3dToVector3d(), ccp.Y.Vector3dToVector3d());
             }
@@ -234,7 +234,7 @@ namespace Pangolin.DataTypes
 
             // Relative supports on beams also turn with the beam's rotation about the plane's X
             // axis, around the already offset origin.
-            if (Value.DirectionType == eDirectionType.Relative)
+            if (Value.DirectionType == eDirectionType.Local)
             {
               plane.Transform(
                 Transform.Rotation(
@@ -290,7 +290,7 @@ namespace Pangolin.DataTypes
         {
           DalraVan.CsMath.Point3D point = default(DalraVan.CsMath.Point3D);
           // Parameter 0.5 is taken as the edge's middle for the bounds.
-          Value.Edge.EvaluateEdgeAtParameter(ref point, 0.5);
+          Value.Edge.EvaluateEdgeAtParameter(out point, 0.5);
 
           return new BoundingBox(
             new Point3d[]{

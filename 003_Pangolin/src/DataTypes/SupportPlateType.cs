@@ -141,7 +141,7 @@ namespace Pangolin.DataTypes
             SupportType.DrawSupportWires(Value.Support, plane, args, false);
 
             // Origin equals the point here, so this line has zero length.
-            args.Pipeline.DrawLine(new Line(point, plane.Origin), SupportType.DisplayColor);
+            args.Pipeline.DrawLine(new Rhino.Geometry.Line(point, plane.Origin), SupportType.DisplayColor);
           }
         }
       }
@@ -183,7 +183,7 @@ namespace Pangolin.DataTypes
           return new BoundingBox(
             Value.Polygon.Edges.SelectMany(e => {
               DalraVan.CsMath.Point3D point = default(DalraVan.CsMath.Point3D);
-              e.EvaluateEdgeAtParameter(ref point, 0.5);
+              e.EvaluateEdgeAtParameter(out point, 0.5);
 
               return new Point3d[]{
                 e.StartNode.Value.Point3dToPoint3d(),

@@ -20,7 +20,7 @@ namespace Pangolin.DataTypes
     {
         /// <summary>
         /// Each entry binds a SupportPoint property, looked up by reflection, to the Grasshopper
-        /// parameter that edits it. The enum parameters default to Global and AsBeam.
+        /// parameter that edits it. The enum parameters default to Global and EccType_C.
         /// </summary>
         public static IReadOnlyList<NorroRexPropertyParameter> Parameters()
         {
@@ -65,7 +65,7 @@ namespace Pangolin.DataTypes
                 NickName = SupportPointStrings.LocalCoordinateSystem_NickName,
                 Description = SupportPointStrings.LocalCoordinateSystem_Description
             }));
-            p.Add(new NorroRexPropertyParameter(typeof(SupportPoint).GetProperty(nameof(SupportPoint.EccType)), new EnumParam<eEccType>(eEccType.AsBeam)
+            p.Add(new NorroRexPropertyParameter(typeof(SupportPoint).GetProperty(nameof(SupportPoint.EccType)), new EnumParam<eEccType>(eEccType.EccType_C)
 
             {
                 Access = GH_ParamAccess.item,
@@ -160,11 +160,11 @@ namespace Pangolin.DataTypes
                 {
                     var section = new SectionType(b.Section);
                     double Ey = 0, Ez = 0;
-                    // With AsBeam, Ey and Ez stay 0, so the symbol sits on the point itself. Any
+                    // With EccType_C (the beam axis), Ey and Ez stay 0, so the symbol sits on the point itself. Any
                     // other mode adds the corner offset, the support point's own eccentricity and
                     // the beam's eccentricity. For example, a corner offset of 0.1 plus EccY 0.02
                     // plus Eccentricity_Y 0.03 gives Ey = 0.15.
-                    if (Value.EccType != eEccType.AsBeam)
+                    if (Value.EccType != eEccType.EccType_C)
                     {
                         bGhType.TranslationBySectionCorner(Value.EccType, pointTfm, out Ey, out Ez);
                         Ey += Value.EccY + b.Eccentricity_Y;

@@ -3,7 +3,7 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Pangolin.DataTypes.General;
 using Pangolin.Parameters.EnumParameters;
-using Pangolin.Resources.Strings;
+using Struct = Pangolin.Resources.Strings.Struct;
 using Rhino.DocObjects;
 using Rhino.Geometry;
 using DalraVan.Constants;
@@ -248,7 +248,7 @@ namespace Pangolin.DataTypes
 
             // Only directions that are not Fixed get a symbol, so a fully fixed support yields an
             // empty list.
-            if (support.X_type != eReleaseType.Fixed)
+            if (support.X_type != eReleaseType.Fix)
             {
                 foreach (var crv in ReleaseCurvesX)
                 {
@@ -260,7 +260,7 @@ namespace Pangolin.DataTypes
                 }
             }
 
-            if (support.Y_type != eReleaseType.Fixed)
+            if (support.Y_type != eReleaseType.Fix)
             {
                 foreach (var crv in ReleaseCurvesY)
                 {
@@ -270,7 +270,7 @@ namespace Pangolin.DataTypes
                 }
             }
 
-            if (support.Z_type != eReleaseType.Fixed)
+            if (support.Z_type != eReleaseType.Fix)
             {
                 foreach (var crv in ReleaseCurvesZ)
                 {
@@ -280,7 +280,7 @@ namespace Pangolin.DataTypes
                 }
             }
 
-            if (support.XX_type != eReleaseType.Fixed)
+            if (support.XX_type != eReleaseType.Fix)
             {
                 foreach (var crv in ReleaseCurvesXX)
                 {
@@ -290,7 +290,7 @@ namespace Pangolin.DataTypes
                 }
             }
 
-            if (support.YY_type != eReleaseType.Fixed)
+            if (support.YY_type != eReleaseType.Fix)
             {
                 foreach (var crv in ReleaseCurvesYY)
                 {
@@ -300,7 +300,7 @@ namespace Pangolin.DataTypes
                 }
             }
 
-            if (support.ZZ_type != eReleaseType.Fixed)
+            if (support.ZZ_type != eReleaseType.Fix)
             {
                 foreach (var crv in ReleaseCurvesZZ)
                 {
@@ -310,7 +310,7 @@ namespace Pangolin.DataTypes
                 }
             }
 
-            if (support.W_type != eReleaseType.Fixed)
+            if (support.W_type != eReleaseType.Fix)
             {
                 foreach (var crv in ReleaseCurvesW)
                 {

@@ -8,7 +8,7 @@ using DalraVan.ModelObjects.Structural;
 using Plane = DalraVan.CsMath.Plane;
 using Point = Rhino.Geometry.Point;
 using static Pangolin.Resources.Strings.Param.SurfaceLoadBearingParam;
-using RenroDor;
+using BoundingBox = Rhino.Geometry.BoundingBox;
 using DalraVan.ModelObjects.Load;
 
 namespace Pangolin.DataTypes;

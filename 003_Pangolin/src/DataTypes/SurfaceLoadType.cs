@@ -17,6 +17,10 @@ using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.Load;
 using SurfaceLoad = Pangolin.Resources.Strings.Loads.SurfaceLoad;
 using SurfaceLoadModel = DalraVan.ModelObjects.Load.SurfaceLoad;
+using Plane = Rhino.Geometry.Plane;
+using Transform = Rhino.Geometry.Transform;
+using BoundingBox = Rhino.Geometry.BoundingBox;
+using Color = System.Drawing.Color;
 
 namespace Pangolin.DataTypes {
     public class SurfaceLoadType : BaseCSLoadType<SurfaceLoadModel> {
@@ -56,14 +60,14 @@ namespace Pangolin.DataTypes {
                 Description = SurfaceLoad.PolygonParam_Description,
                 Access = GH_ParamAccess.item
             }));
-            parameters.Add(new NorroRexPropertyParameter(typeof(SurfaceLoadModel).GetProperty(nameof(SurfaceLoadModel.DirectionType))!, new EnumParam<eDirectionType>()
+            parameters.Add(new NorroRexPropertyParameter(typeof(SurfaceLoadModel).GetProperty(nameof(SurfaceLoadModel.DirectionType))!, new EnumParam<eDirectionType>(eDirectionType.Global)
             {
                 Name = SurfaceLoad.DirectionType_Name,
                 NickName = SurfaceLoad.DirectionType_NickName,
                 Description = SurfaceLoad.DirectionType_Description,
                 Access = GH_ParamAccess.item
             }));
-            parameters.Add(new NorroRexPropertyParameter(typeof(SurfaceLoadModel).GetProperty(nameof(SurfaceLoadModel.LocalCoordinateSystem))!, new EnumParam<eDirectionType>()
+            parameters.Add(new NorroRexPropertyParameter(typeof(SurfaceLoadModel).GetProperty(nameof(SurfaceLoadModel.LocalCoordinateSystem))!, new EnumParam<eDirectionType>(eDirectionType.Global)
             {
                 Name = SurfaceLoad.LocalCoordinateSystem_Name,
                 NickName = SurfaceLoad.LocalCoordinateSystem_NickName,
@@ -134,14 +138,14 @@ namespace Pangolin.DataTypes {
                 Description = SurfaceLoad.PolygonParam_Description,
                 Access = GH_ParamAccess.item
             }));
-            parameters.Add(new NorroRexPropertyParameter(typeof(LinearSurfaceLoad).GetProperty(nameof(LinearSurfaceLoad.DirectionType))!, new EnumParam<eDirectionType>()
+            parameters.Add(new NorroRexPropertyParameter(typeof(LinearSurfaceLoad).GetProperty(nameof(LinearSurfaceLoad.DirectionType))!, new EnumParam<eDirectionType>(eDirectionType.Global)
             {
                 Name = SurfaceLoad.DirectionType_Name,
                 NickName = SurfaceLoad.DirectionType_NickName,
                 Description = SurfaceLoad.DirectionType_Description,
                 Access = GH_ParamAccess.item
             }));
-            parameters.Add(new NorroRexPropertyParameter(typeof(LinearSurfaceLoad).GetProperty(nameof(LinearSurfaceLoad.LocalCoordinateSystem))!, new EnumParam<eDirectionType>()
+            parameters.Add(new NorroRexPropertyParameter(typeof(LinearSurfaceLoad).GetProperty(nameof(LinearSurfaceLoad.LocalCoordinateSystem))!, new EnumParam<eDirectionType>(eDirectionType.Global)
             {
                 Name = SurfaceLoad.LocalCoordinateSystem_Name,
                 NickName = SurfaceLoad.LocalCoordinateSystem_NickName,
@@ -473,7 +477,7 @@ namespace Pangolin.DataTypes {
                     // the load varies only across it. Y mirrors this with the X axis. Custom takes
                     // the three offset points as they stand.
                     switch( load.Distribution ) {
-                        case eLinearityDirection.X:
+                        case eLinearityDirection.Local_X:
                             var d1 = new Plane(p1, plane.YAxis);
                             var newP2 = d1.ClosestPoint(p2);
                             // The distance p1 to newP2 only serves to place the third point away
@@ -481,13 +485,13 @@ namespace Pangolin.DataTypes {
                             var newP3 = p1 + plane.YAxis * (p1 - newP2).Length;
                             loadPlane = new Plane(p1, newP2, newP3);
                             break;
-                        case eLinearityDirection.Y:
+                        case eLinearityDirection.Local_Y:
                             var d2 = new Plane(p1, plane.XAxis);
                             var newP2_2 = d2.ClosestPoint(p2);
                             var newP3_2 = p1 + plane.XAxis * (p1 - newP2_2).Length;
                             loadPlane = new Plane(p1, newP2_2, newP3_2);
                             break;
-                        case eLinearityDirection.Custom:
+                        case eLinearityDirection.CustomPlaneBy3Pts:
                             p1 = (load.Point1 + normal * -load.Load1 * GetDisplayMultiplier()).GetValueOrDefault().Point3dToPoint3d();
                             p2 = (load.Point2 + normal * -load.Load2 * GetDisplayMultiplier()).GetValueOrDefault().Point3dToPoint3d();
                             p3 = (load.Point3 + normal * -load.Load3 * GetDisplayMultiplier()).GetValueOrDefault().Point3dToPoint3d();

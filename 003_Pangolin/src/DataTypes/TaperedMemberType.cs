@@ -2,11 +2,10 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Pangolin.Parameters.EnumParameters;
-using Pangolin.Parameters.DoubleParameters;
 using System.Collections.Generic;
 using DalraVan.ModelObjects.Structural;
 using DalraVan.Constants;
-using Pangolin.Resources.Strings;
+using Struct = Pangolin.Resources.Strings.Struct;
 using Rhino.Geometry;
 using Pangolin.DataTypes.General;
 
@@ -72,11 +71,11 @@ public class TaperedMemberType : BaseCSType<TaperedMember>
             ));
 
 
-        // Unlike Format, this input starts at an explicit member, TaperedEccAdjustment.d, not at
+        // Unlike Format, this input starts at an explicit member, TaperedEccAdjustment.SecOriginal, not at
         // the enum's zero value.
         propertyParameters.Add(new NorroRexPropertyParameter(
                 typeof(TaperedMember).GetProperty(nameof(TaperedMember.EccentricityAdjustment)),
-                new EnumParam<TaperedEccAdjustment>(TaperedEccAdjustment.d)
+                new EnumParam<TaperedEccAdjustment>(TaperedEccAdjustment.SecOriginal)
                 {
                     Name = Struct.TaperedMember.EccAdjustment_Name,
                     NickName = Struct.TaperedMember.EccAdjustment_NickName,

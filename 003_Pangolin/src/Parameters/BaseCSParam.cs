@@ -4,7 +4,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using Pangolin.DataTypes;
-using Pangolin.GH_Util;
 using Pangolin.Util;
 using DalraVan.ModelObjects.General;
 

@@ -1,6 +1,5 @@
 using Grasshopper.Kernel;
 using Pangolin.DataTypes;
-using Pangolin.GH_Util;
 using DalraVan.ModelObjects.Structural;
 using Rhino.Geometry;
 

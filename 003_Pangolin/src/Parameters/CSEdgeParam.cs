@@ -1,6 +1,5 @@
 using Grasshopper.Kernel;
 using Pangolin.DataTypes;
-using Pangolin.GH_Util;
 using Pangolin.Resources.Strings.Struct;
 using DalraVan.ModelObjects.Geometry;
 using Rhino.Geometry;

@@ -1,6 +1,6 @@
 using Grasshopper.Kernel;
 using Pangolin.DataTypes;
-using DalraVan.ModelObjects.Load.LoadGroupData;
+using static DalraVan.ModelObjects.Load.LoadGroupData;
 
 namespace Pangolin.Parameters;
 

@@ -1,6 +1,5 @@
 using Grasshopper.Kernel;
 using Pangolin.DataTypes;
-using Pangolin.GH_Util;
 using Pangolin.Resources.Strings.Loads;
 using DalraVan.ModelObjects.Load;
 using Rhino.Geometry;

@@ -1,11 +1,9 @@
 using Grasshopper.Kernel;
 using Pangolin.DataTypes;
-using Pangolin.GH_Util;
 using Pangolin.Resources.Strings.Param;
 using DalraVan.ModelObjects.Geometry;
 
 using Rhino.Geometry;
-using Pangolin.Util.Debug;
 using DalraVan.ModelObjects.General;
 
 namespace Pangolin.Parameters;

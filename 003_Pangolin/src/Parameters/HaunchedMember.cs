@@ -9,12 +9,10 @@ using Grasshopper.GUI.HTML;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
-using Grasshopper.Utility;
 using Rhino.DocObjects;
 using Rhino.Geometry;
 using Pangolin.Resources.Strings.Struct;
 using Pangolin.DataTypes;
-using DalraVan.ModelObjects.Structural;
 
 namespace Pangolin.Parameters
 {

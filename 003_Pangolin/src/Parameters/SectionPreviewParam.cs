@@ -1,14 +1,12 @@
 using System;
 using System.Drawing;
 using Grasshopper.Kernel;
-using Grasshopper.Utility.Extension;
 using Rhino.DocObjects;
 using Rhino.Geometry;
 using Rhino.Display;
 using GH_IO.Serialization;
 using Grasshopper.Kernel.Types;
 using Rhino.Collections;
-using RenroDor;
 using Pangolin.Resources.Strings.Struct;
 using Pangolin.DataTypes;
 

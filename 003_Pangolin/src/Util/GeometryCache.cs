@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Text;
-using static Pangolin.Resources.Strings.Section.Section;
 
 namespace Pangolin.Util
 {
@@ -65,11 +64,11 @@ namespace Pangolin.Util
 		/// <summary>
 		/// Gets the TaperedSection of a TaperedMember object
 		/// </summary>
-		public static bool TryGetModifiedSectionCached(this TaperedMember tapering, [NotNullWhen(true)] out Section? section, float parameter)
+		public static bool TryGetModifiedSectionCached(this TaperedMember tapering, out Section? section, float parameter = 0)
 		{
 			// The key needs the section macro data; without a macro the method returns false and
 			// nothing is cached.
-			var sectionMacro = tapering.Beam?.Section?.GetBackRefHoldersWhere<SectionMacro>(DalraVan.ModelObjects.General.eReferenceType.SECTION)
+			var sectionMacro = tapering.Beam?.Section?.GetBackRefHoldersWhere<SectionMacro>(DalraVan.ModelObjects.General.eReferenceType.eOwnedBy)
 							?.FirstOrDefault();
 			var sectionMacroData = sectionMacro?.Data;
 			if (sectionMacroData != null)

@@ -1,6 +1,6 @@
 #nullable enable
 using NorroRex.Serialization;
-using RenroDor.Connection;
+using DalraVan.Connection;
 using Grasshopper.Kernel;
 using Rhino;
 using DalraVan.IO;
@@ -203,7 +203,7 @@ namespace Pangolin.Util
             #endregion
 
             #region IO
-            ElrofenIOHandler.Save(model, path, png, duplicateGuidHandler: duplicateGuidHandler);
+            ElrofenIOHandler.Save(model, path, png, differentObjsSameGuidHandler: duplicateGuidHandler);
             #endregion
         }
 

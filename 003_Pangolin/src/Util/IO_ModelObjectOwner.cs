@@ -1,4 +1,3 @@
-using DalraVan.ModelObjects.Elements1d;
 using DalraVan.ModelObjects.General;
 using System.Collections.Generic;
 using System.ComponentModel.Design;

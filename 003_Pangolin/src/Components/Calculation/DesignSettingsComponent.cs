@@ -50,7 +50,7 @@ namespace Pangolin.Components.Calculation
                     Strings.LoadCombination_Description, GH_ParamAccess.list);
             paramIndex++;
 
-            AddEnumParam<DesignOrder>(pManager, paramIndex, "CalcOrder", "O", "Calculation order", GH_ParamAccess.item);
+            AddEnumParam<DesignOrder>(pManager, paramIndex, "CalcOrder", "O", "Calculation order", GH_ParamAccess.item, DesignOrder.DesignSettings_FirstOrder);
             paramIndex++;
 
             pManager.AddParameter(new ModelPortionParam(),
@@ -78,11 +78,11 @@ namespace Pangolin.Components.Calculation
                     Strings.BucklingPortion_Description, GH_ParamAccess.item);
             pManager[paramIndex].Optional = true;
             paramIndex++;
-            AddEnumParam<BucklingFactor>(pManager, paramIndex, bucklingFactorParamName, Strings.BucklingFactor_NickName, Strings.BucklingFactor_Description, GH_ParamAccess.item);
+            AddEnumParam<BucklingFactor>(pManager, paramIndex, bucklingFactorParamName, Strings.BucklingFactor_NickName, Strings.BucklingFactor_Description, GH_ParamAccess.item, BucklingFactor.Auto);
             paramIndex++;
-            AddEnumParam<KhiReductionFactor>(pManager, paramIndex, khiParamName, Strings.KhiParam_NickName, Strings.KhiParam_Description, GH_ParamAccess.item);
+            AddEnumParam<KhiReductionFactor>(pManager, paramIndex, khiParamName, Strings.KhiParam_NickName, Strings.KhiParam_Description, GH_ParamAccess.item, KhiReductionFactor.SmallerBetween_Khi_KhiLT);
             paramIndex++;
-            AddEnumParam<AlphaUltKFactor>(pManager, paramIndex, alphaUltParamName, Strings.AlphaUlt_NickName, Strings.AlphaUlt_Description, GH_ParamAccess.item);
+            AddEnumParam<AlphaUltKFactor>(pManager, paramIndex, alphaUltParamName, Strings.AlphaUlt_NickName, Strings.AlphaUlt_Description, GH_ParamAccess.item, AlphaUltKFactor.SmallestPerBeam);
             paramIndex++;
             pManager.AddBooleanParameter(Strings.ColdFormedChecks_Name, Strings.ColdFormedChecks_NickName,
                 Strings.ColdFormedChecks_Description,

@@ -9,20 +9,14 @@ using System.Collections.Generic;
 using DalraVan.ModelObjects.Material;
 using DalraVan.ModelObjects.Sections;
 using DalraVan.ModelObjects.General.Portions;
-using DalraVan.ModelObjects.Load.LoadGroupData;
-using DalraVan.ModelObjects.Load.LoadGroupInteractions;
+using static DalraVan.ModelObjects.Load.LoadGroupData;
 using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.Result;
-using NorroRex.Database;
 using Grasshopper.Kernel.Types;
 using Pangolin.DataTypes;
 using Rhino.Geometry;
 using DalraVan.ModelObjects.Calculation.Analysis;
-using DalraVan.Serialization.Writers;
 using NorroRex.ModelObjects.Sections;
-using DalraVan.ModelObjects.Calculation.Checks;
-using DalraVan.ModelObjects.Lists;
-using DalraVan.ModelObjects.Calculation.Inputs.LoadCaseDefinitions;
 using Line = DalraVan.ModelObjects.Geometry.Line;
 using Arc = DalraVan.ModelObjects.Geometry.Arc;
 
@@ -163,7 +157,7 @@ namespace Pangolin.Components.Deconstruct
 
                 // Each macro that refers back to this section through a Section reference adds one
                 // string, so a section with no such macros gives an empty list.
-                var macros = Section.GetBackRefHoldersWhere<SectionMacro>(eReferenceType.Section);
+                var macros = Section.GetBackRefHoldersWhere<SectionMacro>(eReferenceType.eOwnedBy);
 
                 foreach (SectionMacro macro in macros)
                 {

@@ -6,9 +6,8 @@ using Pangolin.Parameters;
 using Rhino.Geometry;
 using DalraVan.ModelObjects;
 using DalraVan.ModelObjects.General;
-using DalraVan.ModelObjects.Load.LoadGroupData;
+using static DalraVan.ModelObjects.Load.LoadGroupData;
 using DalraVan.ModelObjects.Structural;
-using DalraVan.ModelObjects.Structural.Supports;
 using Pangolin.Components.General;
 
 namespace Pangolin.Components.Load;

@@ -5,7 +5,7 @@ using Grasshopper.Kernel.Types;
 using Pangolin.DataTypes;
 using Pangolin.Parameters;
 using DalraVan.ModelObjects;
-using DalraVan.ModelObjects.Load.LoadGroupData;
+using static DalraVan.ModelObjects.Load.LoadGroupData;
 using Pangolin.Components.General;
 using LoadGroupStrings = Pangolin.Resources.Strings.Loads.LoadGroup;
 

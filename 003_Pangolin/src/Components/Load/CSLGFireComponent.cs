@@ -6,7 +6,7 @@ using Pangolin.Parameters;
 using Pangolin.Properties;
 using LoadGroup = Pangolin.Resources.Strings.Loads.LoadGroup;
 using DalraVan.Constants;
-using DalraVan.ModelObjects.Load.LoadGroupData;
+using static DalraVan.ModelObjects.Load.LoadGroupData;
 using System;
 using System.Drawing;
 
@@ -21,7 +21,7 @@ namespace Pangolin.Components.Load
         {
         }
 
-        protected override Bitmap Icon => Resources.LoadGroupFireComponent;
+        protected override Bitmap Icon => Properties.Resources.LoadGroupFireComponent;
 
         public override GH_Exposure Exposure => GH_Exposure.tertiary;
 
@@ -35,7 +35,7 @@ namespace Pangolin.Components.Load
 
             // The enum input takes index i, which is 1 here, so its solve-time read must be the
             // second one.
-            AddEnumParam<eFireCombinationFacQ1>(pManager, i, "Q1 factor", "Q", "Factor for representative value of Q1 variable action.", GH_ParamAccess.item, eFireCombinationFacQ1.Rare);
+            AddEnumParam<eFireCombinationFacQ1>(pManager, i, "Q1 factor", "Q", "Factor for representative value of Q1 variable action.", GH_ParamAccess.item, eFireCombinationFacQ1.LG_FIRE_Psi11Q1);
             i++;
 
             pManager.AddBooleanParameter("FireExpansion", "FE", "Consider indirect actions caused by thermal expansion", GH_ParamAccess.item, false);

@@ -4,7 +4,7 @@ using Pangolin.DataTypes;
 using Pangolin.Parameters;
 using Pangolin.Properties;
 using LoadGroup = Pangolin.Resources.Strings.Loads.LoadGroup;
-using DalraVan.ModelObjects.Load.LoadGroupData;
+using static DalraVan.ModelObjects.Load.LoadGroupData;
 using System;
 using System.Drawing;
 
@@ -19,7 +19,7 @@ namespace Pangolin.Components.Load
         public CSLGMeteorologicalComponent() : base(LoadGroup.CSLGMeteorologicalComponent_Name, LoadGroup.CSLGMeteorologicalComponent_Nick, LoadGroup.CSLGMeteorologicalComponent_Desc, "Pangolin", "05 | Load")
         {
         }
-        protected override Bitmap Icon => Resources.LoadGroupMeteorologicalComponent;
+        protected override Bitmap Icon => Properties.Resources.LoadGroupMeteorologicalComponent;
 
         public override GH_Exposure Exposure => GH_Exposure.tertiary;
 

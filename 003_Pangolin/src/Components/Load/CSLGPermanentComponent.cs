@@ -5,7 +5,7 @@ using Pangolin.DataTypes;
 using Pangolin.Parameters;
 using Pangolin.Properties;
 using LoadGroup = Pangolin.Resources.Strings.Loads.LoadGroup;
-using DalraVan.ModelObjects.Load.LoadGroupData;
+using static DalraVan.ModelObjects.Load.LoadGroupData;
 using System;
 using System.Drawing;
 
@@ -20,7 +20,7 @@ namespace Pangolin.Components.Load
         {
         }
 
-        protected override Bitmap Icon => Resources.LoadGroupPermanentComponent;
+        protected override Bitmap Icon => Properties.Resources.LoadGroupPermanentComponent;
 
         public override GH_Exposure Exposure => GH_Exposure.tertiary;
 

@@ -4,7 +4,7 @@ using Pangolin.DataTypes;
 using Pangolin.Parameters;
 using Pangolin.Properties;
 using LoadGroup = Pangolin.Resources.Strings.Loads.LoadGroup;
-using DalraVan.ModelObjects.Load.LoadGroupData;
+using static DalraVan.ModelObjects.Load.LoadGroupData;
 using System;
 using System.Drawing;
 
@@ -19,7 +19,7 @@ namespace Pangolin.Components.Load
         {
         }
 
-        protected override Bitmap Icon => Resources.LoadGroupSnowComponent;
+        protected override Bitmap Icon => Properties.Resources.LoadGroupSnowComponent;
 
         public override Guid ComponentGuid => new ("1161d64e-640e-4c9c-a38c-f74845af46de");
 

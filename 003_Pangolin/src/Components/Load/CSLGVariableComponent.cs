@@ -4,7 +4,7 @@ using Pangolin.DataTypes;
 using Pangolin.Parameters;
 using Pangolin.Properties;
 using LoadGroup = Pangolin.Resources.Strings.Loads.LoadGroup;
-using DalraVan.ModelObjects.Load.LoadGroupData;
+using static DalraVan.ModelObjects.Load.LoadGroupData;
 using System;
 using System.Drawing;
 
@@ -20,7 +20,7 @@ namespace Pangolin.Components.Load
         {
         }
 
-        protected override Bitmap Icon => Resources.LoadGroupVariableComponent;
+        protected override Bitmap Icon => Properties.Resources.LoadGroupVariableComponent;
 
         public override Guid ComponentGuid => new ("ca12b183-ae6c-4fc4-bfe8-8d56158068a0");
 

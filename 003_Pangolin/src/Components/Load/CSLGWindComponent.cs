@@ -4,7 +4,7 @@ using Pangolin.DataTypes;
 using Pangolin.Parameters;
 using Pangolin.Properties;
 using LoadGroup = Pangolin.Resources.Strings.Loads.LoadGroup;
-using DalraVan.ModelObjects.Load.LoadGroupData;
+using static DalraVan.ModelObjects.Load.LoadGroupData;
 using System;
 using System.Drawing;
 
@@ -19,7 +19,7 @@ namespace Pangolin.Components.Load
         {
         }
 
-        protected override Bitmap Icon => Resources.LoadGroupWindComponent;
+        protected override Bitmap Icon => Properties.Resources.LoadGroupWindComponent;
 
         public override Guid ComponentGuid => new ("4b12bb5a-5941-4c9d-a214-9fe8c1e31cac");
 

@@ -6,6 +6,8 @@ using Rhino.Geometry;
 using Pangolin.DataTypes;
 using Pangolin.Parameters;
 using DalraVan;
+using Constants = DalraVan.Constants;
+using CsMath = DalraVan.CsMath;
 using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.Geometry;
 using DalraVan.ModelObjects.Load;
@@ -154,7 +156,7 @@ namespace Pangolin.Components.Load
                 "E",
                 "Type of the eccentricity, eg as measured from the beam's reference line, cross section middle point, top-left edge, etc.",
                 GH_ParamAccess.item,
-                Constants.eEccType.MiddleSection
+                Constants.eEccType.EccType_C
                 );
             count++;
             pManager.AddNumberParameter(
@@ -249,7 +251,7 @@ namespace Pangolin.Components.Load
             double pos2 = 0;
             double eccY = 0;
             double eccZ = 0;
-            Constants.eEccType eccType = Constants.eEccType.MiddleSection;
+            Constants.eEccType eccType = Constants.eEccType.EccType_C;
 
             // Reads must follow the registration order in RegisterInputParams exactly, since each
             // input is fetched by its running index.
@@ -299,11 +301,11 @@ namespace Pangolin.Components.Load
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Warning: the provided coordinate system is not taken into account, because the DirectionType is set to use the Global coordinate system. On iteration: " + DA.Iteration);
             }
-            else if (directionType == Constants.eDirectionType.Projection && coordinateSystem != Plane.Unset)
+            else if (directionType == Constants.eDirectionType.Projected && coordinateSystem != Plane.Unset)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Warning: the provided coordinate system is not taken into account, because the DirectionType is set to use Global Projection. On iteration: " + DA.Iteration);
             }
-            else if (directionType == Constants.eDirectionType.User && coordinateSystem == Plane.Unset)
+            else if (directionType == Constants.eDirectionType.UserCoordSys && coordinateSystem == Plane.Unset)
             {
                 // A User direction type with no plane falls back to WorldXY so the load can still
                 // be built, which then behaves like a global system.
@@ -352,7 +354,7 @@ namespace Pangolin.Components.Load
                         {
                             var overlappingCrv = crvs[0];
                             // Check if the curves are equal
-                            if (overlappingCrv.GeometryEquals(providedEdge.Value))
+                            if (GeometryBase.GeometryEquals(overlappingCrv, providedEdge.Value))
                             {
                                 // Everything's fine, just add the line load
                                 actionEdge = actionEdgeTypeIn.Value;
@@ -413,7 +415,7 @@ namespace Pangolin.Components.Load
                     return null;
                 }
                 // Finally, check eccentricites, because they don't apply to plates
-                if (eccY != 0 || eccZ != 0 || eccType != Constants.eEccType.MiddleSection)
+                if (eccY != 0 || eccZ != 0 || eccType != Constants.eEccType.EccType_C)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"In case of plates, the eccentricities are not taken into account. On iteration: {DA.Iteration}");
                 }
@@ -492,7 +494,7 @@ namespace Pangolin.Components.Load
             lLoad.SetOwnerGuid(InstanceGuid, true);
 
             // Set the coordinate system, if necessery
-            if (directionType == Constants.eDirectionType.User)
+            if (directionType == Constants.eDirectionType.UserCoordSys)
             {
                 // coordinateSystem was already replaced by WorldXY above for a User type with no
                 // plane, so this repeats that fallback.
@@ -503,7 +505,7 @@ namespace Pangolin.Components.Load
             // Check the correct positoning of the start and of the end
             CsMath.Point3D start = default;
             CsMath.Point3D end = default;
-            if (!lLoad.TryGetRealStartPoint(ref start) || !lLoad.TryGetRealEndPoint(ref end))
+            if (!lLoad.TryGetRealStartPoint(out start) || !lLoad.TryGetRealEndPoint(out end))
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, $"Error: invalid end positions. On iteration: {DA.Iteration}");
                 return null;

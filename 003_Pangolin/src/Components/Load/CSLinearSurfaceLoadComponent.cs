@@ -12,6 +12,7 @@ using DalraVan.Constants;
 using DalraVan.ModelObjects.Geometry;
 using DalraVan.ModelObjects.Load;
 using DalraVan.ModelObjects.Structural;
+using Plane = Rhino.Geometry.Plane;
 
 namespace Pangolin.Components.Load
 {
@@ -62,7 +63,7 @@ namespace Pangolin.Components.Load
             pManager.AddPlaneParameter("CoordinateSystem", "CS", "The coordinate system in which the load is interpreted. Note: Only taken into account if DirectionType is set to UserCoordinateSystem. The provided coordinate system will be projected so that is's Z axis is paralell with the reference polygon's normal axis..", GH_ParamAccess.item);
             pManager[i].Optional = true;
             i++;
-            AddEnumParam(pManager, i, "LoadAxis", "LA", "The axis on which the load acts.", GH_ParamAccess.item, eAxis.Z_LocalAxis);
+            AddEnumParam(pManager, i, "LoadAxis", "LA", "The axis on which the load acts.", GH_ParamAccess.item, eAxis.Z);
             i++;
             pManager.AddPointParameter("Point1", "P1", "First point where the load is specified. Note: the point will be projected onto the plane.", GH_ParamAccess.item);
             i++;
@@ -97,7 +98,7 @@ namespace Pangolin.Components.Load
             CSPolygonType outlinePolygonType = null;
             eDirectionType directionType = eDirectionType.Global;
             Plane coordinateSystem = Plane.Unset;
-            eAxis loadAxis = eAxis.Z_LocalAxis;
+            eAxis loadAxis = eAxis.Z;
             double multiplier = 0.0, q1 = 0.0, q2 = 0.0, q3 = 0.0;
             Point3d P1 = Point3d.Unset, P2 = Point3d.Unset, P3 = Point3d.Unset;
 
@@ -147,7 +148,7 @@ namespace Pangolin.Components.Load
             if (P3 != Point3d.Unset)
                 P3 = LBSPlane.ClosestPoint(P3);
 
-            eLinearityDirection distribution = eLinearityDirection.LinearInBothDirections;
+            eLinearityDirection distribution = eLinearityDirection.CustomPlaneBy3Pts;
             Point3D point1 = Adapter.Point3dToPoint3d(P1), point2 = Adapter.Point3dToPoint3d(P2);
             Point3D? point3 = null;
 
@@ -156,16 +157,16 @@ namespace Pangolin.Components.Load
             // variation along local X. Only when all three are set does point3 carry a value.
             if (P2 == Point3d.Unset)
             {
-                distribution = eLinearityDirection.OnlyLinearInY;
+                distribution = eLinearityDirection.Local_Y;
                 point2 = Adapter.Point3dToPoint3d(P3);
             }
             else if (P3 == Point3d.Unset)
-                distribution = eLinearityDirection.OnlyLinearInX;
+                distribution = eLinearityDirection.Local_X;
             else
                 point3 = Adapter.Point3dToPoint3d(P3);
 
             // This check runs after the branch above. When both points are missing, that branch
-            // has already chosen OnlyLinearInY and copied the Unset P3 into point2, so it must
+            // has already chosen Local_Y and copied the Unset P3 into point2, so it must
             // stop here before that value is used.
             if (P2 == Point3d.Unset && P3 == Point3d.Unset)
             {
@@ -190,7 +191,7 @@ namespace Pangolin.Components.Load
                 return null;
             }
 
-            if (distribution == eLinearityDirection.OnlyLinearInX)
+            if (distribution == eLinearityDirection.Local_X)
             {
                 Vector3d vec = LBSPlane.XAxis;
                 // In the X-only case, the gradient is taken along local X. If P1 and P2 differ
@@ -202,7 +203,7 @@ namespace Pangolin.Components.Load
                 }
             }
 
-            if (distribution == eLinearityDirection.OnlyLinearInY)
+            if (distribution == eLinearityDirection.Local_Y)
             {
                 Vector3d vec = LBSPlane.YAxis;
                 // This is the Y-only counterpart of the check above, using P1 and P3 along local
@@ -347,7 +348,7 @@ namespace Pangolin.Components.Load
                 }
                 // This runs only after every containment check has passed, so a rejected outline
                 // is left unchanged.
-                outlinePolygon.SetLayer(LBS.Polygon, true);
+                outlinePolygon.SetLayer(LBS.Polygon.Layer, true);
             }
 
             // The coordinate system input matters only for UserCoordinateSystem. For every other
@@ -356,9 +357,9 @@ namespace Pangolin.Components.Load
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Warning: the provided coordinate system is not taken into account, because the DirectionType is set to use the structural object's local coordinate system. On iteration: " + DA.Iteration);
             else if (directionType == eDirectionType.Global && coordinateSystem != Plane.Unset)
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Warning: the provided coordinate system is not taken into account, because the DirectionType is set to use the Global coordinate system. On iteration: " + DA.Iteration);
-            else if (directionType == eDirectionType.Projection && coordinateSystem != Plane.Unset)
+            else if (directionType == eDirectionType.Projected && coordinateSystem != Plane.Unset)
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Warning: the provided coordinate system is not taken into account, because the DirectionType is set to use Global Projection. On iteration: " + DA.Iteration);
-            else if (directionType == eDirectionType.UserCoordinateSystem && coordinateSystem == Plane.Unset)
+            else if (directionType == eDirectionType.UserCoordSys && coordinateSystem == Plane.Unset)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Warning: DirectionType is set to UserCoordinateSystem, but no coordinate system was provided. Global coordinate system is substituted as a fallback. On iteration: " + DA.Iteration);
                 // Falling back to WorldXY lets the solve continue with a warning instead of
@@ -419,7 +420,7 @@ namespace Pangolin.Components.Load
             // Ownership is set on both the reuse path and the new-object path, so the next solve
             // can find this load again.
             load.SetOwnerGuid(InstanceGuid, true);
-            if (directionType == eDirectionType.UserCoordinateSystem)
+            if (directionType == eDirectionType.UserCoordSys)
             {
                 coordinateSystem = coordinateSystem == Plane.Unset ? Plane.WorldXY : coordinateSystem;
                 load.SetUserCoordinateSystem(Adapter.PlaneToPlane(coordinateSystem));

@@ -14,7 +14,6 @@ using System.Linq;
 using System;
 using System.Collections.Generic;
 using Pangolin.Resources.Strings.Loads;
-using Pangolin.Components.Calculation.Analysis;
 using LoadCombination = Pangolin.Resources.Strings.Loads.LoadCombination;
 using LoadCombinationObject = DalraVan.ModelObjects.Load.LoadCombination;
 using LoadCombinationType = DalraVan.Constants.LoadCombinationType;
@@ -56,7 +55,7 @@ namespace Pangolin.Components.Load
             j++;
             pManager.AddNumberParameter(LoadCombination.Factors_Name, LoadCombination.Factors_NickName, LoadCombination.Factors_Description, GH_ParamAccess.list);
             j++;
-            AddEnumParam(pManager, j, LoadCombination.Type_Name, LoadCombination.Type_NickName, LoadCombination.Type_Description, GH_ParamAccess.item, LoadCombinationType.Randomly_Variable);
+            AddEnumParam(pManager, j, LoadCombination.Type_Name, LoadCombination.Type_NickName, LoadCombination.Type_Description, GH_ParamAccess.item, LoadCombinationType.ULS_Other);
             j++;
             pManager.AddBooleanParameter(LoadCombination.Calculate_Name, LoadCombination.Calculate_NickName, LoadCombination.Calculate_Description, GH_ParamAccess.item, true);
             j++;
@@ -88,7 +87,7 @@ namespace Pangolin.Components.Load
             var name = "";
             var loadCases = new List<LoadCaseType>();
             var factors = new List<double>();
-            var type = LoadCombinationType.Randomly_Variable;
+            var type = LoadCombinationType.ULS_Other;
             var calculate = true;
             var firstOrder = true;
             var secondOrder = false;
@@ -157,7 +156,7 @@ namespace Pangolin.Components.Load
                 // Items that still point back at this combination are detached from both the
                 // combination and the load case, so the loop below fully rebuilds the item list
                 // from the current inputs.
-                foreach (var item in loadCombination.GetBackRefHoldersWhere<LoadCombItem>(eReferenceType.LoadCombination))
+                foreach (var item in loadCombination.GetBackRefHoldersWhere<LoadCombItem>(eReferenceType.eOwnedBy))
                 {
                     item.LoadCombination = null;
                     item.LoadCase = null;

@@ -70,7 +70,7 @@ namespace Pangolin.Components.Load
             j++;
             pManager.AddNumberParameter("Multiplier", "Mul", "Multiplication factor for the forces. Eg.: setting this to 2 is the same as doubling all the forces.", GH_ParamAccess.item, 1);
             j++;
-            AddEnumParam(pManager, j, "Eccentricity type", "E", "Type of the eccentricity, eg as measured from the beam's reference line, cross section middle point, top-left edge, etc.", GH_ParamAccess.item, eEccType.FromCrossSectionMiddlePoint);
+            AddEnumParam(pManager, j, "Eccentricity type", "E", "Type of the eccentricity, eg as measured from the beam's reference line, cross section middle point, top-left edge, etc.", GH_ParamAccess.item, eEccType.EccType_C);
             j++;
             pManager.AddNumberParameter("Eccentricity Y", "EY", "Eccentricity in Y direction.", GH_ParamAccess.item, 0);
             j++;
@@ -93,7 +93,7 @@ namespace Pangolin.Components.Load
             // These defaults are always overwritten, because a failed read aborts the solve; the
             // real defaults, such as a multiplier of 1, are set at registration.
             double fx = 0.0, fy = 0, fz = 0, mx = 0, my = 0, mz = 0, multiplier = 0, eccZ = 0, eccY = 0;
-            var eccType = eEccType.FromCrossSectionMiddlePoint;
+            var eccType = eEccType.EccType_C;
             int i = 0;
 
             // Reads follow input registration order. The optional plane at index 5 is the only
@@ -122,7 +122,7 @@ namespace Pangolin.Components.Load
             var actionPoint = gh_point.Value;
             IEdge? edge = null;
             // Precedence: Use LCS wins, then a supplied plane gives Custom, otherwise global axes.
-            var directionType = useLCS ? eDirectionType.ElementLocalAxes : (gh_coordSyst != Plane.Unset) ? eDirectionType.Custom : eDirectionType.GlobalAxes;
+            var directionType = useLCS ? eDirectionType.Local : (gh_coordSyst != Plane.Unset) ? eDirectionType.UserCoordSys : eDirectionType.Global;
             // An unset plane falls back to World XY, so coordSyst always holds a usable frame
             // before it is refined below.
             var coordSyst = Adapter.PlaneToPlane(gh_coordSyst == Plane.Unset ? Plane.WorldXY : gh_coordSyst);
@@ -136,7 +136,7 @@ namespace Pangolin.Components.Load
                 // With LCS the frame is replaced by the object's own frame at the action point; if
                 // that cannot be computed the load is rejected, and DA.Iteration names the failing
                 // iteration.
-                if (!structuralObject.GetLocalCoordinateSystemAtPoint(ref coordSyst, actionPoint.Value))
+                if (!structuralObject.GetLocalCoordinateSystemAtPoint(out coordSyst, actionPoint.Value))
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Could not calculate the local coordinate system at the specified point. Iteration: " + DA.Iteration);
                     return null;
@@ -182,7 +182,7 @@ namespace Pangolin.Components.Load
 
                 // Plates ignore eccentricity, so any value other than the defaults only produces a
                 // warning; edge stays null for plates.
-                if (eccY != 0 || eccZ != 0 || eccType != eEccType.FromCrossSectionMiddlePoint)
+                if (eccY != 0 || eccZ != 0 || eccType != eEccType.EccType_C)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "In case of plates, the eccentricities are not taken into account.");
                 }

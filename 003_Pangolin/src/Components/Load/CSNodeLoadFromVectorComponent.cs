@@ -4,7 +4,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Pangolin.Components.General;
 using Pangolin.DataTypes;
-using Pangolin.Generic;
 using Pangolin.Parameters;
 using Pangolin.Resources.Strings;
 using Pangolin.Util;
@@ -64,7 +63,7 @@ public class CSNodeLoadFromVectorComponent : CSObjectCreatorComponent<NodeLoad>
         i++;
         pManager.AddNumberParameter("Multiplier", "Mul", "Multiplication factor for the forces. Eg.: setting this to 2 is the same as doubling all the forces.", GH_ParamAccess.item, 1);
         i++;
-        AddEnumParam<DalraVan.Constants.eEccType>(pManager, i, "Eccentricity type", "E", "Type of the eccentricity, eg as measured from the beam's reference line, cross section middle point, top-left edge, etc.", GH_ParamAccess.item, DalraVan.Constants.eEccType.CentroidalAxis);
+        AddEnumParam<DalraVan.Constants.eEccType>(pManager, i, "Eccentricity type", "E", "Type of the eccentricity, eg as measured from the beam's reference line, cross section middle point, top-left edge, etc.", GH_ParamAccess.item, DalraVan.Constants.eEccType.EccType_C);
         i++;
         pManager.AddNumberParameter("Eccentricity Y", "EY", "Eccentricity in Y direction.", GH_ParamAccess.item, 0);
         i++;
@@ -90,7 +89,7 @@ public class CSNodeLoadFromVectorComponent : CSObjectCreatorComponent<NodeLoad>
         double eccZ;
         double eccY;
         double multiplier = eccZ = eccY = default;
-        DalraVan.Constants.eEccType eccType = DalraVan.Constants.eEccType.CentroidalAxis;
+        DalraVan.Constants.eEccType eccType = DalraVan.Constants.eEccType.EccType_C;
         int iter = 0;
         if (!DA.GetData(iter++, ref name)) { return null; }
         if (!DA.GetData(iter++, ref loadCase)) { return null; }
@@ -112,9 +111,9 @@ public class CSNodeLoadFromVectorComponent : CSObjectCreatorComponent<NodeLoad>
         var actPoint = actionPoint.Value;
         DalraVan.ModelObjects.Geometry.IEdge edge = null;
         // Local takes precedence over everything; an unconnected plane (still Plane.Unset) means
-        // Global, and any supplied plane means Coordinate. This choice is stored on the load
+        // Global, and any supplied plane means UserCoordSys. This choice is stored on the load
         // alongside the resolved axes.
-        var directionType = useLCS ? DalraVan.Constants.eDirectionType.Local : coordinateSystem == Plane.Unset ? DalraVan.Constants.eDirectionType.Global : DalraVan.Constants.eDirectionType.Coordinate;
+        var directionType = useLCS ? DalraVan.Constants.eDirectionType.Local : coordinateSystem == Plane.Unset ? DalraVan.Constants.eDirectionType.Global : DalraVan.Constants.eDirectionType.UserCoordSys;
 
         var lcs = Adapter.PlaneToPlane(coordinateSystem == Plane.Unset ? Plane.WorldXY : coordinateSystem);
         if (useLCS)
@@ -125,7 +124,7 @@ public class CSNodeLoadFromVectorComponent : CSObjectCreatorComponent<NodeLoad>
             }
             // In local mode the plane is replaced by the member's own system at the action point.
             // If this fails, the solve returns nothing.
-            if (!memb.GetLocalCoordinateSystemAtPoint(ref lcs, actPoint.Value))
+            if (!memb.GetLocalCoordinateSystemAtPoint(out lcs, actPoint.Value))
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, $"Could not calculate the local coordinate system at the specified point. Iteration: {DA.Iteration}");
                 return null;
@@ -164,7 +163,7 @@ public class CSNodeLoadFromVectorComponent : CSObjectCreatorComponent<NodeLoad>
             }
             // Eccentricity inputs that differ from their defaults only produce a warning for
             // plates. They are still stored on the load.
-            if (eccY != 0 || eccZ != 0 || eccType != DalraVan.Constants.eEccType.CentroidalAxis)
+            if (eccY != 0 || eccZ != 0 || eccType != DalraVan.Constants.eEccType.EccType_C)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "In case of plates, the eccentricities are not taken into account.");
             }

@@ -67,7 +67,7 @@ namespace Pangolin.Components.Load
             AddEnumParam<eDirectionType>(pManager, paramIndex,
                 "DirectionType", "DT",
                 "Load direction type: Global=global coord sys, Local=structural object's coord sys, User=provided coord sys in next param, Projection=the force is projected onto the global coordinate system (eg EN snow load).",
-                GH_ParamAccess.item, defaultToProvide: eDirectionType.Global);
+                GH_ParamAccess.item, defaultValue: eDirectionType.Global);
             paramIndex++;
 
             pManager.AddPlaneParameter("CoordinateSystem", "CS",
@@ -188,12 +188,12 @@ namespace Pangolin.Components.Load
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Remark,
                     "Warning: the provided coordinate system is not taken into account, because the DirectionType is set to use the Global coordinate system. On iteration: " + DA.Iteration);
             }
-            else if (provDirType == eDirectionType.Projection && coordinateSystem != Plane.Unset)
+            else if (provDirType == eDirectionType.Projected && coordinateSystem != Plane.Unset)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Remark,
                     "Warning: the provided coordinate system is not taken into account, because the DirectionType is set to use Global Projection. On iteration: " + DA.Iteration);
             }
-            else if (provDirType == eDirectionType.User && coordinateSystem == Plane.Unset)
+            else if (provDirType == eDirectionType.UserCoordSys && coordinateSystem == Plane.Unset)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Remark,
                     "Warning: DirectionType is set to UserCoordinateSystem, but no coordinate system was provided. Global coordinate system is substituted as a fallback. On iteration: " + DA.Iteration);
@@ -261,7 +261,7 @@ namespace Pangolin.Components.Load
             // The user coordinate system is applied after create or update, so a reused load gets
             // the current plane too. Other direction types leave whatever plane the object already
             // holds.
-            if (provDirType == eDirectionType.User)
+            if (provDirType == eDirectionType.UserCoordSys)
             {
                 // Already replaced with WorldXY in the validation branch above when unset, so this
                 // fallback only repeats that rule.
@@ -460,7 +460,7 @@ namespace Pangolin.Components.Load
 
             // After validation the outline is moved to the bearing object's polygon layer. This
             // side effect only happens when every check passes.
-            polygon.SetLayer(surfaceLoadBearingObj.Polygon);
+            polygon.SetLayer(surfaceLoadBearingObj.Polygon.Layer);
 
             return true;
         }

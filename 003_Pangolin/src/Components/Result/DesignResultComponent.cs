@@ -164,7 +164,7 @@ namespace Pangolin.Components.Result
 
       // Only results that reference the beam directly count; an empty set means the beam has not
       // been calculated, so nothing is output.
-      var designs = beam.GetBackRefHoldersWhere<BeamResult>(DalraVan.ModelObjects.General.eReferenceType.DIRECT);
+      var designs = beam.GetBackRefHoldersWhere<BeamResult>(DalraVan.ModelObjects.General.eReferenceType.eNotSet);
       if (designs.Count == 0)
       {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, $"Error: the beam has no results: {beam.InstanceGuid}");
@@ -189,7 +189,7 @@ namespace Pangolin.Components.Result
           DA.SetDataList(j++, designElement.ElementEndParameters);
           // Combinations are wrapped so they flow through the load-combination parameter type
           // declared for this output.
-          DA.SetDataList(j++, blret.Combination.Select(lc => new LoadCombinationType(lc)));
+          DA.SetDataList(j++, blret.Combination.Select(lc => new Pangolin.DataTypes.LoadCombinationType(lc)));
           DA.SetDataList(j++, blret.R_Sign);
           // Check identifiers are turned into text to match the text output; the lists are
           // expected to line up index by index with the numeric result lists.

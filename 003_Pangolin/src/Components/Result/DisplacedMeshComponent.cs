@@ -73,7 +73,7 @@ namespace Pangolin.Components.Result
 
       // The beam is found by walking back from the displacement to its load-combination result and
       // then to its beam result; a missing link at any step, or more than one holder, gives null.
-      var beam = disp.GetBackRefHoldersWhere<LoadCombinationResult>(DalraVan.ModelObjects.General.eReferenceType.DIRECT).SingleOrDefault()?.GetBackRefHoldersWhere<BeamResult>(DalraVan.ModelObjects.General.eReferenceType.DIRECT)?.SingleOrDefault()?.Beam;
+      var beam = disp.GetBackRefHoldersWhere<LoadCombinationResult>(DalraVan.ModelObjects.General.eReferenceType.eNotSet).SingleOrDefault()?.GetBackRefHoldersWhere<BeamResult>(DalraVan.ModelObjects.General.eReferenceType.eNotSet)?.SingleOrDefault()?.Beam;
       
 
       var j = 0;

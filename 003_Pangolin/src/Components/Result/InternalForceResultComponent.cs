@@ -118,7 +118,7 @@ namespace Pangolin.Components.Result
         return;
 
       // Only results that reference the beam directly count; with none, nothing is output.
-      var allResults = beam.GetBackRefHoldersWhere<BeamResult>(DalraVan.ModelObjects.General.eReferenceType.DIRECT);
+      var allResults = beam.GetBackRefHoldersWhere<BeamResult>(DalraVan.ModelObjects.General.eReferenceType.eNotSet);
       if (allResults.Count == 0)
       {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, $"Error: the beam has no results: {beam.InstanceGuid}");

@@ -1,4 +1,5 @@
 using Grasshopper;
+using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Attributes;
@@ -69,7 +70,7 @@ namespace Pangolin.Components.Structure
         {
             if (e.Button is System.Windows.Forms.MouseButtons.Left)
             {
-                if (ButtonBounds.Contains(e.CanvasLocation))
+                if (((RectangleF)ButtonBounds).Contains(e.CanvasLocation))
                 {
                     OwnerComponent.UpdateParams();
                 }

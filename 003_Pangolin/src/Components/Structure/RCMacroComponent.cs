@@ -45,7 +45,7 @@ namespace Pangolin.Components.Structure
             pManager.AddParameter(new CSConcreteParam(), "Material", "M", "NorroRex Concrete Material of section", GH_ParamAccess.item);
             paramIndex++;
             //appliedElasticity
-            this.AddEnumParam(pManager, paramIndex, appliedElasticityParamName, "AE", "Applied expected value of elasticity modulus", GH_ParamAccess.item, AppliedElasticity.Characteristic);
+            this.AddEnumParam(pManager, paramIndex, appliedElasticityParamName, "AE", "Applied expected value of elasticity modulus", GH_ParamAccess.item, AppliedElasticity.ElasticMod_Ecm);
             paramIndex++;
             //creepRatio
             pManager.AddNumberParameter("CreepRatio", "CR", "Creep ratio (fi.ef) for calculating Effective Elastic modulus", GH_ParamAccess.item, 2);
@@ -158,7 +158,7 @@ namespace Pangolin.Components.Structure
                 {
                     throw new Exception("Component instance-object owner object GUID mismatch!");
                 }
-                s = ownedCSObjects[modifyIndex++];
+                s = (Section)ownedCSObjects[modifyIndex++];
                 if (sectionMacro is IRCSelfBuild rcSectionMacro)
                 {
                     // The creep ratio is narrowed to float, so double precision beyond float range

@@ -1,6 +1,5 @@
 using Grasshopper.Kernel;
 using DalraVan.ModelObjects.General;
-using DalraVan.ModelObjects.Structure;
 using System.Reflection;
 
 namespace Pangolin.DataTypes.General

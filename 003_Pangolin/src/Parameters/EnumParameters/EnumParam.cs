@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
-using Pangolin.DataTypes.Misc;
 
 namespace Pangolin.Parameters.EnumParameters
 {

@@ -2,8 +2,6 @@ using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
-using Grasshopper.Utility;
-using Grasshopper.Utility.Extension;
 using Pangolin.DataTypes.General;
 using Pangolin.Resources.Strings.General;
 using Rhino.Geometry;
@@ -14,7 +12,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using static Pangolin.Resources.Strings.General.NorrorexModel;
-using Pangolin.All;
 
 namespace Pangolin.Parameters.General
 {

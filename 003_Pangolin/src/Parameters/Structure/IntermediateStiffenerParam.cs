@@ -2,7 +2,6 @@ using System;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using Pangolin.Resources.Strings.Struct;
-using RenroDor;
 using Pangolin.DataTypes.Structure;
 using DalraVan.ModelObjects.Structural;
 

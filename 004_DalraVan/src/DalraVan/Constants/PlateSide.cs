@@ -7,6 +7,7 @@ namespace DalraVan.Constants
     {
         INVALID = -1,
         Left = 1,
-        Right = 2
+        Right = 2,
+        Center = 3
     }
 }

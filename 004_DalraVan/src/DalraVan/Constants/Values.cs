@@ -20,6 +20,10 @@ namespace DalraVan.Constants
         public static readonly double EPS_LINE = 2;
         public static readonly string NumericFormat = "N2";
         /// <summary>
+        /// Text height of preview labels (as the plate temperature label uses).
+        /// </summary>
+        public const double LabelFontSize = 12;
+        /// <summary>
         /// Used as the owner when no other owner is given.
         /// </summary>
         public static readonly Guid DefaultOwner = Guid.Parse("037221d1-0e44-4da2-8c23-6795207e0e6b");

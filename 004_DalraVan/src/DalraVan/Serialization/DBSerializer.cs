@@ -59,6 +59,7 @@ namespace DalraVan.Serialization
         private readonly Dictionary<Guid, ISerializable> bufferedObjects = new Dictionary<Guid, ISerializable>();
         private readonly CSDBSchemaParser schemaParser = new CSDBSchemaParser(DynamicTypeName);
         private readonly HashSet<Type> typesInSchema = new HashSet<Type>();
+        private bool schemaOnly;
 
         public DBSerializer()
         {
@@ -90,8 +91,17 @@ namespace DalraVan.Serialization
         /// </summary>
         public void WriteSchema(Stream stream, bool prefixed)
         {
-            foreach (var sample in samples.Value)
-                AddToSchema(sample);
+            // The samples go through their own Serialize, which picks what is written for them.
+            schemaOnly = true;
+            try
+            {
+                foreach (var sample in samples.Value)
+                    sample.Serialize(this);
+            }
+            finally
+            {
+                schemaOnly = false;
+            }
             var bytes = ElroFenFile.Encoding.GetBytes(schemaParser.Schema.ToJSON().ToString(2));
             if (prefixed)
                 MessageHelper.WriteMessageToStream(stream, writer => writer.Write(bytes));
@@ -118,6 +128,11 @@ namespace DalraVan.Serialization
         {
             if (obj == null)
                 return;
+            if (schemaOnly)
+            {
+                AddToSchema(obj);
+                return;
+            }
             if (bufferedObjects.TryGetValue(obj.InstanceGuid, out var buffered))
             {
                 if (!ReferenceEquals(buffered, obj))
@@ -172,15 +187,15 @@ namespace DalraVan.Serialization
         #endregion
 
         #region attribute helpers
-        private static void Begin(ICSDBWriter w, int typeId, ModelObject obj, Guid owner)
+        private void Begin(ICSDBWriter w, int typeId, ModelObject obj)
         {
             // The type id is the INVALID_ATTR int that starts every object.
             w.SerializeAttr(A.INVALID_ATTR.ToString(), AttrValueType.eINT, typeId);
             w.SerializeAttr(A.InstanceGuid.ToString(), AttrValueType.eGUID, obj.InstanceGuid);
-            w.SerializeAttr(A.OwnerGuid.ToString(), AttrValueType.eGUID, owner);
+            w.SerializeAttr(A.OwnerGuid.ToString(), AttrValueType.eGUID, Owner(obj));
         }
 
-        private void Begin(ICSDBWriter w, ObjectType type, ModelObject obj) => Begin(w, (int)type, obj, Owner(obj));
+        private void Begin(ICSDBWriter w, ObjectType type, ModelObject obj) => Begin(w, (int)type, obj);
 
         private void BeginLayered(ICSDBWriter w, ObjectType type, ModelObjectWithLayer obj)
         {
@@ -800,11 +815,12 @@ namespace DalraVan.Serialization
         /// <summary>
         /// The properties the reflection reader in DBDeSerializer sets: [CustomSerializedName]
         /// properties with a setter, and generic collections it adds to. Types it cannot read are
-        /// left out.
+        /// left out, and so are the two guids, which every object starts with.
         /// </summary>
         private static PropertyInfo[] ReflectedProperties(Type type) => reflectedProperties.GetOrAdd(type, t => t.GetProperties()
             .Where(p => Attribute.IsDefined(p, typeof(CustomSerializedNameAttribute)) && !Attribute.IsDefined(p, typeof(DontSerialize))
-                        && (p.PropertyType.IsGenericType || p.CanWrite) && ValueTypeOf(p) != AttrValueType.INVALID_VALUE)
+                        && (p.PropertyType.IsGenericType || p.CanWrite) && ValueTypeOf(p) != AttrValueType.INVALID_VALUE
+                        && !new[] { A.InstanceGuid.ToString(), A.OwnerGuid.ToString() }.Contains(CustomSerializedNameAttribute.GetSerializationName(p)))
             .ToArray());
 
         private static AttrValueType ValueTypeOf(PropertyInfo p)
@@ -831,14 +847,16 @@ namespace DalraVan.Serialization
 
         private void WriteByReflection(ICSDBWriter w, ModelObject obj)
         {
-            w.SerializeAttr(A.INVALID_ATTR.ToString(), AttrValueType.eINT, TypeId(obj.GetType()));
+            // Also for types that override the guids without the attribute, so that every object
+            // carries them.
+            Begin(w, TypeId(obj.GetType()), obj);
             foreach (var p in ReflectedProperties(obj.GetType()))
             {
                 var name = CustomSerializedNameAttribute.GetSerializationName(p);
                 var unit = p.GetCustomAttribute<CustomSerializedUnitAttribute>()?.Unit ?? Unit.noUnit;
-                var value = p.Name == nameof(ModelObject.OwnerGuid) ? Owner(obj) : p.GetValue(obj);
+                var value = p.GetValue(obj);
                 var valueType = ValueTypeOf(p);
-                var items = ((IEnumerable)value)?.Cast<object>() ?? Enumerable.Empty<object>();
+                var items = (value as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>();
                 switch (valueType)
                 {
                     case AttrValueType.eINTARR: w.SerializeAttr(name, valueType, items.Cast<int>().ToList(), unit); break;
@@ -932,5 +950,15 @@ namespace DalraVan.Serialization
         public void Serialize(ElasticDiagram elasticDiagram) => Add(elasticDiagram);
         public void Serialize(SectionGroupColdFormed sectionGroupColdFormed) => Add(sectionGroupColdFormed);
         #endregion
+
+        /// <summary>
+        /// Two different objects that carry the same guid, which a model can not hold both of.
+        /// </summary>
+        public class DifferentObjectsWithSameGUIDException : Exception
+        {
+            public Guid Guid { get; }
+
+            public DifferentObjectsWithSameGUIDException(Guid guid) : base($"Different objects have the same guid {guid}.") => Guid = guid;
+        }
     }
 }

@@ -10,12 +10,9 @@ using System.Windows.Forms;
 using Grasshopper.GUI;
 using System.Linq;
 using Grasshopper.Kernel.Types;
-using Grasshopper.Utility;
 using Rhino.Geometry;
 using Rhino.DocObjects;
 using Grasshopper.GUI.Canvas;
-using Pangolin.All;
-using Grasshopper.Utility.Extension;
 using Grasshopper.GUI.HTML;
 
 namespace Pangolin.Parameters.Structure.Material

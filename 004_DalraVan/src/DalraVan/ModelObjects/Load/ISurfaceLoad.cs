@@ -5,7 +5,7 @@ namespace DalraVan.ModelObjects.Load
     /// <summary>
     /// A load spread over a surface.
     /// </summary>
-    public interface ISurfaceLoad : IModelObject
+    public interface ISurfaceLoad : ILoad
     {
     }
 }

@@ -227,11 +227,11 @@ namespace DalraVan.ModelObjects.Result
         }
 
         /// <summary>
-        /// Writes nothing, so a BeamResult's data does not go through this serializer.
+        /// Written through the serializer's BeamResult layout, with its referenced results.
         /// </summary>
         public override void Serialize(ISerializer serializer)
         {
-            //do nothing
+            serializer.Serialize(this);
         }
     }
 }

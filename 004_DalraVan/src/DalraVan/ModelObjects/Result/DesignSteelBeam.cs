@@ -110,9 +110,9 @@ namespace DalraVan.ModelObjects.Result
         }
 
         /// <summary>
-        /// Writes nothing; the object is rebuilt only through DeserializationProxy.
+        /// Written through the serializer; read back through DeserializationProxy.
         /// </summary>
-        public override void Serialize(ISerializer serializer) { }
+        public override void Serialize(ISerializer serializer) { serializer.Serialize(this); }
 
         public class DeserializationProxy : CSModelObjectProxy<DesignSteelBeam>
         {

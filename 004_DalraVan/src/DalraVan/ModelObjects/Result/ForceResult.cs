@@ -55,7 +55,7 @@ namespace DalraVan.ModelObjects.Result
             return true;
         }
 
-        public override void Serialize(ISerializer serializer) { }
+        public override void Serialize(ISerializer serializer) { serializer.Serialize(this); }
         
         public class DeserializationProxy : CSModelObjectProxy<ForceResult>
         {

@@ -83,7 +83,7 @@ namespace DalraVan.ModelObjects.Result
             return LoadCombination != null;
         }
 
-        public override void Serialize(ISerializer serializer) { }
+        public override void Serialize(ISerializer serializer) { serializer.Serialize(this); }
         
         public class DeserializationProxy : CSModelObjectProxy<LoadCombinationResult>
         {

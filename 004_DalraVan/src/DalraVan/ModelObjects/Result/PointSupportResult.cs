@@ -105,6 +105,7 @@ namespace DalraVan.ModelObjects.Result
 
         public override void Serialize(ISerializer serializer)
         {
+            serializer.Serialize(this);
         }
         #endregion
     }

@@ -33,6 +33,24 @@ namespace DalraVan.ModelObjects.Sections
             _node = new(this, eReferenceType.eNotSet);
         }
 
+        /// <summary>
+        /// One folding: its length, angle in degrees and radius.
+        /// </summary>
+        public SecDraft_EdgeStiffener(float length, float angleDeg, float radius) : this()
+        {
+            Type = EdgeStiffnerType.Stiffener_Edge_OneFolding;
+            Length.Add(length); AngleDeg.Add(angleDeg); Radius.Add(radius);
+        }
+
+        /// <summary>
+        /// Two foldings, the first one next to the plate segment.
+        /// </summary>
+        public SecDraft_EdgeStiffener(float length1, float angleDeg1, float radius1, float length2, float angleDeg2, float radius2) : this(length1, angleDeg1, radius1)
+        {
+            Type = EdgeStiffnerType.Stiffener_Edge_TwoFoldings;
+            Length.Add(length2); AngleDeg.Add(angleDeg2); Radius.Add(radius2);
+        }
+
         public override bool IsValid() => Enum.IsDefined(typeof(EdgeStiffnerType), Type)
             && Radius.Count == (int)Type && Length.Count == (int)Type && AngleDeg.Count == (int)Type;
 

@@ -41,6 +41,18 @@ namespace DalraVan.ModelObjects.Sections
         public SecDraft_IntermediateStiffener() : base() { }
 
         /// <summary>
+        /// A doubled stiffener gets its partner, of the same type and dimensions, at distance2 on plateSide2.
+        /// </summary>
+        public SecDraft_IntermediateStiffener(eEnd distanceFrom, float distance, PlateSide plateSide, IntermediateStiffnerType type,
+            float diameter, float length, float height, float alpha, float radius, bool doubled, float distance2, PlateSide plateSide2) : this()
+        {
+            DistanceFrom = distanceFrom; Distance = distance; PlateSide = plateSide; Type = type;
+            Diameter = diameter; Length1 = length; Height = height; Alpha = alpha; Radius = radius;
+            if (doubled)
+                InitDouble(new SecDraft_IntermediateStiffener(distanceFrom, distance2, plateSide2, type, diameter, length, height, alpha, radius, false, 0, plateSide2));
+        }
+
+        /// <summary>
         /// Takes the partner of a doubled stiffener, e.g. the one a macro keeps in the next slot.
         /// </summary>
         public void InitDouble(SecDraft_IntermediateStiffener partner) => _double = partner;

@@ -68,7 +68,7 @@ namespace NorroRex.ModelObjects.Sections
                     // Setters and getters are built by member name.
                     var setter = DynamicMethodUtil.BuildSetter(type, member.Name);
                     var getter = DynamicMethodUtil.BuildGetter(type, member.Name);
-                    p.Add(new MacroParamDesc(macroParamAttribute, setter, getter));
+                    p.Add(new MacroParamDesc(macroParamAttribute, setter, getter, p.Count));
                     // A member with both attributes is recorded only as a parameter.
                     continue;
                 }
@@ -77,7 +77,7 @@ namespace NorroRex.ModelObjects.Sections
                 {
                     var setter = DynamicMethodUtil.BuildSetter(type, member.Name);
                     var getter = DynamicMethodUtil.BuildGetter(type, member.Name);
-                    s.Add(new MacroStiffenerDesc(macroStiffenerAttribute, setter, getter, member.Name));
+                    s.Add(new MacroStiffenerDesc(macroStiffenerAttribute, setter, getter, member.Name, s.Count));
                     continue;
                 }
             }
@@ -118,11 +118,19 @@ namespace NorroRex.ModelObjects.Sections
         {
             get;
         }
-        public MacroParamDesc(MacroParamAttribute attr, Action<object, object> setter, Func<object, object> getter)
+        /// <summary>
+        /// Position in MacroDesc.Params.
+        /// </summary>
+        public int Index
+        {
+            get;
+        }
+        public MacroParamDesc(MacroParamAttribute attr, Action<object, object> setter, Func<object, object> getter, int index)
         {
             this.MacroParamAttribute = attr;
             this.Setter = setter;
             this.Getter = getter;
+            this.Index = index;
         }
     }
     public readonly struct MacroStiffenerDesc
@@ -150,12 +158,20 @@ namespace NorroRex.ModelObjects.Sections
         {
             get;
         }
-        public MacroStiffenerDesc(MacroStiffenerAttribute attr, Action<SectionMacro, object> setter, Func<object, object> getter, string memberName)
+        /// <summary>
+        /// Position in MacroDesc.Stiffeners.
+        /// </summary>
+        public int Index
+        {
+            get;
+        }
+        public MacroStiffenerDesc(MacroStiffenerAttribute attr, Action<SectionMacro, object> setter, Func<object, object> getter, string memberName, int index)
         {
             MacroStiffenerAttribute = attr;
             Setter = setter;
             Getter = getter;
             MemberName = memberName;
+            Index = index;
 
             // Keeps every character that is not lowercase, so digits and underscores stay; for
             // example "CFSLipStiffener2" gives "CFSLS2" and then "LS2".

@@ -5,6 +5,6 @@ namespace DalraVan.ModelObjects.General.Portions
     /// </summary>
     public enum FrameCornerType
     {
-        Warping_NotSet, Warping_Equal, Warping_Reverse, Warping_Zero
+        Warping_NotSet, Warping_Equal, Warping_Reverse, Warping_Zero, Diagonal, Box, BoxAndDiagonal
     }
 }
