@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DalraVan.Constants;
+using DalraVan.CsMath;
+using DalraVan.IO;
+using DalraVan.ModelObjects.Calculation.Analysis;
+using DalraVan.ModelObjects.General;
+using DalraVan.ModelObjects.Geometry;
+using DalraVan.ModelObjects.Load;
+using DalraVan.ModelObjects.Material;
+using DalraVan.ModelObjects.Result;
+using DalraVan.ModelObjects.Sections;
+using DalraVan.ModelObjects.Structural;
+using DalraVan.Serialization;
+using DalraVan.Serialization.Errors;
+using DalraVan.Util.SimpleJson;
+using ModelComparer.ModelComparison;
+using Xunit;
+
+namespace Pangolin.Tests
+{
+    public class SerializationTests
+    {
+        private static string TempFile() => Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".elrofen");
+
+        private static Line L(double x1, double y1, double x2, double y2) => new Line(new Point3D(x1, y1, 0), new Point3D(x2, y2, 0));
+
+        private static Polygon Square(double a, double b, POLYGON_type type = POLYGON_type.normal) =>
+            new Polygon(new IEdge[] { L(a, a, b, a), L(b, a, b, b), L(b, b, a, b), L(a, b, a, a) }, type);
+
+        private static T Build<T>(ModelObject.CSModelObjectProxy<T> proxy) where T : ModelObject
+        {
+            proxy.InstanceGuid = Guid.NewGuid();
+            return proxy.Deserialize(new SpecificErrorHandler(proxy, null, new BasicErrorHandler()));
+        }
+
+        /// <summary>
+        /// One of each object the file has to carry, with the beam and its result.
+        /// </summary>
+        private static (NorroRexModel Model, Beam Beam) BuildModel()
+        {
+            var layer = new Layer("Frames", true, false, false);
+            var steel = new Steel("S235", 210000, 0.3, 1.2e-5, 1.4e-5, 7850, 235, 215, 360, 340, 40, 80);
+            var concrete = new Concrete { Name = "C30/37" };
+            var section = Build(new Section.DeserializationProxy { Name = "IPE200", SecType = SectionType.Steel_Standard, Material = steel });
+            var line = new Line(new Point3D(0, 0, 0), new Point3D(6000, 0, 0)) { Layer = layer };
+            var arc = new Arc(1000, 0, Math.PI / 2, Plane.GlobalXY, false);
+            var slab = new Polygon(Square(0, 2000).Edges, new[] { Square(500, 1000, POLYGON_type.hole) }, Guid.Empty);
+            var beam = new Beam(line, section, new Release("Hinge", 0, 0, 0, 0, 0, 0, 0), new Release("Rigid", 1, 1, 1, 1, 1, 1, 1), "B1", bowImperfectionY: 0.5);
+            var plate = new Plate(slab, concrete, 200, 500, "P1");
+            var support = new Support("Fixed", eSupportType.SupportPoint, 1e10, 1e10, 1e10, 1e10, 1e10, 1e10, 0);
+            var supportPoint = new SupportPoint("S1", beam, line, new Point3D(0, 0, 0), support, Plane.GlobalXY, eEccType.EccType_C, 0, 0, eDirectionType.Global);
+            var loadCase = new LoadCase(new LoadGroupData.Permanent("G"), name: "Dead") { ResultSettings = new ResultSettings { PlateStresses = false } };
+            var combination = new LoadCombination("ULS1");
+            var item = new LoadCombItem(combination, loadCase, 1.35);
+            var nodeLoad = new NodeLoad(loadCase, beam, line.EndNode, line, z: -10);
+            var lineLoad = new LineLoad(loadCase, beam, line, z1: -2, z2: -3);
+            var surfaceLoad = new UniformSurfaceLoad(plate, loadCase, z: -5);
+            var displacement = Build(new DisplacementResult.DeserializationProxy { Z = { 0f, -1.5f } });
+            var combResult = Build(new LoadCombinationResult.DeserializationProxy { LoadCombination = combination, FirstOrderDispl = displacement });
+            var beamResult = Build(new BeamResult.DeserializationProxy { Beam = beam, Params = { 0, 1 }, LoadCombinationResults = { combResult } });
+            var model = new NorroRexModel(new ModelObject[] { arc, beam, plate, supportPoint, item, nodeLoad, lineLoad, surfaceLoad, beamResult });
+            return (model, beam);
+        }
+
+        private static T Single<T>(NorroRexModel model) where T : IModelObject => model.GetObjectList<T>().Single();
+
+        [Fact]
+        public void SavedModelLoadsBackWithItsObjectsValuesAndReferences()
+        {
+            var (model, beam) = BuildModel();
+            var path = TempFile();
+            ElrofenIOHandler.Save(model, path);
+
+            var loaded = ElrofenIOHandler.LoadImportFile(path, out var errors, out _, out _);
+
+            Assert.Empty(errors.Errors);
+            var b = Single<Beam>(loaded);
+            Assert.Equal(beam.InstanceGuid, b.InstanceGuid);
+            Assert.Equal(("B1", 0.5), (b.Name, b.BowImperfectionY));
+            Assert.Equal(beam.Section.InstanceGuid, b.Section.InstanceGuid);
+            Assert.Equal(235, ((Steel)b.Section.Material).Fy1);
+            var line = (Line)b.Edge;
+            Assert.Equal(("Frames", 6000.0), (((Layer)line.Layer).Name, line.EndNode.X));
+            Assert.Same(line.EndNode, Single<NodeLoad>(loaded).Point);
+            Assert.Equal(-10, Single<NodeLoad>(loaded).Z);
+            Assert.Equal((-2.0, -3.0), (Single<LineLoad>(loaded).Z1, Single<LineLoad>(loaded).Z2));
+            Assert.Same(b, Single<LineLoad>(loaded).StructuralObject);
+            Assert.Equal(eBool.FALSE, Single<Arc>(loaded).Clockwise);
+            var plate = Single<Plate>(loaded);
+            Assert.Equal((200.0, "C30/37"), (plate.Thickness, ((Concrete)plate.Material).Name));
+            Assert.Equal(POLYGON_type.hole, plate.Polygon.Holes.Single().PolygonType);
+            Assert.Equal(4, plate.Polygon.Edges.Count);
+            Assert.Same(plate, Single<UniformSurfaceLoad>(loaded).LoadBearingObject);
+            Assert.Equal(-5, Single<UniformSurfaceLoad>(loaded).Z);
+            Assert.Equal("Fixed", Single<SupportPoint>(loaded).Support.Name);
+            var loadCase = Single<LoadCase>(loaded);
+            Assert.Equal(("Dead", eLoadGroupType.LGType_EN_P), (loadCase.Name, ((LoadGroupData.Permanent)loadCase.LoadGroup).LoadGroupType));
+            Assert.False(loadCase.ResultSettings.PlateStresses);
+            var item = Single<LoadCombItem>(loaded);
+            Assert.Equal(("ULS1", 1.35), (item.LoadCombination.Name, item.Modifier));
+            Assert.Same(loadCase, item.LoadCase);
+            var result = Single<BeamResult>(loaded);
+            Assert.Same(b, result.Beam);
+            Assert.Same(item.LoadCombination, result.LoadCombinationResults.Single().LoadCombination);
+            Assert.Equal(new[] { 0f, -1.5f }, result.LoadCombinationResults.Single().FirstOrderDisplacement.Z);
+        }
+
+        [Fact]
+        public void MetadataAndLogsWrittenBySaveAreReadBack()
+        {
+            var path = TempFile();
+            var metadata = new Metadata(new Source("Pangolin", "1.0"), new Converter("Test", "2.0"));
+            ElrofenIOHandler.Save(BuildModel().Model, path, logs: "[\"saved\"]", metadata: metadata);
+
+            ElrofenIOHandler.LoadImportFile(path, out _, out var logs, out var loadedMetadata);
+            ElrofenIOHandler.LoadImportMetadata(path, out var onlyMetadata);
+
+            Assert.Equal("[\"saved\"]", logs);
+            Assert.Equal(metadata, loadedMetadata);
+            Assert.Equal(metadata, onlyMetadata);
+        }
+
+        [Fact]
+        public void DiffReportsTheChangedAttributeAndDeepValueCopyGivesNewGuids()
+        {
+            var steel = new Steel("S235", 210000, 0.3, 1.2e-5, 1.4e-5, 7850, 235, 215, 360, 340, 40, 80);
+            var other = new Steel("S235", 210000, 0.3, 1.2e-5, 1.4e-5, 7850, 275, 215, 360, 340, 40, 80) { InstanceGuid = steel.InstanceGuid };
+
+            var diff = steel.Diff(other)[steel.InstanceGuid].Diffs;
+            Assert.Equal("STEEL_Fy1", diff.Single().A.Desc.AttrName);
+
+            var beam = BuildModel().Beam;
+            var copy = beam.DeepValueCopy();
+            Assert.NotEqual(beam.InstanceGuid, copy.InstanceGuid);
+            Assert.NotEqual(beam.Section.InstanceGuid, copy.Section.InstanceGuid);
+            Assert.Equal((beam.Name, beam.Section.Name, ((Line)beam.Edge).EndNode.X), (copy.Name, copy.Section.Name, ((Line)copy.Edge).EndNode.X));
+        }
+
+        [Fact]
+        public void NewerSchemaVersionOrAFileWithoutArchiveIsRefused()
+        {
+            var schemaStream = new MemoryStream();
+            new DBSerializer().WriteSchema(schemaStream, false);
+            var json = JSONNode.Parse(ElroFenFile.Encoding.GetString(schemaStream.ToArray()));
+            json["ELROFEN_Source"]["Version"]["Major"] = ElroFenVersion.Current.Major + 1;
+            var schema = DBDeSerializer.BuildStaticSchema(DBDeSerializer.ReadDynamicSchemaJSON(new MemoryStream(ElroFenFile.Encoding.GetBytes(json.ToString()))));
+
+            var newer = Assert.Throws<ApplicationException>(() => new DBDeSerializer().DeserializeBinaryStream(new MemoryStream(), schema, out _));
+            Assert.Contains("Major version of the data: " + (ElroFenVersion.Current.Major + 1), newer.Message);
+
+            var path = TempFile();
+            File.WriteAllText(path, "ElroFen but no archive follows");
+            Assert.Throws<InvalidDataException>(() => ElrofenIOHandler.LoadImportFile(path));
+        }
+
+        [Fact]
+        public void ComparerFindsTheBeamChangedBetweenTwoSavedFiles()
+        {
+            var (model, beam) = BuildModel();
+            var pathA = TempFile();
+            var pathB = TempFile();
+            ElrofenIOHandler.Save(model, pathA);
+            beam.BowImperfectionY = 2;
+            ElrofenIOHandler.Save(model, pathB);
+
+            var result = new NorroRexModelComparator.Builder().Build().Compare(pathA, pathB);
+
+            Assert.True(result.ChangedA.ContainsGuid(beam.InstanceGuid));
+            Assert.True(result.Unchanged.ContainsGuid(beam.Section.InstanceGuid));
+        }
+    }
+}
