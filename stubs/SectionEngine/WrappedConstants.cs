@@ -8,7 +8,7 @@ namespace NorroRex.WrappedConstants
     public enum EdgeStiffnerType { Stiffener_Edge_OneFolding = 1, Stiffener_Edge_TwoFoldings }
     public enum IntermediateStiffnerType { Stiffener_Inter_Rounded = 1, Stiffener_Inter_Plate, Stiffener_Inter_Triangle }
     public enum eEnd { EndA, EndB, Relative }
-    public enum PlateSide { INVALID = -1, Left = 1, Right }
+    public enum PlateSide { INVALID = -1, Left = 1, Right, Center }
     public enum PlateBucklingType { INVALID = -1, SectionDrafter_PlateCalcEff = 1, SectionDrafter_PlateCalcEff_Rolled, SectionDrafter_PlateCalcEff_Welded, SectionDrafter_PlateFullyEffective, SectionDrafter_PlateNonEffective, SectionDrafter_Dummy }
     public enum PlateEccentricity { INVALID = -1, Left = 1, Right, Center }
     public enum SecDraft_SectionType { INVALID = -1, SecDraft_GeneralShape = 1, SecDraft_GeneralPlate, SecDraft_OnePlate }
