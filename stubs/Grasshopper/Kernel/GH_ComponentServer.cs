@@ -46,7 +46,13 @@ namespace Grasshopper.Kernel
 		public string Category { get; }
 		public string SubCategory { get; }
 		public GH_Exposure Exposure { get; }
-		public IGH_DocumentObject CreateInstance() => (IGH_DocumentObject)Activator.CreateInstance(Type);
+		/// <summary>A new object of the type, with its canvas attributes created.</summary>
+		public IGH_DocumentObject CreateInstance()
+		{
+			var obj = (IGH_DocumentObject)Activator.CreateInstance(Type);
+			obj.CreateAttributes();
+			return obj;
+		}
 	}
 
 	public class GH_ComponentServer

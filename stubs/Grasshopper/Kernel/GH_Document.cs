@@ -1,5 +1,5 @@
 // Stands in for Grasshopper.dll (Grasshopper.Kernel.GH_Document): holds objects and their wires and solves them,
-// upstream objects first, raising the solution events.
+// upstream objects first (locked ones not at all), raising the solution events.
 namespace Grasshopper.Kernel
 {
 	public interface IGH_DocumentOwner
@@ -100,6 +100,12 @@ namespace Grasshopper.Kernel
 		private void Solve(IGH_ActiveObject obj)
 		{
 			if (obj.Phase != GH_SolutionPhase.Blank) return;
+			if (obj.Locked)
+			{
+				// A locked (disabled) object does not compute and hands on no data.
+				obj.Phase = GH_SolutionPhase.Computed;
+				return;
+			}
 			obj.Phase = GH_SolutionPhase.Collecting;
 			var inputs = obj is GH_Component component ? component.Params.Input : new List<IGH_Param> { (IGH_Param)obj };
 			foreach (var source in inputs.SelectMany(p => p.Sources).ToList())

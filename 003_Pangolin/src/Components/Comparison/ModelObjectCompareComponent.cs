@@ -45,7 +45,7 @@ namespace Pangolin.Components.Comparison
 
             outputManager.Register_StringParam(Strings.Value_Name2,
                 Strings.Value_NickName2,
-                Strings.Value_Description1, GH_ParamAccess.list);
+                Strings.Value_Description2, GH_ParamAccess.list);
             #endregion
         }
 

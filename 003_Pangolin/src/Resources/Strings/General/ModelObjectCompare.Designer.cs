@@ -138,6 +138,15 @@ namespace Pangolin.Resources.Strings.General {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Values of the attributes in the second object..
+        /// </summary>
+        internal static string Value_Description2 {
+            get {
+                return ResourceManager.GetString("Value_Description2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Value A.
         /// </summary>
         internal static string Value_Name1 {
