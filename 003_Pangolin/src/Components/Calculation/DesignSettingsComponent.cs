@@ -111,7 +111,7 @@ namespace Pangolin.Components.Calculation
             // If the combination list cannot be read, the solve ends with no output.
             if (!DA.GetDataList(paramIndex++, combinations)) { return; }
             DesignOrder order;
-            GetEnumParam(paramIndex++, out order, DA, bucklingFactorParamName);
+            GetEnumParam(paramIndex++, out order, DA, "CalcOrder");
             // Portion reads are not checked. An empty portion input leaves the local null.
             DA.GetData(paramIndex++, ref checkPortion);
             // The boolean inputs have defaults, so these reads normally succeed. A failed read

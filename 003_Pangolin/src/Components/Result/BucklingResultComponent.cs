@@ -59,7 +59,7 @@ namespace Pangolin.Components.Result
             if (!DA.GetData(i++, ref lComb)) return;
 
             // Read the required results
-            List<BeamResult> results = beam.GetBackRefHoldersWhere<BeamResult>();
+            List<BeamResult> results = beam.GetBackRefHoldersWhere<BeamResult>(DalraVan.ModelObjects.General.eReferenceType.eNotSet);
 
             if (results.Count == 0)
             {
