@@ -157,7 +157,9 @@ namespace Pangolin.Components
 
         private void SendNorroRexResultsToOutput(IGH_DataAccess dataAccess, InputParameters inputParameters)
         {
-            SendNorroRexResultsToOutput(TimeSpan.FromSeconds(inputParameters.TimeoutSeconds), dataAccess, out _);
+            // Stored like the Execute steps' failures, so HandleLastError reports a failed read-back too.
+            try { SendNorroRexResultsToOutput(TimeSpan.FromSeconds(inputParameters.TimeoutSeconds), dataAccess, out _); }
+            catch (Exception e) { lastProblem = e; }
         }
 
         private void HandleLastError()
