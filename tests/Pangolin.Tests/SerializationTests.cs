@@ -54,14 +54,15 @@ namespace Pangolin.Tests
             var supportPoint = new SupportPoint("S1", beam, line, new Point3D(0, 0, 0), support, Plane.GlobalXY, eEccType.EccType_C, 0, 0, eDirectionType.Global);
             var loadCase = new LoadCase(new LoadGroupData.Permanent("G"), name: "Dead") { ResultSettings = new ResultSettings { PlateStresses = false } };
             var combination = new LoadCombination("ULS1");
-            var item = new LoadCombItem(combination, loadCase, 1.35);
+            new LoadCombItem(combination, loadCase, 1.35);
             var nodeLoad = new NodeLoad(loadCase, beam, line.EndNode, line, z: -10);
             var lineLoad = new LineLoad(loadCase, beam, line, z1: -2, z2: -3);
             var surfaceLoad = new UniformSurfaceLoad(plate, loadCase, z: -5);
             var displacement = Build(new DisplacementResult.DeserializationProxy { Z = { 0f, -1.5f } });
             var combResult = Build(new LoadCombinationResult.DeserializationProxy { LoadCombination = combination, FirstOrderDispl = displacement });
             var beamResult = Build(new BeamResult.DeserializationProxy { Beam = beam, Params = { 0, 1 }, LoadCombinationResults = { combResult } });
-            var model = new NorroRexModel(new ModelObject[] { arc, beam, plate, supportPoint, item, nodeLoad, lineLoad, surfaceLoad, beamResult });
+            // The item is reached only through the combination it own-references, as the plug-in builds it.
+            var model = new NorroRexModel(new ModelObject[] { arc, beam, plate, supportPoint, combination, nodeLoad, lineLoad, surfaceLoad, beamResult });
             return (model, beam);
         }
 
@@ -99,7 +100,7 @@ namespace Pangolin.Tests
             var loadCase = Single<LoadCase>(loaded);
             Assert.Equal(("Dead", eLoadGroupType.LGType_EN_P), (loadCase.Name, ((LoadGroupData.Permanent)loadCase.LoadGroup).LoadGroupType));
             Assert.False(loadCase.ResultSettings.PlateStresses);
-            var item = Single<LoadCombItem>(loaded);
+            var item = Single<LoadCombination>(loaded).LoadCombItems.Single();
             Assert.Equal(("ULS1", 1.35), (item.LoadCombination.Name, item.Modifier));
             Assert.Same(loadCase, item.LoadCase);
             var result = Single<BeamResult>(loaded);

@@ -146,6 +146,9 @@ namespace DalraVan.Serialization
             var writer = new DBBinaryWriter();
             Write(writer, obj);
             writer.WriteBinaryData(buffer);
+            // The objects it owns (which hold it as eOwnedBy) are part of its graph; they refer to
+            // it, so they follow it.
+            obj.GetBackRefHoldersWhere<IModelObject>(eReferenceType.eOwnedBy).ForEach(Include);
         }
 
         private void AddToSchema(ModelObject obj)
