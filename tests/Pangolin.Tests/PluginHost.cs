@@ -11,8 +11,8 @@ namespace Pangolin.Tests
     /// <summary>
     /// Does the host's part for the plug-in tests: loads Pangolin.gha through the component server as Grasshopper does,
     /// places components in a document, sets or wires their inputs, solves and reads outputs and messages.
-    /// The runtime finds the plug-in (a .gha) only once the server has loaded it, so a test class calls
-    /// <see cref="Load"/> in its constructor, before a test method names a plug-in type.
+    /// The runtime finds the plug-in (a .gha) only once the server has loaded it, so <see cref="LoadPluginFirst"/> calls
+    /// <see cref="Load"/> before any test runs.
     /// </summary>
     public static class PluginHost
     {
@@ -21,7 +21,7 @@ namespace Pangolin.Tests
 
         static PluginHost()
         {
-            // The build folder: the test runner may run a shadow copy of the test assembly from elsewhere.
+            // The build folder, where Pangolin.gha is copied.
             Instances.ComponentServer.LoadExternalFile(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Pangolin.gha"));
             Library = Instances.ComponentServer.Libraries.Single(l => l.Name == "Pangolin");
         }

@@ -258,9 +258,9 @@ namespace Pangolin.Components
                     }
                 }
 
-                // Each hole becomes its own polygon of normal type, owned by this component's
+                // Each hole becomes its own polygon of hole type, owned by this component's
                 // instance.
-                Polygon poly = new Polygon(holeEdges, InstanceGuid, POLYGON_type.normal);
+                Polygon poly = new Polygon(holeEdges, InstanceGuid, POLYGON_type.hole);
                 holes.Add(poly);
             }
 

@@ -84,7 +84,7 @@ namespace Pangolin.Components
             // A missing input or a path that fails validation both fall back to the default model.
             if (!DA.GetData(0, ref filePath!) || !IsFilePathValid(filePath))
             {
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"The given file path is invalid, therefore the default model at {filePath} is loaded to access the default Norrorex model objects!");
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"The given file path is invalid, therefore the default model at {DefaultFilePath} is loaded to access the default Norrorex model objects!");
 
                 filePath = DefaultFilePath;
                 // The default is validated too, since the installed file may be absent.
