@@ -358,6 +358,7 @@ namespace Pangolin.Tests
                 Add<PlateThermalComponent>().Set(1, Case("Live load")).Set(2, plate).Set(5, 10.0),
                 Add<ElongationComponent>().Set(1, Case("Live load")).Set(2, beam).Set(3, 5.0),
                 Add<PretensionComponent>().Set(1, Case("Live load")).Set(2, beam).Set(3, 100.0),
+                Add<CSLoadCombinationComponent>().Set(0, "ULS 1").Set(1, Case("Dead load"), Case("Live load")).Set(2, 1.35, 1.5),
             };
             var modelComponent = Add<Pangolin.Components.General.NorroRexModelComponent>().Set(1, "Loads");
             foreach (var load in loads) load.Wire(0, modelComponent, 0);
@@ -385,6 +386,8 @@ namespace Pangolin.Tests
             Assert.Same(b, loaded.GetObjectList<Pretension>().Single().Beam);
             Assert.Equal(100f, loaded.GetObjectList<Pretension>().Single().Force);
             Assert.Equal(new[] { "Dead load", "Live load" }, loaded.GetObjectList<LoadCase>().Select(c => c.Name).OrderBy(n => n));
+            var items = loaded.GetObjectList<DalraVan.ModelObjects.Load.LoadCombination>().Single(c => c.Name == "ULS 1").LoadCombItems.OrderBy(i => i.Modifier);
+            Assert.Equal(new[] { ("Dead load", 1.35), ("Live load", 1.5) }, items.Select(i => (i.LoadCase.Name, i.Modifier)));
         }
     }
 }

@@ -77,9 +77,7 @@ namespace Pangolin.Tests
             var p1 = new ModelPortion { Name = "P1", Items = { beam } };
             var p2 = new ModelPortion { Name = "P2", Items = { bare } };
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".elrofen");
-            // The section's outline and plates (the mesh is built from them) hang on it as back-references, which the model does not gather.
-            ElrofenIOHandler.Save(new NorroRexModel(new ModelObject[] { beam, bare, new LoadCombItem(uls1, dead, 1.35), new LoadCombItem(uls2, dead, 1), result, p1, p2 }
-                .Concat(section.GetBackRefHoldersWhere<ModelObject>(eReferenceType.eNotSet))), path);
+            ElrofenIOHandler.Save(new NorroRexModel(new ModelObject[] { beam, bare, new LoadCombItem(uls1, dead, 1.35), new LoadCombItem(uls2, dead, 1), result, p1, p2 }), path);
 
             var loader = PluginHost.Add<ElrofenLoaderComponent>().Set(0, path).Solve();
             Assert.True(Errors(loader).Count == 0, string.Join("\n", Errors(loader)));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using DalraVan.Constants;
 using DalraVan.CsMath;
@@ -143,16 +144,27 @@ namespace Pangolin.Tests
         [Fact]
         public void NewerSchemaVersionOrAFileWithoutArchiveIsRefused()
         {
-            var schemaStream = new MemoryStream();
-            new DBSerializer().WriteSchema(schemaStream, false);
-            var json = JSONNode.Parse(ElroFenFile.Encoding.GetString(schemaStream.ToArray()));
-            json["ELROFEN_Source"]["Version"]["Major"] = ElroFenVersion.Current.Major + 1;
-            var schema = DBDeSerializer.BuildStaticSchema(DBDeSerializer.ReadDynamicSchemaJSON(new MemoryStream(ElroFenFile.Encoding.GetBytes(json.ToString()))));
+            // A saved file whose schema.json entry claims the next major version: header, then the zip rewritten in place.
+            var path = TempFile();
+            ElrofenIOHandler.Save(BuildModel().Model, path);
+            var bytes = File.ReadAllBytes(path);
+            var headerSize = ElroFenFile.Encoding.GetByteCount(ElroFenFile.ElroFenHeader);
+            var zip = new MemoryStream();
+            zip.Write(bytes, headerSize, bytes.Length - headerSize);
+            using (var archive = new ZipArchive(zip, ZipArchiveMode.Update, true))
+            {
+                var entry = archive.GetEntry(ElroFenFile.SCHEMAFILE);
+                JSONNode json;
+                using (var reader = new StreamReader(entry.Open(), ElroFenFile.Encoding)) json = JSONNode.Parse(reader.ReadToEnd());
+                json["ELROFEN_Source"]["Version"]["Major"] = ElroFenVersion.Current.Major + 1;
+                entry.Delete();
+                using (var writer = new StreamWriter(archive.CreateEntry(ElroFenFile.SCHEMAFILE).Open(), ElroFenFile.Encoding)) writer.Write(json.ToString());
+            }
+            File.WriteAllBytes(path, bytes.Take(headerSize).Concat(zip.ToArray()).ToArray());
 
-            var newer = Assert.Throws<ApplicationException>(() => new DBDeSerializer().DeserializeBinaryStream(new MemoryStream(), schema, out _));
+            var newer = Assert.Throws<ApplicationException>(() => ElrofenIOHandler.LoadImportFile(path));
             Assert.Contains("Major version of the data: " + (ElroFenVersion.Current.Major + 1), newer.Message);
 
-            var path = TempFile();
             File.WriteAllText(path, "ElroFen but no archive follows");
             Assert.Throws<InvalidDataException>(() => ElrofenIOHandler.LoadImportFile(path));
         }
