@@ -278,6 +278,7 @@ namespace Pangolin.Tests
 
             var box = component.Out<Rhino.Geometry.Mesh>().Single().GetBoundingBox(true);
             Assert.Equal((5000.0, 100.0, 200.0), (box.Max.X - box.Min.X, box.Max.Y - box.Min.Y, box.Max.Z - box.Min.Z));
+            Assert.All(component.Out<Rhino.Geometry.Mesh>().Single().Faces, f => Assert.Equal(f.IsQuad ? 4 : 3, new[] { f.A, f.B, f.C, f.D }.Distinct().Count()));
         }
 
         [Fact]

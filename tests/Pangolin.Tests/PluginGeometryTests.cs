@@ -76,6 +76,18 @@ namespace Pangolin.Tests
         }
 
         [Fact]
+        public void FullCircleArcLoadsBackWithItsStartNode()
+        {
+            var plane = new Plane(new Point3d(100, 200, 0), Vector3d.ZAxis);
+            var circle = PluginHost.Add<CSArcFromArcComponent>().Set(1, new Rhino.Geometry.Arc(plane, 2000, 2 * Math.PI)).Solve().Out<Arc>().Single();
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".elrofen");
+            ElrofenIOHandler.Save(new NorroRexModel(circle), path);
+            var loaded = PluginHost.Add<ElrofenLoaderComponent>().Set(0, path).Solve().Out<NorroRexModel>().Single().GetObjectList<Arc>().Single();
+            File.Delete(path);
+            Assert.Equal(0, (loaded.StartNode.Value - circle.StartNode.Value).Length, 6);
+        }
+
+        [Fact]
         public void ArcFromArcRefusesAZeroRadiusArc()
         {
             var component = PluginHost.Add<CSArcFromArcComponent>().Set(1, new Rhino.Geometry.Arc(Plane.WorldXY, 0, Math.PI)).Solve();

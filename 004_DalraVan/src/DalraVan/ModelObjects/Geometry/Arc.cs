@@ -247,7 +247,7 @@ namespace DalraVan.ModelObjects.Geometry
             // is set to 2π with the start angle left at 0.
             if (ReferenceEquals(start, end))
             {
-                plane = plane.Rotate(plane.Z, (origo.Value - start.Value).GetAbsoluteAngleRad(plane.X, plane.Z, EPSILON));
+                plane = plane.Rotate(plane.Z, plane.X.GetAbsoluteAngleRad(start.Value - origo.Value, plane.Z, EPSILON));
                 EndAngleRad = Math.PI * 2.0;
             }
             else
