@@ -67,20 +67,63 @@ namespace NorroRex.ManagedWrappers
                     break;
                 case 10 when s.Pos(d, 0, 1):
                 case 22 when s.Pos(d, 0):
-                    s.Path(new[] { new Pt(0, -d[0] / 2), new Pt(0, d[0] / 2) }, macroCode == 10 ? d[1] : d[0], 0, -1, -1);
+                    s.Path(new[] { new Pt(0, -d[0] / 2), new Pt(0, d[0] / 2) }, macroCode == 10 ? d[1] : d[0], "w");
                     (shape, label) = (eSectionShape.SectionShape_Plate, macroCode == 10 ? "FL" : "SQ");
                     break;
                 case 113 when s.Pos(d, 0, 1, 2):
-                    s.Path(new[] { new Pt(d[2] / 2, d[0]), new Pt(d[2] / 2, d[2] / 2), new Pt(d[1], d[2] / 2) }, d[2], 0, -1, 1);
+                    s.Path(new[] { new Pt(d[2] / 2, d[0]), new Pt(d[2] / 2, d[2] / 2), new Pt(d[1], d[2] / 2) }, d[2], "wb");
                     (shape, label) = (eSectionShape.SectionShape_L, "L");
                     break;
                 case 122 when s.Pos(d, 0, 1, 2, 3):
                 case 123 when s.Pos(d, 0, 1, 2, 3):
                     double y = (d[0] - d[3]) / 2, x2 = (macroCode == 122 ? -1 : 1) * (d[2] - d[3] / 2);
-                    s.Path(new[] { new Pt(x2, -y), new Pt(0, -y), new Pt(0, y), new Pt(d[1] - d[3] / 2, y) }, d[3], 1, 2, 0, czSlots);
+                    s.Path(new[] { new Pt(x2, -y), new Pt(0, -y), new Pt(0, y), new Pt(d[1] - d[3] / 2, y) }, d[3], "bwt", czSlots);
                     (shape, label) = macroCode == 122 ? (eSectionShape.SectionShape_Z, "Z") : (eSectionShape.SectionShape_C, "C");
                     break;
-                case 1 or 101 or 16 or 115 or 3 or 7 or 119 or 102 or 4 or 21 or 11 or 20 or 8 or 19 or 10 or 22 or 113 or 122 or 123:
+                // Sigma and zeta: a C or a Z whose web, between its vertical parts A1 (top) and A2 (bottom), is pressed towards the
+                // top flange's side by slopes at A degrees to the flanges, D1 and D2 deep; stiffener slots 0 top edge, 1-2 flanges, 3 bottom edge.
+                case 124 when s.Pos(d, 0, 1, 2, 3, 5, 6, 7, 8):
+                case 125 when s.Pos(d, 0, 1, 2, 3, 5, 6, 7, 8, 9):
+                    double tan = Math.Tan(d[7] * Math.PI / 180), d2 = d[macroCode == 124 ? 8 : 9], yw = (d[0] - d[3]) / 2, x1 = macroCode == 124 ? d[2] - d[3] / 2 : d[3] / 2 - d[2];
+                    s.Check(d[7] < 90 && d[5] + d[6] + (d[8] + d2) * tan < d[0], "the web insertion is higher than the web");
+                    s.Path(new[] { new Pt(x1, -yw), new Pt(0, -yw), new Pt(0, d[6] - d[0] / 2), new Pt(d2, d[6] - d[0] / 2 + d2 * tan), new Pt(d[8], d[0] / 2 - d[5] - d[8] * tan),
+                        new Pt(0, d[0] / 2 - d[5]), new Pt(0, yw), new Pt(d[1] - d[3] / 2, yw) }, d[3], "bwwwwwt", -2, 6, 0, -1);
+                    label = macroCode == 124 ? "Sigma" : "Zeta";
+                    break;
+                // Omega: a top part B wide on webs (H over all with flat legs), legs A long at a degrees to the webs, turned outwards; slots
+                // 0 and 7 the legs' ends, 1-2 the left web, 3-4 the top part, 5-6 the right web.
+                case 126 when s.Pos(d, 0, 1, 2, 3, 5):
+                    double xw = (d[1] - d[3]) / 2, yo = (d[0] - d[3]) / 2, lx = d[2] * Math.Sin(d[5] * Math.PI / 180), ly = d[2] * Math.Cos(d[5] * Math.PI / 180);
+                    s.Path(new[] { new Pt(-xw - lx, ly - yo), new Pt(-xw, -yo), new Pt(-xw, yo), new Pt(xw, yo), new Pt(xw, -yo), new Pt(xw + lx, ly - yo) }, d[3], "bwtwb", -1, 1, 1, 2, 2, 3, 3, -2);
+                    label = "Omega";
+                    break;
+                // Maltese crosses: a welded I crossed at mid-height by a sideways I (H2 wide), or by its right half only (H2 from the web's centre line).
+                case 110 or 111 when s.Pos(d, 0, 1, 2, 3, 4, 5, 6, 7):
+                    s.Flanged(d[0], F(-d[2] / 2, d[2] / 2, d[3]), F(-d[2] / 2, d[2] / 2, d[3]), new double[] { 0, d[1] }, 0);
+                    s.Arms(d[5], d[6], d[7], macroCode == 110 ? new double[] { -d[4] / 2, d[4] / 2 } : new double[] { d[4] });
+                    label = macroCode == 110 ? "Maltese" : "HalfMaltese";
+                    break;
+                case 112 when s.Pos(d, 0, 1, 2, 3, 4):
+                    s.Flanged(d[0] + d[3], F(-d[1] / 2, d[1] / 2, d[3]), null, new double[] { -(d[2] + d[4]) / 2, d[4], (d[2] + d[4]) / 2, d[4] }, 0);
+                    label = "PI";
+                    break;
+                // Q: a box whose top flange spans the webs, on a wider bottom flange that reaches C past the right web.
+                case 116 when s.Pos(d, 0, 1, 2, 3, 4, 5):
+                    double xo = d[2] / 2 + d[5];
+                    s.Flanged(d[0] + d[4], F(-xo, xo, d[3]), F(xo + d[6] - d[1], xo + d[6], d[4]), new double[] { -(d[2] + d[5]) / 2, d[5], (d[2] + d[5]) / 2, d[5] }, 0);
+                    label = "Q";
+                    break;
+                // Slanted I: the top flange meets the web at A degrees on its left, B12 of it (along the flange) past the web's right face.
+                case 118 when s.Pos(d, 0, 1, 2, 3, 4, 5, 6):
+                    double sn = Math.Sin(d[6] * Math.PI / 180), xr = d[7] * sn + d[3] / 2;
+                    s.Flanged(d[2], F(xr - d[0] * sn, xr, d[1]), F(-d[4] / 2, d[4] / 2, d[5]), new double[] { 0, d[3] }, 0, 1 / Math.Tan(d[6] * Math.PI / 180));
+                    label = "I";
+                    break;
+                case 114 when s.Pos(d, 0):
+                    s.Tube(d[0], d[0] / 2);
+                    label = "RD";
+                    break;
+                case 1 or 101 or 16 or 115 or 3 or 7 or 119 or 102 or 4 or 21 or 11 or 20 or 8 or 19 or 10 or 22 or 113 or 122 or 123 or 124 or 125 or 126 or 110 or 111 or 112 or 116 or 118 or 114:
                     break; // a non-positive dimension, already reported
                 default:
                     throw new NotSupportedException($"Section macro code {macroCode} is not modelled by the section engine stand-in.");
@@ -96,7 +139,7 @@ namespace NorroRex.ManagedWrappers
                 problems = result.Problems = "Impossible dimensions: " + string.Join("; ", s.Problems) + ".";
                 return result;
             }
-            bool cold = macroCode is 19 or 20 or 21 or 113 or 122 or 123, welded = macroCode is 101 or 102 or 115 or 119;
+            bool cold = macroCode is 19 or 20 or 21 or 113 or 122 or 123 or 124 or 125 or 126, welded = macroCode is 101 or 102 or 115 or 119 or 110 or 111 or 112 or 116 or 118;
             var buckling = cold ? PlateBucklingType.SectionDrafter_PlateCalcEff : welded ? PlateBucklingType.SectionDrafter_PlateCalcEff_Welded : PlateBucklingType.SectionDrafter_PlateCalcEff_Rolled;
             s.Finish(createRotatedCopy ? -1 : 1, result, buckling);
             (BucklingCurve cy, BucklingCurve cz, BucklingCurve ltb) = Curves(macroCode, d);
@@ -126,7 +169,7 @@ namespace NorroRex.ManagedWrappers
                 case 101: return (Math.Max(d[1], d[5]) <= 40 ? b : c, Math.Max(d[1], d[5]) <= 40 ? c : dd, d[2] / Math.Max(d[0], d[4]) <= 2 ? c : dd);
                 case 4 or 11 or 8: return (a, a, dd);
                 case 102: return (b, b, dd);
-                case 122 or 123: return (b, b, dd);
+                case 122 or 123 or 124 or 125 or 126: return (b, b, dd);
                 default: return (c, c, dd);
             }
         }
@@ -172,19 +215,21 @@ namespace NorroRex.ManagedWrappers
             }
 
             /// <summary>
-            /// I, H, T, L, U, box and rectangular tubes: flanges {x0, x1, thickness} at the top and bottom (null: none) and
+            /// I, H, T, L, U, PI, Q, box and rectangular tubes: flanges {x0, x1, thickness} at the top and bottom (null: none) and
             /// vertical webs {x, thickness, ...}. Flange mid-lines are split at the webs; rolled shapes get a neck of radius
-            /// neckR at each web-flange joint.
+            /// neckR at each web-flange joint. The top flange may rise by slope per unit of x (its ends stay vertical, x0 and x1
+            /// are their x); without a bottom flange the outline runs up between the webs.
             /// </summary>
-            public void Flanged(double h, double[] top, double[] bottom, double[] webs, double neckR)
+            public void Flanged(double h, double[] top, double[] bottom, double[] webs, double neckR, double slope = 0)
             {
-                double tt = top?[2] ?? 0, tb = bottom?[2] ?? 0, yt = h / 2 - tt / 2, yb = -h / 2 + tb / 2;
+                double tt = (top?[2] ?? 0) * Math.Sqrt(1 + slope * slope), tb = bottom?[2] ?? 0, yt = h / 2 - tt / 2, yb = -h / 2 + tb / 2;
+                Pt T(double x, double y) => new Pt(x, y + slope * x); // a point of the top flange
                 var w = Enumerable.Range(0, webs.Length / 2).Select(i => (X: webs[2 * i], T: webs[2 * i + 1])).ToList();
                 double wl = w[0].X - w[0].T / 2, wr = w[w.Count - 1].X + w[w.Count - 1].T / 2;
                 Check(tt + tb < h, "the flanges are thicker than the height");
                 foreach (var f in new[] { top, bottom }.Where(f => f != null))
                     Check(f[0] <= wl + 1e-9 && wr <= f[1] + 1e-9, "the web is thicker than the flange width");
-                var webIds = w.Select(x => Plate(new Pt(x.X, yb), new Pt(x.X, yt), x.T)).ToList();
+                var webIds = w.Select(x => Plate(new Pt(x.X, yb), T(x.X, yt), x.T)).ToList();
                 ShearZ.AddRange(webIds);
                 Hd = yt - yb;
                 foreach ((double[] f, double y, List<int> ids) in new[] { (top, yt, TopFlange), (bottom, yb, BottomFlange) })
@@ -194,14 +239,15 @@ namespace NorroRex.ManagedWrappers
                     if (f[0] < wl - 1e-9) xs.Insert(0, f[0]);
                     if (f[1] > wr + 1e-9) xs.Add(f[1]);
                     for (int i = 0; i + 1 < xs.Count; i++)
-                        ids.Add(Plate(new Pt(xs[i], y), new Pt(xs[i + 1], y), f[2]));
+                        ids.Add(Plate(new Pt(xs[i], y + (f == top ? slope * xs[i] : 0)), new Pt(xs[i + 1], y + (f == top ? slope * xs[i + 1] : 0)), f[2]));
                     ShearY.AddRange(ids);
                     for (int i = 0; i < w.Count && neckR > 0; i++)
                         necks.Add((neckR, webIds[i], ids.Where(id => plates[id - 1].A.X == w[i].X || plates[id - 1].B.X == w[i].X).ToList()));
                 }
                 double[] ft = top ?? new[] { wl, wr }, fb = bottom ?? new[] { wl, wr };
-                Loop(new Pt(fb[0], -h / 2), new Pt(fb[1], -h / 2), new Pt(fb[1], -h / 2 + tb), new Pt(wr, -h / 2 + tb), new Pt(wr, h / 2 - tt), new Pt(ft[1], h / 2 - tt),
-                     new Pt(ft[1], h / 2), new Pt(ft[0], h / 2), new Pt(ft[0], h / 2 - tt), new Pt(wl, h / 2 - tt), new Pt(wl, -h / 2 + tb), new Pt(fb[0], -h / 2 + tb));
+                var gaps = w.Zip(w.Skip(1), (a, b) => bottom != null ? new Pt[0] : new[] { new Pt(a.X + a.T / 2, -h / 2), T(a.X + a.T / 2, h / 2 - tt), T(b.X - b.T / 2, h / 2 - tt), new Pt(b.X - b.T / 2, -h / 2) });
+                Loop(new[] { new Pt(fb[0], -h / 2) }.Concat(gaps.SelectMany(g => g)).Concat(new[] { new Pt(fb[1], -h / 2), new Pt(fb[1], -h / 2 + tb), new Pt(wr, -h / 2 + tb), T(wr, h / 2 - tt),
+                     T(ft[1], h / 2 - tt), T(ft[1], h / 2), T(ft[0], h / 2), T(ft[0], h / 2 - tt), T(wl, h / 2 - tt), new Pt(wl, -h / 2 + tb), new Pt(fb[0], -h / 2 + tb) }).ToArray());
                 Closed = top != null && bottom != null && w.Count > 1;
                 Foldings = Closed ? 4 : 0;
                 for (int i = 0; Closed && i + 1 < w.Count; i++)
@@ -212,26 +258,49 @@ namespace NorroRex.ManagedWrappers
                 }
             }
 
-            /// <summary>Circular hollow section: one circular plate on the mid-line, carrying shear both ways.</summary>
+            /// <summary>Circular hollow section (a solid round bar when the wall reaches the centre): one circular plate on the mid-line, carrying shear both ways.</summary>
             public void Tube(double diameter, double t)
             {
-                Check(2 * t < diameter, "the wall is thicker than the radius");
+                Check(2 * t <= diameter, "the wall is thicker than the radius");
                 int id = Plate(new Pt((diameter - t) / 2, 0), new Pt((diameter - t) / 2, 0), t, new Pt(0, 0));
                 ShearY.Add(id);
                 ShearZ.Add(id);
                 Hd = diameter - t;
-                Closed = true;
+                Closed = 2 * t < diameter;
                 loops.Add((null, new Pt(0, 0), diameter / 2));
-                loops.Add((null, new Pt(0, 0), diameter / 2 - t));
+                if (Closed) loops.Add((null, new Pt(0, 0), diameter / 2 - t));
+            }
+
+            /// <summary>
+            /// Maltese crosses: after Flanged drew an I with its web at x = 0, the arms of a sideways I join that web at y = 0 (which
+            /// is split there), each a web tw thick ending in a flange b high and tf thick whose outer face is at x = reach.
+            /// </summary>
+            public void Arms(double tw, double b, double tf, params double[] reach)
+            {
+                var web = plates[ShearZ[0] - 1];
+                double inner = web.B.Y - plates[TopFlange[0] - 1].T / 2, face = web.T / 2;
+                plates[ShearZ[0] - 1] = (web.A, new Pt(0, 0), web.T, null);
+                ShearZ.Add(Plate(new Pt(0, 0), web.B, web.T));
+                foreach (double r in reach)
+                {
+                    double s = Math.Sign(r), x = Math.Abs(r), xf = s * (x - tf / 2);
+                    Check(tw < b && b / 2 < inner && x - tf > face, "an arm does not fit the I");
+                    ShearY.Add(Plate(new Pt(0, 0), new Pt(xf, 0), tw));
+                    ShearZ.Add(Plate(new Pt(xf, -b / 2), new Pt(xf, 0), tf));
+                    ShearZ.Add(Plate(new Pt(xf, 0), new Pt(xf, b / 2), tf));
+                    var pts = loops[0].Pts; // the arm goes in after the web face's corner at the far flange (the outline runs up the right face)
+                    pts.InsertRange(pts.FindIndex(p => p.X == s * face && Math.Abs(p.Y + s * inner) < 1e-9) + 1, new[] { new Pt(face, -tw / 2), new Pt(x - tf, -tw / 2),
+                        new Pt(x - tf, -b / 2), new Pt(x, -b / 2), new Pt(x, b / 2), new Pt(x - tf, b / 2), new Pt(x - tf, tw / 2), new Pt(face, tw / 2) }.Select(p => p * s));
+                }
             }
 
             /// <summary>
             /// Open sections of one thickness along a mid-line through corner points: flats and cold-formed shapes. The plate
-            /// between two corners is a base plate (web, top and bottom flange name their index, -1 for none). slots[i] says
+            /// between two corners is a base plate; roles names each: 'w' web, 't' top flange, 'b' bottom flange. slots[i] says
             /// where stiffener i goes: a base plate index for an intermediate stiffener, -1 or -2 for an edge stiffener at the
             /// start or the end of the mid-line. Stiffener folds become plate segments of their own and split the plate.
             /// </summary>
-            public void Path(Pt[] corners, double t, int web, int top, int bottom, params int[] slots)
+            public void Path(Pt[] corners, double t, string roles, params int[] slots)
             {
                 SlotsUsed = slots.Length > 0;
                 var stiff = Stiffeners.Select((x, i) => (S: x as mStiffener, Slot: i < slots.Length ? slots[i] : int.MinValue)).Where(x => x.S != null).ToList();
@@ -294,13 +363,15 @@ namespace NorroRex.ManagedWrappers
                 for (int k = 0; k + 1 < all.Count; k++)
                 {
                     int id = Plate(all[k], all[k + 1], t);
-                    if (segBase[k] == web) ShearZ.Add(id);
-                    if (segBase[k] == top) TopFlange.Add(id);
-                    if (segBase[k] == bottom) BottomFlange.Add(id);
+                    char role = segBase[k] < 0 ? ' ' : roles[segBase[k]];
+                    if (role == 'w') ShearZ.Add(id);
+                    if (role == 't') TopFlange.Add(id);
+                    if (role == 'b') BottomFlange.Add(id);
                     if (k > 0) Foldings += Math.Acos(Math.Max(-1, Math.Min(1, (all[k] - all[k - 1]).Unit.Dot((all[k + 1] - all[k]).Unit)))) * 180 / Math.PI / 90;
                 }
                 ShearY.AddRange(TopFlange.Concat(BottomFlange));
-                Hd = web >= 0 ? (corners[web + 1] - corners[web]).Len : 0;
+                var webY = Enumerable.Range(0, roles.Length).Where(p => roles[p] == 'w').SelectMany(p => new[] { corners[p].Y, corners[p + 1].Y }).ToList();
+                Hd = webY.Count > 0 ? webY.Max() - webY.Min() : 0; // the webs' height
                 int nextId = plates.Count + 1;
                 foreach (var (x, seg) in owned)
                 {

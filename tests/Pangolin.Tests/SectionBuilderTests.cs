@@ -125,6 +125,28 @@ namespace Pangolin.Tests
         }
 
         [Fact]
+        public void ColdSigma_WebPressedInBetweenItsVerticalPartsIsFiveWebPlates()
+        {
+            var macro = new ColdSigmaWithCFS(H: 150, B1: 60, B2: 60, T: 2, R: 4, A1: 40, A2: 40, A: 45, D: 20);
+
+            Section section = SectionBuilder.BuildSectionByMacro(macro, S355, "Sigma 150", eShapingMethod.ShapingMethod_ColdFormed, out string problems);
+
+            Assert.Equal("", problems);
+            // Bottom flange, web parts to 40 from the outer faces, 45 degree slopes 20 deep, the pressed-in middle part, top flange.
+            var plates = Plates(section);
+            Assert.Equal(new[] { (30.0, -74.0, -29.0, -74.0, 2f), (-29, -74, -29, -35, 2), (-29, -35, -9, -15, 2), (-9, -15, -9, 15, 2), (-9, 15, -29, 35, 2), (-29, 35, -29, 74, 2), (-29, 74, 30, 74, 2) },
+                plates.Select(Plate).Select(p => (p.Item1, Math.Round(p.Item2, 9), p.Item3, Math.Round(p.Item4, 9), p.Item5)));
+            var outline = Outline(section);
+            Assert.True(outline.IsValid());
+            Assert.Equal(16, outline.Edges.Count);
+            Assert.Equal((-30.0, 30.0, -75.0, 75.0), (Corners(outline).Min(p => p.Item1), Corners(outline).Max(p => p.Item1), Corners(outline).Min(p => p.Item2), Corners(outline).Max(p => p.Item2)));
+            var design = Design(section);
+            Assert.Equal(plates.Skip(1).Take(5), design.ShearZ_PlateSegments);
+            Assert.Equal((148f, 4f), (design.Hd, design.NumberOf90DegreeFoldings));
+            Assert.Equal((DesignCode.Standard_EN1993_1_3, BucklingCurve.BucklingCurve_B), (design.DesignCode_Strength, design.BucklingCurveY));
+        }
+
+        [Fact]
         public void WebThickerThanTheFlange_GivesTheBuildersProblemTextAndNoSection()
         {
             var macro = new RolledIorH(H: 200, B: 100, Tw: 120, Tf: 10, R: 15);
