@@ -118,7 +118,7 @@ namespace NorroRex.ManagedWrappers
         public int GetID() => ID;
     }
 
-    /// <summary>Folds at a free plate end: one length and angle (degrees, positive turning the way the section turns into that plate) per fold.</summary>
+    /// <summary>Folds at a free plate end: one length and angle (degrees, positive turning clockwise, x across and y up) per fold.</summary>
     public class mEdgeStiffener : mStiffener
     {
         public EdgeStiffnerType Type { get; internal set; }

@@ -91,10 +91,13 @@ namespace NorroRex.ManagedWrappers
                     label = macroCode == 124 ? "Sigma" : "Zeta";
                     break;
                 // Omega: a top part B wide on webs (H over all with flat legs), legs A long at a degrees to the webs, turned outwards; slots
-                // 0 and 7 the legs' ends, 1-2 the left web, 3-4 the top part, 5-6 the right web.
+                // 0 and 7 the legs' ends, 1-2 the left web, 3-4 the top part, 5-6 the right web. An edge stiffener at slot 0 or 7 is
+                // that foot itself (its first fold the leg), so the leg is not drawn there.
                 case 126 when s.Pos(d, 0, 1, 2, 3, 5):
                     double xw = (d[1] - d[3]) / 2, yo = (d[0] - d[3]) / 2, lx = d[2] * Math.Sin(d[5] * Math.PI / 180), ly = d[2] * Math.Cos(d[5] * Math.PI / 180);
-                    s.Path(new[] { new Pt(-xw - lx, ly - yo), new Pt(-xw, -yo), new Pt(-xw, yo), new Pt(xw, yo), new Pt(xw, -yo), new Pt(xw + lx, ly - yo) }, d[3], "bwtwb", -1, 1, 1, 2, 2, 3, 3, -2);
+                    int f0 = stiffeners.ElementAtOrDefault(0) is mEdgeStiffener ? 1 : 0, f7 = stiffeners.ElementAtOrDefault(7) is mEdgeStiffener ? 1 : 0;
+                    s.Path(new[] { new Pt(-xw - lx, ly - yo), new Pt(-xw, -yo), new Pt(-xw, yo), new Pt(xw, yo), new Pt(xw, -yo), new Pt(xw + lx, ly - yo) }.Skip(f0).Take(6 - f0 - f7).ToArray(),
+                        d[3], "bwtwb".Substring(f0, 5 - f0 - f7), -1, 1 - f0, 1 - f0, 2 - f0, 2 - f0, 3 - f0, 3 - f0, -2);
                     label = "Omega";
                     break;
                 // Maltese crosses: a welded I crossed at mid-height by a sideways I (H2 wide), or by its right half only (H2 from the web's centre line).
@@ -185,7 +188,6 @@ namespace NorroRex.ManagedWrappers
             public Pt Unit => this * (1 / Len);
             public Pt Left => new Pt(-Y, X);
             public double Dot(Pt q) => X * q.X + Y * q.Y;
-            public double Cross(Pt q) => X * q.Y - Y * q.X;
             public Pt Rotate(double deg) { double r = deg * Math.PI / 180; return new Pt(X * Math.Cos(r) - Y * Math.Sin(r), X * Math.Sin(r) + Y * Math.Cos(r)); }
         }
 
@@ -337,7 +339,8 @@ namespace NorroRex.ManagedWrappers
                     segBase.Add(p);
                 }
 
-                // Edge stiffeners: the folds go on from a free end, turning (for a positive angle) the way the corner next to that end turns.
+                // Edge stiffeners: the folds go on from a free end, a positive angle turning clockwise (x across, y up) at either end,
+                // so mirrored ends (a C's lips, an omega's feet) take opposite signs.
                 var lips = new List<Pt>[2];
                 for (int e = 0; e < 2; e++)
                 {
@@ -346,10 +349,9 @@ namespace NorroRex.ManagedWrappers
                     if (x == null) continue;
                     Pt[] c = e == 0 ? corners : corners.Reverse().ToArray();
                     Pt dir = (c[0] - c[1]).Unit, at = c[0];
-                    double turn = c.Length > 2 && (c[1] - c[2]).Cross(c[0] - c[1]) < 0 ? -1 : 1;
                     Check(x.Lengths.Count > 0 && x.Lengths.Count == x.Angles.Count && x.Lengths.All(l => l > 0), "an edge stiffener has no or bad folds");
                     for (int i = 0; i < x.Lengths.Count && i < x.Angles.Count; i++)
-                        lips[e].Add(at = at + (dir = dir.Rotate(x.Angles[i] * turn)) * x.Lengths[i]);
+                        lips[e].Add(at = at + (dir = dir.Rotate(-x.Angles[i])) * x.Lengths[i]);
                     x.FromA = e == 0;
                     owned.Add((x, e == 0 ? 0 : segBase.Count - 1));
                 }

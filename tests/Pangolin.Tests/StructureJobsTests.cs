@@ -206,6 +206,16 @@ namespace Pangolin.Tests
         }
 
         [Fact]
+        public void MacroSection_ColdOmegaGetsEachLegOnceTurnedOutwards()
+        {
+            var s = One<Section>(SteelSection("Cold-Omega").Solve());
+
+            // The component gives the 20 mm legs as foot stiffeners (+90 and -90 degrees): left leg, webs and top part, right leg.
+            Assert.Equal(new[] { (-43.75, -18.75, -23.75, -18.75), (-23.75, -18.75, -23.75, 18.75), (-23.75, 18.75, 23.75, 18.75), (23.75, 18.75, 23.75, -18.75), (23.75, -18.75, 43.75, -18.75) },
+                s.GetBackRefHoldersWhere<SecDraft_Section>().Single().PlateSegments.Select(p => (Math.Round(p.Edge.StartNode.Value.X, 9), Math.Round(p.Edge.StartNode.Value.Y, 9), Math.Round(p.Edge.EndNode.Value.X, 9), Math.Round(p.Edge.EndNode.Value.Y, 9))));
+        }
+
+        [Fact]
         public void IntermediateStiffener_AnUnknownPlateSideIsRefused()
         {
             var vee = Add<IntermediateStiffenerComponent>().Set(6, "Outside").Solve();
