@@ -80,6 +80,7 @@ namespace Pangolin.Tests
             ElrofenIOHandler.Save(new NorroRexModel(new ModelObject[] { beam, bare, new LoadCombItem(uls1, dead, 1.35), new LoadCombItem(uls2, dead, 1), result, p1, p2 }), path);
 
             var loader = PluginHost.Add<ElrofenLoaderComponent>().Set(0, path).Solve();
+            File.Delete(path);
             Assert.True(Errors(loader).Count == 0, string.Join("\n", Errors(loader)));
             return loader.Out<NorroRexModel>().Single();
         }

@@ -77,6 +77,7 @@ namespace Pangolin.Tests
             ElrofenIOHandler.Save(model, path);
 
             var loaded = ElrofenIOHandler.LoadImportFile(path, out var errors, out _, out _);
+            File.Delete(path);
 
             Assert.Empty(errors.Errors);
             var b = Single<Beam>(loaded);
@@ -119,6 +120,7 @@ namespace Pangolin.Tests
 
             ElrofenIOHandler.LoadImportFile(path, out _, out var logs, out var loadedMetadata);
             ElrofenIOHandler.LoadImportMetadata(path, out var onlyMetadata);
+            File.Delete(path);
 
             Assert.Equal("[\"saved\"]", logs);
             Assert.Equal(metadata, loadedMetadata);
@@ -167,6 +169,7 @@ namespace Pangolin.Tests
 
             File.WriteAllText(path, "ElroFen but no archive follows");
             Assert.Throws<InvalidDataException>(() => ElrofenIOHandler.LoadImportFile(path));
+            File.Delete(path);
         }
 
         [Fact]
@@ -180,6 +183,8 @@ namespace Pangolin.Tests
             ElrofenIOHandler.Save(model, pathB);
 
             var result = new NorroRexModelComparator.Builder().Build().Compare(pathA, pathB);
+            File.Delete(pathA);
+            File.Delete(pathB);
 
             Assert.True(result.ChangedA.ContainsGuid(beam.InstanceGuid));
             Assert.True(result.Unchanged.ContainsGuid(beam.Section.InstanceGuid));

@@ -43,7 +43,6 @@ namespace GH_IO.Serialization
 
 		public GH_Chunk(string name) { Name = name; }
 		public string Name { get; }
-		public int ItemCount => _items.Count;
 
 		public void SetString(string item_name, string item_value) => _items[item_name] = item_value;
 		public void SetBoolean(string item_name, bool item_value) => _items[item_name] = item_value ? "true" : "false";

@@ -37,20 +37,18 @@ namespace Grasshopper.GUI.Canvas
 
 	public class GH_Capsule : IDisposable
 	{
-		private GH_Capsule(RectangleF box, GH_Palette palette, string text)
+		private GH_Capsule(RectangleF box, string text)
 		{
 			Box = box;
-			Palette = palette;
 			Text = text;
 		}
 
 		public RectangleF Box { get; }
-		public GH_Palette Palette { get; }
 		public string Text { get; }
 		public Font Font { get; set; } = SystemFonts.DefaultFont;
 
 		public static GH_Capsule CreateTextCapsule(RectangleF box, RectangleF textbox, GH_Palette palette, string text, int radius, int highlight) =>
-			new GH_Capsule(box, palette, text);
+			new GH_Capsule(box, text);
 
 		public void Render(Graphics G, bool selected, bool locked, bool hidden) { }
 

@@ -8,7 +8,6 @@ namespace Grasshopper.Kernel
 {
 	public interface IGH_Attributes
 	{
-		IGH_DocumentObject DocObject { get; }
 		RectangleF Bounds { get; set; }
 		PointF Pivot { get; set; }
 		bool Selected { get; set; }
@@ -19,24 +18,16 @@ namespace Grasshopper.Kernel
 
 	public abstract class GH_Attributes<T> : IGH_Attributes where T : IGH_DocumentObject
 	{
-		private bool _layoutValid;
-
 		protected GH_Attributes(T owner) { Owner = owner; }
 
 		public T Owner { get; }
-		public IGH_DocumentObject DocObject => Owner;
 		public RectangleF Bounds { get; set; }
 		public PointF Pivot { get; set; }
 		public virtual bool Selected { get; set; }
-		public bool IsLayoutValid => _layoutValid;
 
-		public void ExpireLayout() => _layoutValid = false;
+		public void ExpireLayout() { }
 
-		public void PerformLayout()
-		{
-			Layout();
-			_layoutValid = true;
-		}
+		public void PerformLayout() => Layout();
 
 		protected virtual void Layout() => Bounds = new RectangleF(Pivot.X - 25, Pivot.Y - 10, 50, 20);
 

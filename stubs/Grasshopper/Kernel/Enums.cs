@@ -21,21 +21,15 @@ namespace Grasshopper.Kernel
 	public enum GH_SolutionPhase { Blank = 0, Collecting = 1, Collected = 2, Computing = 3, Computed = 4, Failed = 5 }
 
 	public delegate void SolutionExpiredEventHandler(IGH_DocumentObject sender, GH_SolutionExpiredEventArgs e);
-	public delegate void SolutionStartEventHandler(object sender, GH_SolutionEventArgs e);
 	public delegate void SolutionEndEventHandler(object sender, GH_SolutionEventArgs e);
 	public delegate void ParameterSourcesChangedEventHandler(object sender, GH_ParamServerEventArgs e);
 
-	public class GH_SolutionExpiredEventArgs : EventArgs
-	{
-		public GH_SolutionExpiredEventArgs(bool recompute) { Recompute = recompute; }
-		public bool Recompute { get; }
-	}
+	public class GH_SolutionExpiredEventArgs : EventArgs { }
 
 	public class GH_SolutionEventArgs : EventArgs
 	{
-		public GH_SolutionEventArgs(GH_Document document, TimeSpan duration) { Document = document; Duration = duration; }
+		public GH_SolutionEventArgs(GH_Document document) { Document = document; }
 		public GH_Document Document { get; }
-		public TimeSpan Duration { get; }
 	}
 
 	public class GH_ParamServerEventArgs : EventArgs

@@ -193,7 +193,6 @@ namespace Grasshopper.Kernel
 			public int AddLineParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Line, GH_Line>(new Param_Line(), name, nickname, description, access, null);
 			public int AddArcParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Arc, GH_Arc>(new Param_Arc(), name, nickname, description, access, null);
 			public int AddCurveParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Curve, GH_Curve>(new Param_Curve(), name, nickname, description, access, null);
-			public int AddSurfaceParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Surface, GH_Surface>(new Param_Surface(), name, nickname, description, access, null);
 			public int AddColourParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Colour, GH_Colour>(new Param_Colour(), name, nickname, description, access, null);
 			public int AddGenericParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_GenericObject, IGH_Goo>(new Param_GenericObject(), name, nickname, description, access, null);
 		}

@@ -14,14 +14,12 @@ namespace Grasshopper.Kernel
 		private bool _solveAgain;
 
 		public IList<IGH_DocumentObject> Objects => _objects.AsReadOnly();
-		public int ObjectCount => _objects.Count;
 		public IGH_DocumentOwner Owner { get; set; }
 		public bool Enabled { get; set; } = true;
 		public string FilePath { get; set; }
 		/// <summary>Names of the undo records taken by the objects (no undo is performed).</summary>
 		public List<string> UndoRecords { get; } = new();
 
-		public event SolutionStartEventHandler SolutionStart;
 		public event SolutionEndEventHandler SolutionEnd;
 
 		public bool AddObject(IGH_DocumentObject obj, bool update)
@@ -46,24 +44,6 @@ namespace Grasshopper.Kernel
 			return true;
 		}
 
-		public bool RemoveObject(IGH_DocumentObject obj, bool update)
-		{
-			if (!_objects.Remove(obj)) return false;
-			var downstream = obj is GH_Component component ? component.Params.Output : new List<IGH_Param> { (IGH_Param)obj };
-			foreach (var param in downstream)
-				foreach (var recipient in param.Recipients.ToList()) recipient.RemoveSource(param);
-			var upstream = obj is GH_Component c ? c.Params.Input : new List<IGH_Param> { (IGH_Param)obj };
-			foreach (var param in upstream) param.RemoveAllSources();
-			obj.RemovedFromDocument(this);
-			((GH_DocumentObject)obj).m_document = null;
-			if (update) NewSolution(false);
-			return true;
-		}
-
-		public IGH_DocumentObject FindObject(Guid instanceGuid, bool topLevelOnly) =>
-			_objects.FirstOrDefault(o => o.InstanceGuid == instanceGuid)
-			?? (topLevelOnly ? null : _objects.OfType<GH_Component>().SelectMany(c => c.Params).FirstOrDefault(p => p.InstanceGuid == instanceGuid));
-
 		/// <summary>Solves every expired object; with expireAllObjects every object is expired first. A solution asked for
 		/// while one runs is run once that one has ended.</summary>
 		public void NewSolution(bool expireAllObjects)
@@ -77,18 +57,16 @@ namespace Grasshopper.Kernel
 			if (expireAllObjects)
 				foreach (var obj in _objects.OfType<IGH_ActiveObject>()) obj.ClearData();
 
-			var start = DateTime.Now;
 			_solving = true;
 			try
 			{
-				SolutionStart?.Invoke(this, new GH_SolutionEventArgs(this, TimeSpan.Zero));
 				foreach (var obj in _objects.OfType<IGH_ActiveObject>().ToList()) Solve(obj);
 			}
 			finally
 			{
 				_solving = false;
 			}
-			SolutionEnd?.Invoke(this, new GH_SolutionEventArgs(this, DateTime.Now - start));
+			SolutionEnd?.Invoke(this, new GH_SolutionEventArgs(this));
 			if (_solveAgain)
 			{
 				_solveAgain = false;

@@ -36,7 +36,6 @@ namespace Grasshopper.Kernel
 	{
 		bool Locked { get; set; }
 		GH_SolutionPhase Phase { get; set; }
-		GH_RuntimeMessageLevel RuntimeMessageLevel { get; }
 		void AddRuntimeMessage(GH_RuntimeMessageLevel level, string text);
 		IList<string> RuntimeMessages(GH_RuntimeMessageLevel level);
 		void ClearRuntimeMessages();
@@ -77,7 +76,6 @@ namespace Grasshopper.Kernel
 
 		public abstract override Guid ComponentGuid { get; }
 		protected virtual Bitmap Icon => null;
-		public Bitmap Icon_24x24 => Icon;
 		public virtual GH_Exposure Exposure => GH_Exposure.primary;
 		public virtual IEnumerable<string> Keywords => null;
 
@@ -100,11 +98,11 @@ namespace Grasshopper.Kernel
 
 		public GH_Document OnPingDocument() => m_owner != null ? m_owner.OnPingDocument() : m_document;
 
-		public virtual void ExpireSolution(bool recompute) => OnSolutionExpired(recompute);
+		public virtual void ExpireSolution(bool recompute) => OnSolutionExpired();
 
 		public void ExpireSolutionTopLevel(bool recompute) => TopLevelObject.ExpireSolution(recompute);
 
-		protected void OnSolutionExpired(bool recompute) => SolutionExpired?.Invoke(this, new GH_SolutionExpiredEventArgs(recompute));
+		protected void OnSolutionExpired() => SolutionExpired?.Invoke(this, new GH_SolutionExpiredEventArgs());
 
 		public void OnDisplayExpired(bool redraw) { }
 
@@ -191,8 +189,6 @@ namespace Grasshopper.Kernel
 		public void AddRuntimeMessage(GH_RuntimeMessageLevel level, string text) => _messages.Add((level, text));
 
 		public IList<string> RuntimeMessages(GH_RuntimeMessageLevel level) => _messages.Where(m => m.level == level).Select(m => m.text).ToList();
-
-		public GH_RuntimeMessageLevel RuntimeMessageLevel => _messages.Count == 0 ? GH_RuntimeMessageLevel.Blank : _messages.Max(m => m.level);
 
 		public void ClearRuntimeMessages() => _messages.Clear();
 

@@ -14,7 +14,6 @@ namespace Grasshopper.Kernel
 		bool Optional { get; set; }
 		IList<IGH_Param> Sources { get; }
 		IList<IGH_Param> Recipients { get; }
-		int SourceCount { get; }
 		Type Type { get; }
 		string TypeName { get; }
 		IGH_Structure VolatileData { get; }
@@ -48,7 +47,6 @@ namespace Grasshopper.Kernel
 		public bool Optional { get; set; }
 		public IList<IGH_Param> Sources => _sources;
 		public IList<IGH_Param> Recipients => _recipients;
-		public int SourceCount => _sources.Count;
 		public Type Type => typeof(T);
 		public virtual string TypeName => typeof(T).Name;
 		public GH_Structure<T> VolatileData => m_data;

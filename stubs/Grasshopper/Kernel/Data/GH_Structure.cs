@@ -41,7 +41,6 @@ namespace Grasshopper.Kernel.Data
 
 		public int PathCount => _branches.Count;
 		public int DataCount => _branches.Values.Sum(b => b.Count);
-		public bool IsEmpty => DataCount == 0;
 		public IList<GH_Path> Paths => _branches.Keys.ToList();
 		public IList<List<T>> Branches => _branches.Values.ToList();
 
@@ -56,7 +55,6 @@ namespace Grasshopper.Kernel.Data
 
 		public void Append(T data) => Append(data, new GH_Path(0));
 		public void Append(T data, GH_Path path) => EnsurePath(path).Add(data);
-		public void AppendRange(IEnumerable<T> data, GH_Path path) => EnsurePath(path).AddRange(data);
 		public void Clear() => _branches.Clear();
 
 		public List<T> FlattenData() => _branches.Values.SelectMany(b => b).ToList();

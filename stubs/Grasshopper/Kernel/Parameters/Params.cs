@@ -84,12 +84,6 @@ namespace Grasshopper.Kernel.Parameters
 		public override Guid ComponentGuid => new("5f1a6a43-4b36-4a3c-9c53-0a1b2c3d4e0d");
 	}
 
-	public class Param_Brep : GH_PersistentParam<GH_Brep>
-	{
-		public Param_Brep() : base("Brep", "Brep", "Contains a collection of Breps", "Params", "Geometry") { }
-		public override Guid ComponentGuid => new("5f1a6a43-4b36-4a3c-9c53-0a1b2c3d4e0e");
-	}
-
 	public class Param_Mesh : GH_PersistentParam<GH_Mesh>
 	{
 		public Param_Mesh() : base("Mesh", "Mesh", "Contains a collection of polygon meshes", "Params", "Geometry") { }

@@ -9,7 +9,6 @@ namespace Grasshopper.Kernel.Types
 	public interface IGH_Goo : GH_ISerializable
 	{
 		bool IsValid { get; }
-		string IsValidWhyNot { get; }
 		string TypeName { get; }
 		string TypeDescription { get; }
 		IGH_Goo Duplicate();
@@ -22,7 +21,6 @@ namespace Grasshopper.Kernel.Types
 	public interface IGH_GeometricGoo : IGH_Goo
 	{
 		BoundingBox Boundingbox { get; }
-		IGH_GeometricGoo DuplicateGeometry();
 	}
 
 	/// <summary>Shared base of GH_Goo&lt;T&gt;: it carries the out-form of CastTo, which C# cannot declare beside the
@@ -41,7 +39,6 @@ namespace Grasshopper.Kernel.Types
 		internal bool CastToExisting<Q>(ref Q target) => CastToRef(ref target);
 
 		public abstract bool IsValid { get; }
-		public virtual string IsValidWhyNot => IsValid ? string.Empty : "Data is not valid";
 		public abstract string TypeName { get; }
 		public abstract string TypeDescription { get; }
 		public abstract IGH_Goo Duplicate();
@@ -110,7 +107,6 @@ namespace Grasshopper.Kernel.Types
 
 		public abstract BoundingBox Boundingbox { get; }
 		public BoundingBox ClippingBox => Boundingbox;
-		public IGH_GeometricGoo DuplicateGeometry() => (IGH_GeometricGoo)Duplicate();
 		public void DrawViewportWires(GH_PreviewWireArgs args) { }
 		public void DrawViewportMeshes(GH_PreviewMeshArgs args) { }
 	}
