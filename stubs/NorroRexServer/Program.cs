@@ -4,6 +4,7 @@
 using DalraVan.Connection;
 using DalraVan.IO;
 using DalraVan.ModelObjects.General;
+using DalraVan.ModelObjects.Sections;
 using DalraVan.Serialization;
 using DalraVan.Serialization.SerializationAtrributes;
 using DalraVan.Util.Other;
@@ -157,8 +158,10 @@ namespace NorroRexServer
         private static void Write(IEnumerable<ModelObject> objects, Stream schema, Stream data, bool prefixed)
         {
             var serializer = new DBSerializer();
+            // Objects on a Section layer are left out, as ElrofenIOHandler.Save leaves them out of a file.
             foreach (var o in objects)
-                o.Serialize(serializer);
+                if (o is not ILayered { Layer: Section })
+                    o.Serialize(serializer);
             serializer.WriteSchema(schema, prefixed);
             serializer.WriteBinaryData(data, prefixed);
         }

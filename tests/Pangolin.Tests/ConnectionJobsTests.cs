@@ -15,12 +15,15 @@ using DalraVan.ModelObjects.General;
 using DalraVan.ModelObjects.Geometry;
 using DalraVan.ModelObjects.Material;
 using DalraVan.ModelObjects.Sections;
+using DalraVan.ModelObjects.Sections.SectionBuilders;
 using DalraVan.ModelObjects.Structural;
 using DalraVan.Serialization.Errors;
+using GH_IO.Serialization;
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
+using NorroRex.ModelObjects.Sections;
 using Pangolin.Components;
 using Pangolin.Components.General;
 using Pangolin.Components.Structural;
@@ -35,13 +38,17 @@ namespace Pangolin.Tests
     /// </summary>
     public sealed class NorroRexServerFixture : IDisposable
     {
-        public readonly string Pipe = "PangolinTestsNorroRex" + Process.GetCurrentProcess().Id;
+        public readonly string Pipe;
         public string ModelFile => Path.Combine(Path.GetTempPath(), Pipe + ".elrofen");
         private readonly List<string> log = new List<string>();
         private readonly Process server;
 
-        public NorroRexServerFixture()
+        public NorroRexServerFixture() : this("") { }
+
+        /// <summary>A second NorroRex, with a model of its own.</summary>
+        internal NorroRexServerFixture(string name)
         {
+            Pipe = "PangolinTests" + name + "NorroRex" + Process.GetCurrentProcess().Id;
             var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NorroRexServer.exe");
             server = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" \"{ModelFile}\" {Pipe}") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             server.OutputDataReceived += (_, e) => { lock (log) if (e.Data != null) log.Add(e.Data); };
@@ -90,23 +97,27 @@ namespace Pangolin.Tests
 
         private static string TempPath(string extension = "") => Path.Combine(Path.GetTempPath(), Guid.NewGuid() + extension);
 
-        /// <summary>A beam on its line and section, with a support point at its start.</summary>
-        private static NorroRexModel BeamModel(string name)
+        /// <summary>Beams side by side on one hot-rolled I section, each on its line with a support point at its start.</summary>
+        private static NorroRexModel BeamModel(string name, int beams = 1)
         {
             var steel = new Steel("S235", 210000, 0.3, 1.2e-5, 1.4e-5, 7850, 235, 215, 360, 340, 40, 80);
-            var proxy = new Section.DeserializationProxy { Name = "IPE200", SecType = SectionType.Steel_Standard, Material = steel, InstanceGuid = Guid.NewGuid() };
-            var section = proxy.Deserialize(new SpecificErrorHandler(proxy, null, new BasicErrorHandler()));
-            var line = new Line(new Point3D(0, 0, 0), new Point3D(6000, 0, 0));
-            var beam = new Beam(line, section, new Release("Hinge", 0, 0, 0, 0, 0, 0, 0), new Release("Hinge", 0, 0, 0, 0, 0, 0, 0), name);
+            var section = SectionBuilder.BuildSectionByMacro(new RolledIorH(300, 150, 7, 10, 15), steel, "I 300", eShapingMethod.ShapingMethod_HotRolled, out _);
             var support = new Support("Fixed", eSupportType.SupportPoint, 1e10, 1e10, 1e10, 1e10, 1e10, 1e10, 0);
-            var point = new SupportPoint("S1", beam, line, new Point3D(0, 0, 0), support, Plane.GlobalXY, eEccType.EccType_C, 0, 0, eDirectionType.Global);
-            return new NorroRexModel(new ModelObject[] { beam, point });
+            var model = new NorroRexModel();
+            for (int i = 0; i < beams; i++)
+            {
+                var line = new Line(new Point3D(0, 1000 * i, 0), new Point3D(6000, 1000 * i, 0));
+                var beam = new Beam(line, section, new Release("Hinge", 0, 0, 0, 0, 0, 0, 0), new Release("Hinge", 0, 0, 0, 0, 0, 0, 0), name);
+                model.Add(beam);
+                model.Add(new SupportPoint("S" + i, beam, line, line.StartNode.Value, support, Plane.GlobalXY, eEccType.EccType_C, 0, 0, eDirectionType.Global));
+            }
+            return model;
         }
 
-        /// <summary>What the open NorroRex model holds now.</summary>
-        private NorroRexModel Held()
+        /// <summary>What the open NorroRex model (or the one on the pipe given) holds now.</summary>
+        private NorroRexModel Held(string pipe = null)
         {
-            ConnectionHandler.PipeName = server.Pipe;
+            ConnectionHandler.PipeName = pipe ?? server.Pipe;
             return ConnectionHandler.GetObjsByType(timeout: TimeSpan.FromSeconds(10));
         }
 
@@ -140,23 +151,39 @@ namespace Pangolin.Tests
         private static List<T> Values<T>(GH_Component component, int output) =>
             component.Params.Output[output].VolatileData.AllData(true).Cast<GH_Goo<T>>().Select(g => g.Value).ToList();
 
+        /// <summary>Saves the component into an archive (as a document is saved) and reads it into a new instance.</summary>
+        private static T SaveAndReload<T>(T component) where T : GH_Component
+        {
+            var archive = new GH_Archive();
+            archive.AppendObject(component, "Component");
+            var copy = PluginHost.Add<T>();
+            Assert.True(archive.ExtractObject(copy, "Component"));
+            return copy;
+        }
+
+        private static IEnumerable<Guid> Guids(IEnumerable<ModelObject> objects) => objects.Select(o => o.InstanceGuid).OrderBy(g => g);
+
         private static string Messages(GH_Component component, GH_RuntimeMessageLevel level = GH_RuntimeMessageLevel.Error) =>
             string.Join("\n", component.RuntimeMessages(level));
 
         [Fact]
         public void ConnectionLiveSendsToChosenModelRunsAnalysisAndDesignAndReadsBackBeamsAndSupportPoints()
         {
-            var model = BeamModel("B1");
+            var model = BeamModel("B1", 2);
             var connection = PluginHost.Add<ConnectionComponent>();
             connection.Set(0, new NorroRexModelType(model)).Set(1, true).Set(2, true).Set(3, true);
             ChooseModel(connection, server.Pipe);
 
             Assert.Equal(server.Pipe, connection.ActiveModelName);
-            Assert.Equal("", Messages(connection));
             Assert.True(server.Logged("ExecuteCSPI: ANALYSIS RUN") && server.Logged("ExecuteCSPI: DESIGN RUN"));
-            var beam = Assert.Single(Values<Beam>(connection, 0));
-            Assert.Equal((model.GetObjectList<Beam>().Single().InstanceGuid, "B1"), (beam.InstanceGuid, beam.Name));
-            Assert.Equal(model.GetObjectList<SupportPoint>().Single().InstanceGuid, Assert.Single(Values<SupportPoint>(connection, 1)).InstanceGuid);
+            // Both beams and support points come back, after the first send and after a second send of the same model.
+            for (int send = 0; send < 2; send++, Click(connection, "Send to NorroRex."))
+            {
+                Assert.Equal("", Messages(connection));
+                Assert.Equal(Guids(model.GetObjectList<Beam>()), Guids(Values<Beam>(connection, 0)));
+                Assert.Equal(new[] { "B1", "B1" }, Values<Beam>(connection, 0).Select(b => b.Name));
+                Assert.Equal(Guids(model.GetObjectList<SupportPoint>()), Guids(Values<SupportPoint>(connection, 1)));
+            }
         }
 
         [Fact]
@@ -232,16 +259,44 @@ namespace Pangolin.Tests
         {
             var model = BeamModel("B5");
             var group = new StructuralGroup("G5");
+            var layer = new Layer("L5", true, false, false);
             ConnectionHandler.DeleteAll();
-            ConnectionHandler.SendObjectsToNorroRex(model.AsList.Append(group));
-            var input = PluginHost.Add<CSLiveInputComponent>().Set(0, "Beam", "StructuralGroup").Set(1, true);
+            ConnectionHandler.SendObjectsToNorroRex(model.AsList.Append(group).Append(layer));
+            var input = PluginHost.Add<CSLiveInputComponent>().Set(0, "Beam", "StructuralGroup", "Layer").Set(1, true);
             ChooseModel(input, server.Pipe);
 
             Assert.Equal("", Messages(input));
             var read = Assert.Single(Values<NorroRexModel>(input, 0));
             Assert.Equal(model.GetObjectList<Beam>().Single().InstanceGuid, read.GetObjectList<Beam>().Single().InstanceGuid);
             Assert.Equal(group.InstanceGuid, read.GetObjectList<StructuralGroup>().Single().InstanceGuid);
+            Assert.Contains(layer.InstanceGuid, Guids(read.GetObjectList<Layer>()));
             Assert.Empty(read.GetObjectList<SupportPoint>());
+        }
+
+        [Fact]
+        public void ConnectionAndLiveInputKeepTheirModelWhenAnotherIsListedAndOnceReadBackFromADocument()
+        {
+            using var other = new NorroRexServerFixture("Other");
+            // The picker asks each open pipe in turn; the model shown here is listed before the other one.
+            var shown = ConnectionHandler.GetOpenPipeNames().First(n => n == server.Pipe || n == other.Pipe);
+            var last = shown == server.Pipe ? other.Pipe : server.Pipe;
+            foreach (var pipe in new[] { shown, last }) { ConnectionHandler.PipeName = pipe; ConnectionHandler.DeleteAll(); }
+            var connection = PluginHost.Add<ConnectionComponent>().Set(0, new NorroRexModelType(new NorroRexModel(new StructuralGroup("G7")))).Set(1, true);
+            var input = PluginHost.Add<CSLiveInputComponent>().Set(0, "StructuralGroup").Set(1, true);
+            ChooseModel(input, shown);
+            ChooseModel(connection, shown);
+            ChooseModel(connection, shown);
+            Click(connection, "Send to NorroRex.");
+            Assert.Empty(Held(last).GetObjectList<StructuralGroup>());
+
+            // As another component had picked the other model: the components read back from a document keep theirs.
+            ConnectionHandler.PipeName = last;
+            var sent = new StructuralGroup("G8");
+            var connectionCopy = SaveAndReload(connection).Set(0, new NorroRexModelType(new NorroRexModel(sent))).Set(1, true).Solve();
+            Assert.Equal((shown, ""), (connectionCopy.ActiveModelName, Messages(connectionCopy)));
+            Assert.Empty(Held(last).GetObjectList<StructuralGroup>());
+            var read = SaveAndReload(input).Set(0, "StructuralGroup").Set(1, true).Solve();
+            Assert.Contains(sent.InstanceGuid, Guids(Assert.Single(Values<NorroRexModel>(read, 0)).GetObjectList<StructuralGroup>()));
         }
 
         [Fact]

@@ -29,8 +29,7 @@ namespace Pangolin.Components
     public class CSLiveInputComponent : CSInputComponent
     {
         /// <summary>
-        /// ALL and Layer have no single-type meaning in ObjectTypeMap; ALL is handled separately
-        /// and Layer is absent from the map.
+        /// ALL has no single-type meaning in ObjectTypeMap; it is handled separately.
         /// </summary>
         public enum NorroRexObjectTypes
         {
@@ -68,8 +67,7 @@ namespace Pangolin.Components
         }
 
         /// <summary>
-        /// Maps user-selectable types to query types. A selected value with no entry here (Layer)
-        /// makes the indexer throw KeyNotFoundException.
+        /// Maps user-selectable types to query types.
         /// </summary>
         public static Dictionary<NorroRexObjectTypes, Desc.ObjectType> ObjectTypeMap = new Dictionary<NorroRexObjectTypes, Desc.ObjectType>()
         {
@@ -94,6 +92,7 @@ namespace Pangolin.Components
             { NorroRexObjectTypes.NodeLoad, Desc.ObjectType.NODEFORCE},
             { NorroRexObjectTypes.LineLoad, Desc.ObjectType.MEMBERFORCE},
             { NorroRexObjectTypes.LoadTransferSurface, Desc.ObjectType.LOADTRANSFERSURFACE},
+            { NorroRexObjectTypes.Layer, Desc.ObjectType.LAYER},
             { NorroRexObjectTypes.Line, Desc.ObjectType.LINE},
             { NorroRexObjectTypes.Arc, Desc.ObjectType.CIRCLEARC},
             { NorroRexObjectTypes.Polygon, Desc.ObjectType.POLYGON},
@@ -118,8 +117,8 @@ namespace Pangolin.Components
         protected const string KEY_IsObsolete = "CSActiveModelName_IsObsolete";
         protected const string KEY_NameNickFlipped = "CSActiveModelName_NameNickFlipped";
         /// <summary>
-        /// The setter goes through SetActiveModel, which returns early while modelPaths is empty,
-        /// so a name assigned on load is ignored until models are listed.
+        /// The setter goes through SetActiveModel, which returns early while modelPaths is empty;
+        /// Read keeps the saved name, whose pipe is looked up when the component reads.
         /// </summary>
         public string ActiveModelName { get => _activeModel; protected set => SetActiveModel(value); }
         protected bool IsObsolete { get; set; } = false;
@@ -285,6 +284,9 @@ namespace Pangolin.Components
                 return false;
             }
 
+            // Reads come from the pipe of the model shown; a model read back from a document is looked up once it is open.
+            if (!modelPaths.ContainsKey(ActiveModelName)) GetActiveModels();
+            else PipeName = modelPaths[ActiveModelName];
             return true;
         }
         #endregion
@@ -381,6 +383,7 @@ namespace Pangolin.Components
         public void GetActiveModels()
         {
             modelPaths.Clear();
+            var shownPipe = PipeName;
             // Each open pipe is one running application instance; its model file name becomes the
             // menu label.
             var openPipeNames = GetOpenPipeNames();
@@ -392,14 +395,14 @@ namespace Pangolin.Components
             foreach (var item in openPipeNames)
             {
                 // Setting PipeName switches the shared connection so GetModelFileInfo queries that
-                // instance; afterwards it is left at the last pipe, not the active model.
+                // instance; afterwards it points back at the pipe of the active model.
                 PipeName = item;
                 string name = Path.GetFileNameWithoutExtension(GetModelFileInfo());
                 // Two open models with the same file name make Add throw a duplicate key
                 // exception.
                 modelPaths.Add(name, item);
             }
-
+            PipeName = modelPaths.TryGetValue(_activeModel, out var activePipe) ? activePipe : shownPipe;
         }
 
         protected void AddActiveModelItems(ToolStripDropDown menu)
@@ -454,7 +457,7 @@ namespace Pangolin.Components
             // defaults.
             if (reader.TryGetString(KEY_ActiveModelName, ref name))
             {
-                ActiveModelName = name;
+                _activeModel = name;
             }
             else return false;
 

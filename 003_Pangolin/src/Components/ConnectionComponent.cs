@@ -527,12 +527,16 @@ namespace Pangolin.Components
                 return false;
             }
 
+            // Sends go to the pipe of the model shown; a model read back from a document is looked up once it is open.
+            if (!modelPaths.ContainsKey(ActiveModelName)) GetActiveModels();
+            else ConnectionHandler.PipeName = modelPaths[ActiveModelName];
             return true;
         }
 
         public void GetActiveModels()
         {
             modelPaths.Clear();
+            var shownPipe = ConnectionHandler.PipeName;
             var pipeNames = ConnectionHandler.GetOpenPipeNames();
             // Only a warning. modelPaths stays empty, so SetActiveModel will do nothing until a
             // connection appears.
@@ -544,14 +548,15 @@ namespace Pangolin.Components
             foreach (var name in pipeNames)
             {
                 // PipeName is global state on ConnectionHandler, and it is switched here to ask
-                // each pipe for its model file. After the loop it points at the last pipe, not the
-                // active model.
+                // each pipe for its model file.
                 ConnectionHandler.PipeName = name;
                 var modelName = Path.GetFileNameWithoutExtension(ConnectionHandler.GetModelFileInfo());
                 // Add throws if two open pipes report the same file name without extension, for
                 // example the same model name in two folders.
                 modelPaths.Add(modelName, name);
             }
+            // After the loop it points back at the pipe of the active model.
+            ConnectionHandler.PipeName = modelPaths.TryGetValue(_activeModel, out var activePipe) ? activePipe : shownPipe;
         }
 
         protected void AddActiveModelItems(ToolStripDropDown menu)
@@ -566,8 +571,7 @@ namespace Pangolin.Components
 
         private void SetActiveModel(string modelName, bool withUndo = false)
         {
-            // Returns early if the name is unchanged or no pipes have been listed. A name read
-            // back from a file while modelPaths is still empty is therefore not applied.
+            // Returns early if the name is unchanged or no pipes have been listed.
             if (ActiveModelName == modelName || !modelPaths.Any())
             {
                 return;
@@ -606,7 +610,8 @@ namespace Pangolin.Components
             // keys therefore fail to load this component's base state.
             if (reader.TryGetString(KEY_ActiveModelName, ref activeModel))
             {
-                ActiveModelName = activeModel;
+                // Kept without a pipe until the model is listed (ValidateActiveModel).
+                _activeModel = activeModel;
             }
             else return false;
 
