@@ -285,6 +285,10 @@ namespace Pangolin.Tests
             Assert.Equal("BySelection", lts.BeamDefType.ToString());
             Assert.Same(polygon, lts.Polygon);
             Assert.Equal(new[] { beam }, lts.Beams);
+
+            component.SendActualCSObjects(new());   // saved: the component owns the surface and reuses it
+            Assert.Same(lts, One<LoadTransferSurface>(component.Set(4, 333.0).Solve()));
+            Assert.Equal(333.0, lts.LoadEccZ);
         }
 
         [Fact]
@@ -374,6 +378,7 @@ namespace Pangolin.Tests
             var nodeLoad = loaded.GetObjectList<NodeLoad>().Single();
             Assert.Equal((-10.0, 3000.0, "Dead load"), (nodeLoad.Z, nodeLoad.Point.X, nodeLoad.LoadCase.Name));
             Assert.Same(b, nodeLoad.StructuralObject);
+            Assert.Same(b.Edge, nodeLoad.Edge);
             var lineLoad = loaded.GetObjectList<LineLoad>().Single();
             Assert.Equal((-2.0, -3.0, "Live load"), (lineLoad.Z1, lineLoad.Z2, lineLoad.LoadCase.Name));
             Assert.Same(b, lineLoad.StructuralObject);

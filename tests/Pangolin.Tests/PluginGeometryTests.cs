@@ -31,6 +31,16 @@ namespace Pangolin.Tests
             return new PolylineCurve(points);
         }
 
+        /// <summary>A quarter-circle sector: a line along X from (at, at), the arc, a line back.</summary>
+        private static Curve Sector(double at, double radius)
+        {
+            var sector = new PolyCurve();
+            sector.Append(new Rhino.Geometry.Line(at, at, 0, at + radius, at, 0));
+            sector.Append(new Rhino.Geometry.Arc(new Plane(new Point3d(at, at, 0), Vector3d.ZAxis), radius, Math.PI / 2));
+            sector.Append(new Rhino.Geometry.Line(at, at + radius, 0, at, at, 0));
+            return sector;
+        }
+
         private static IList<string> Errors(GH_Component component) => component.RuntimeMessages(GH_RuntimeMessageLevel.Error);
 
         [Fact]
@@ -106,6 +116,12 @@ namespace Pangolin.Tests
             var polygon = component.Out<Polygon>().Single();
             Assert.Equal(4, polygon.Edges.Count());
             Assert.Equal(4, polygon.Holes.Single().Edges.Count());
+
+            // Quarter-circle sectors: the arc edges keep the input's counter-clockwise run, outline and hole alike.
+            var sector = component.Set(1, Sector(0, 3000)).Set(2, Sector(500, 1000)).Solve().Out<Polygon>().Single();
+            var arc = sector.Edges.OfType<Arc>().Single();
+            Assert.Equal((4712.389, 2121.32, 2121.32), (Math.Round(arc.Length, 3), Math.Round(arc.MidPoint.X, 2), Math.Round(arc.MidPoint.Y, 2)));
+            Assert.Equal(Math.PI * 500, sector.Holes.Single().Edges.OfType<Arc>().Single().Length, 6);
         }
 
         [Theory]

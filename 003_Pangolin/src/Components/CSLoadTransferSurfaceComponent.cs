@@ -164,8 +164,7 @@ namespace Pangolin.Components
 
             LoadTransferSurface loadTransferSurface;
             // Reused surfaces are updated in place and their beam list is cleared before
-            // refilling, so beams from an earlier solution do not remain; eccZ is set only when a
-            // new surface is created.
+            // refilling, so beams from an earlier solution do not remain.
             if (modifyIndex < ownedCSObjects.Count)
             {
                 loadTransferSurface = (LoadTransferSurface)ownedCSObjects[modifyIndex++];
@@ -173,6 +172,7 @@ namespace Pangolin.Components
                 loadTransferSurface.Polygon = poly;
                 loadTransferSurface.BeamDefType = beamDefType;
                 loadTransferSurface.DistributionMethod = distMethod;
+                loadTransferSurface.LoadEccZ = eccZ;
                 loadTransferSurface.Beams.Clear();
                 satisfyingBeamList.ForEach(b => { loadTransferSurface.Beams.Add(b); });
             }

@@ -109,7 +109,7 @@ namespace Pangolin.Components
                     Rhino.Geometry.Arc arc = ghArc.Value;
                     // Angles and plane are taken from the Rhino arc as they are, so the model arc
                     // keeps the same orientation as the input segment.
-                    DalraVan.ModelObjects.Geometry.Arc norroRexArc = new DalraVan.ModelObjects.Geometry.Arc(arc.Radius, arc.StartAngle, arc.EndAngle, Pangolin.Util.Adapter.PlaneToPlane(arc.Plane));
+                    DalraVan.ModelObjects.Geometry.Arc norroRexArc = new DalraVan.ModelObjects.Geometry.Arc(arc.Radius, arc.StartAngle, arc.EndAngle, Pangolin.Util.Adapter.PlaneToPlane(arc.Plane), false);
                     edges.Add(norroRexArc);
                 }
                 else if (crv.IsLinear() && (ghCrv.CastTo(ref ghLine) || ghLine.CastFrom(crv)))
@@ -242,7 +242,7 @@ namespace Pangolin.Components
                         // message, so the hole keeps fewer edges than segments.
                         if (ghArc.IsValid)
                         {
-                            DalraVan.ModelObjects.Geometry.Arc norroRexArc = new DalraVan.ModelObjects.Geometry.Arc(ghArc.Value.Radius, ghArc.Value.StartAngle, ghArc.Value.EndAngle, Pangolin.Util.Adapter.PlaneToPlane(ghArc.Value.Plane));
+                            DalraVan.ModelObjects.Geometry.Arc norroRexArc = new DalraVan.ModelObjects.Geometry.Arc(ghArc.Value.Radius, ghArc.Value.StartAngle, ghArc.Value.EndAngle, Pangolin.Util.Adapter.PlaneToPlane(ghArc.Value.Plane), false);
                             holeEdges.Add(norroRexArc);
                         }
                     }

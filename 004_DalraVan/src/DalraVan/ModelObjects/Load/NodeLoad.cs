@@ -124,9 +124,9 @@ public class NodeLoad : ModelObjectWithName, ILoad
         Point = point3D;
         StructuralObject = structuralObject;
         LoadCase = loadCase;
-        // This overwrites the edge computed by HandleValueChange; passing null clears it even if
-        // the point lies on an edge.
-        Edge = edge;
+        // A null edge keeps the edge computed by HandleValueChange from the point and the
+        // structural object.
+        Edge = edge ?? Edge;
         X = x;
         Y = y;
         Z = z;
