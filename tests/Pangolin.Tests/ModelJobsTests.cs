@@ -182,6 +182,10 @@ namespace Pangolin.Tests
 
             var reloaded = SaveAndReload(deconstruct);
             Assert.Equal(deconstruct.Params.Output.Select(p => p.Name), reloaded.Params.Output.Select(p => p.Name));
+
+            deconstruct.Set(0, new DalraVan.ModelObjects.Load.LoadCombination("ULS 1")).Solve();
+            ClickButton(deconstruct);
+            Assert.Equal(new object[] { "ULS_Other" }, Out<object>(deconstruct.Solve(), "Type"));
         }
 
         [Fact]
@@ -214,11 +218,14 @@ namespace Pangolin.Tests
         {
             var portion = PluginHost.Add<ModelPortionComponent>().Set(0, "Frame").Set(2, BeamAlongX(0, 5), S235).Solve();
             var folder = PluginHost.Add<PortionFolderComponent>().Set(0, "").Set(2, portion.Out<ModelPortion>().Single()).Solve();
+            var wizard = PluginHost.Add<FrameCornerWizardComponent>().Set(0, true).Set(1, portion.Out<ModelPortion>().Single(), new ModelPortion(), BeamAlongX(0, 5)).Solve();
 
             Assert.Equal(new[] { "Objects of type Steel can not be assigned to a portion." }, portion.RuntimeMessages(GH_RuntimeMessageLevel.Error));
             Assert.Single(portion.Out<ModelPortion>().Single().Items);
             Assert.Equal(new[] { "Name is required!" }, folder.RuntimeMessages(GH_RuntimeMessageLevel.Error));
             Assert.Equal(0, folder.Params.Output[0].VolatileDataCount);
+            Assert.Equal(new[] { "An item that is not a model portion can not be assigned as a portion." }, wizard.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+            Assert.Equal(2, ((FrameCornerWizard)wizard.Out<IModelObject>().Single()).Portions.Count);
         }
 
         [Fact]

@@ -56,10 +56,10 @@ public class FrameCornerWizardComponent : CSObjectCreatorComponent<IModelObject>
     // Null portions are reported and skipped rather than stopping the whole solve.
     foreach (ModelPortionType modelPortionGoo in modelPortionGoos)
     {
-      ModelPortion mpGoo = modelPortionGoo.Value;
+      ModelPortion mpGoo = modelPortionGoo?.Value;
 
       if (mpGoo != null) modelportions.Add(mpGoo);
-      else AddRuntimeMessage(GH_RuntimeMessageLevel.Error, $"Objects of type {modelPortionGoo.Value.GetType().Name} can not be assigned as a portion.");
+      else AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "An item that is not a model portion can not be assigned as a portion.");
     }
 
     FrameCornerWizard fcw;

@@ -13,7 +13,8 @@ namespace Pangolin.Components.Deconstruct
 {
     /// <summary>
     /// Converts property values read from model objects into Grasshopper goo through the lookup
-    /// tables in TypeMaps, returning null for anything with no registered converter.
+    /// tables in TypeMaps, returning an enum's name as text and null for anything else with no
+    /// registered converter.
     /// </summary>
     public static class TypeMaps_Helper
     {
@@ -79,7 +80,7 @@ namespace Pangolin.Components.Deconstruct
             {
                 return fromValueType2IGHGoo(@object);
             }
-            return null;
+            return @object is Enum ? new GH_String(@object.ToString()) : null;
         }
         public static bool IsIEnumerable(object @object)
         {

@@ -288,6 +288,7 @@ namespace DalraVan.Serialization
                 case GlobalSettingsObject o:
                     Begin(w, ObjectType.GLOBAL, o);
                     R(w, A.GLOBAL_SelfWeightCaseID, o.SelfWeightCase);
+                    D(w, A.GLOBAL_Buckling_LimitEigenVal, o.EigenValueLimit);
                     break;
 
                 case DocPicture o:
