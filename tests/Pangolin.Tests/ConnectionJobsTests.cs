@@ -18,7 +18,6 @@ using DalraVan.ModelObjects.Sections;
 using DalraVan.ModelObjects.Sections.SectionBuilders;
 using DalraVan.ModelObjects.Structural;
 using DalraVan.Serialization.Errors;
-using GH_IO.Serialization;
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
@@ -151,16 +150,6 @@ namespace Pangolin.Tests
         private static List<T> Values<T>(GH_Component component, int output) =>
             component.Params.Output[output].VolatileData.AllData(true).Cast<GH_Goo<T>>().Select(g => g.Value).ToList();
 
-        /// <summary>Saves the component into an archive (as a document is saved) and reads it into a new instance.</summary>
-        private static T SaveAndReload<T>(T component) where T : GH_Component
-        {
-            var archive = new GH_Archive();
-            archive.AppendObject(component, "Component");
-            var copy = PluginHost.Add<T>();
-            Assert.True(archive.ExtractObject(copy, "Component"));
-            return copy;
-        }
-
         private static IEnumerable<Guid> Guids(IEnumerable<ModelObject> objects) => objects.Select(o => o.InstanceGuid).OrderBy(g => g);
 
         private static string Messages(GH_Component component, GH_RuntimeMessageLevel level = GH_RuntimeMessageLevel.Error) =>
@@ -292,10 +281,10 @@ namespace Pangolin.Tests
             // As another component had picked the other model: the components read back from a document keep theirs.
             ConnectionHandler.PipeName = last;
             var sent = new StructuralGroup("G8");
-            var connectionCopy = SaveAndReload(connection).Set(0, new NorroRexModelType(new NorroRexModel(sent))).Set(1, true).Solve();
+            var connectionCopy = connection.SaveAndReload().Set(0, new NorroRexModelType(new NorroRexModel(sent))).Set(1, true).Solve();
             Assert.Equal((shown, ""), (connectionCopy.ActiveModelName, Messages(connectionCopy)));
             Assert.Empty(Held(last).GetObjectList<StructuralGroup>());
-            var read = SaveAndReload(input).Set(0, "StructuralGroup").Set(1, true).Solve();
+            var read = input.SaveAndReload().Set(0, "StructuralGroup").Set(1, true).Solve();
             Assert.Contains(sent.InstanceGuid, Guids(Assert.Single(Values<NorroRexModel>(read, 0)).GetObjectList<StructuralGroup>()));
         }
 

@@ -65,18 +65,6 @@ namespace Pangolin.Tests
             return item;
         }
 
-        /// <summary>Saves the component into an archive (as a document is saved) and reads it into a new instance.</summary>
-        private static T SaveAndReload<T>(T component) where T : GH_Component
-        {
-            var archive = new GH_Archive();
-            archive.AppendObject(component, "Component");
-            var reloaded = new GH_Archive();
-            reloaded.Deserialize_Xml(archive.Serialize_Xml());
-            var copy = PluginHost.Add<T>();
-            Assert.True(reloaded.ExtractObject(copy, "Component"));
-            return copy;
-        }
-
         [Fact]
         public void ModelCompare_SplitsTwoModelsIntoUnchangedDeletedAddedAndBothChangedSides()
         {
@@ -148,7 +136,7 @@ namespace Pangolin.Tests
             Assert.Equal(beams, deconstruct.Out<Beam>(0));
             Assert.Empty(deconstruct.RuntimeMessages(GH_RuntimeMessageLevel.Warning));
 
-            var reloaded = SaveAndReload(deconstruct);
+            var reloaded = deconstruct.SaveAndReload();
             Assert.Equal(types, reloaded.OutputObjectTypes);
             Assert.Equal(deconstruct.Params.Output.Select(p => p.Name), reloaded.Params.Output.Select(p => p.Name));
         }
@@ -180,7 +168,7 @@ namespace Pangolin.Tests
             Assert.Equal(new object[] { "Hinge" }, Out<object>(deconstruct, "Name"));
             Assert.Equal(new object[] { 20.0 }, Out<object>(deconstruct, "Y"));
 
-            var reloaded = SaveAndReload(deconstruct);
+            var reloaded = deconstruct.SaveAndReload();
             Assert.Equal(deconstruct.Params.Output.Select(p => p.Name), reloaded.Params.Output.Select(p => p.Name));
 
             deconstruct.Set(0, new DalraVan.ModelObjects.Load.LoadCombination("ULS 1")).Solve();

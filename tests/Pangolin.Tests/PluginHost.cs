@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using GH_IO.Serialization;
 using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
@@ -53,6 +54,18 @@ namespace Pangolin.Tests
         {
             component.OnPingDocument().NewSolution(true);
             return component;
+        }
+
+        /// <summary>Saves the component into an archive (as a document is saved) and reads it into a new instance.</summary>
+        public static T SaveAndReload<T>(this T component) where T : GH_Component
+        {
+            var archive = new GH_Archive();
+            archive.AppendObject(component, "Component");
+            var reloaded = new GH_Archive();
+            reloaded.Deserialize_Xml(archive.Serialize_Xml());
+            var copy = Add<T>();
+            Xunit.Assert.True(reloaded.ExtractObject(copy, "Component"));
+            return copy;
         }
 
         /// <summary>The values of an output (each goo's ScriptVariable) as T.</summary>
