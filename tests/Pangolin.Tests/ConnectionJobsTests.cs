@@ -17,7 +17,6 @@ using DalraVan.ModelObjects.Material;
 using DalraVan.ModelObjects.Sections;
 using DalraVan.ModelObjects.Sections.SectionBuilders;
 using DalraVan.ModelObjects.Structural;
-using DalraVan.Serialization.Errors;
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
