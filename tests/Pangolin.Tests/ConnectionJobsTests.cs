@@ -172,6 +172,19 @@ namespace Pangolin.Tests
                 Assert.Equal(new[] { "B1", "B1" }, Values<Beam>(connection, 0).Select(b => b.Name));
                 Assert.Equal(Guids(model.GetObjectList<SupportPoint>()), Guids(Values<SupportPoint>(connection, 1)));
             }
+
+            // Read back from this NorroRex and sent on to another: every beam and support point arrives.
+            using var other = new NorroRexServerFixture("Other");
+            var doc = new GH_Document();
+            var input = PluginHost.Add<CSLiveInputComponent>(doc).Set(1, true);
+            var onward = PluginHost.Add<ConnectionComponent>(doc).Set(1, true);
+            input.Wire(0, onward, 0);
+            ChooseModel(input, server.Pipe);
+            ChooseModel(onward, other.Pipe);
+            Assert.Equal("", Messages(onward));
+            var held = Held(other.Pipe);
+            Assert.Equal(Guids(model.GetObjectList<Beam>()), Guids(held.GetObjectList<Beam>()));
+            Assert.Equal(Guids(model.GetObjectList<SupportPoint>()), Guids(held.GetObjectList<SupportPoint>()));
         }
 
         [Fact]

@@ -60,6 +60,8 @@ namespace DalraVan.Serialization
         private readonly CSDBSchemaParser schemaParser = new CSDBSchemaParser(DynamicTypeName);
         private readonly HashSet<Type> typesInSchema = new HashSet<Type>();
         private bool schemaOnly;
+        private int writing;
+        private readonly List<IModelObject> ownedObjects = new List<IModelObject>();
 
         public DBSerializer()
         {
@@ -144,11 +146,22 @@ namespace DalraVan.Serialization
             // Each object gets its own writer: the objects it refers to are appended to the buffer
             // while it is written, and it follows them.
             var writer = new DBBinaryWriter();
+            writing++;
             Write(writer, obj);
+            writing--;
             writer.WriteBinaryData(buffer);
             // The objects it owns (which hold it as eOwnedBy) are part of its graph; they refer to
-            // it, so they follow it.
-            obj.GetBackRefHoldersWhere<IModelObject>(eReferenceType.eOwnedBy).ForEach(Include);
+            // it, and may refer to an object that is still being written further out, so they
+            // follow the object that started the write.
+            ownedObjects.AddRange(obj.GetBackRefHoldersWhere<IModelObject>(eReferenceType.eOwnedBy));
+            if (writing > 0)
+                return;
+            while (ownedObjects.Count > 0)
+            {
+                var owned = ownedObjects[0];
+                ownedObjects.RemoveAt(0);
+                Include(owned);
+            }
         }
 
         private void AddToSchema(ModelObject obj)
