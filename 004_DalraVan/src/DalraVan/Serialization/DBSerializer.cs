@@ -61,7 +61,7 @@ namespace DalraVan.Serialization
         private readonly HashSet<Type> typesInSchema = new HashSet<Type>();
         private bool schemaOnly;
         private int writing;
-        private readonly List<IModelObject> ownedObjects = new List<IModelObject>();
+        private readonly Queue<IModelObject> ownedObjects = new Queue<IModelObject>();
 
         public DBSerializer()
         {
@@ -153,15 +153,10 @@ namespace DalraVan.Serialization
             // The objects it owns (which hold it as eOwnedBy) are part of its graph; they refer to
             // it, and may refer to an object that is still being written further out, so they
             // follow the object that started the write.
-            ownedObjects.AddRange(obj.GetBackRefHoldersWhere<IModelObject>(eReferenceType.eOwnedBy));
-            if (writing > 0)
-                return;
-            while (ownedObjects.Count > 0)
-            {
-                var owned = ownedObjects[0];
-                ownedObjects.RemoveAt(0);
-                Include(owned);
-            }
+            obj.GetBackRefHoldersWhere<IModelObject>(eReferenceType.eOwnedBy).ForEach(ownedObjects.Enqueue);
+            if (writing == 0)
+                while (ownedObjects.Count > 0)
+                    Include(ownedObjects.Dequeue());
         }
 
         private void AddToSchema(ModelObject obj)
