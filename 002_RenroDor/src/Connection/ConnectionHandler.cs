@@ -57,6 +57,7 @@ namespace RenroDor.Connection
         /// </summary>
         private static readonly Encoding commandEncoding = new UnicodeEncoding(false, false);
         public static string PipeName { get; set; } = "toNorroRexPipe";
+        [ThreadStatic]
         private static NamedPipeClientStream toNorroRexPipe;
 
         public static IReadOnlyList<string> GetOpenPipeNames()
@@ -67,8 +68,8 @@ namespace RenroDor.Connection
         }
 
         /// <summary>
-        /// Every request opens a new client stream and overwrites the shared field, so two requests
-        /// running at once from different threads would clobber each other's pipe.
+        /// Every request opens a new client stream and overwrites the field, which is held per
+        /// thread, so requests running at once on different threads keep their own pipes.
         /// </summary>
         private static void Connect(TimeSpan? _timeout = null)
         {
@@ -141,7 +142,7 @@ namespace RenroDor.Connection
                                 // follow, not a count of types.
                                 b.Write((ulong)typesStream.Length);
                                 typesStream.Position = 0;
-                                typesStream.CopyTo(toNorroRexPipe, (int)typesStream.Length);
+                                typesStream.CopyTo(toNorroRexPipe);
                             }
                         }
 
