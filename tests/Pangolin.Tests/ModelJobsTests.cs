@@ -139,6 +139,15 @@ namespace Pangolin.Tests
             var reloaded = deconstruct.SaveAndReload();
             Assert.Equal(types, reloaded.OutputObjectTypes);
             Assert.Equal(deconstruct.Params.Output.Select(p => p.Name), reloaded.Params.Output.Select(p => p.Name));
+
+            // A saved type that no longer resolves is left out when the document opens.
+            var archive = new GH_Archive();
+            archive.AppendObject(deconstruct, "Component");
+            var edited = new GH_Archive();
+            edited.Deserialize_Xml(archive.Serialize_Xml().Replace("!" + typeof(Beam).FullName + ",", "!Gone.Beam,"));
+            var opened = PluginHost.Add<DeconstructNorrorexModel>();
+            Assert.True(edited.ExtractObject(opened, "Component"));
+            Assert.Equal(types.Skip(1), opened.OutputObjectTypes);
         }
 
         [Fact]

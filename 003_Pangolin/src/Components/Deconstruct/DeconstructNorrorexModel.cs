@@ -274,9 +274,11 @@ namespace Pangolin.Components.Deconstruct
                     if (s.Length == 0 || s == " ")
                         continue;
 
-                    // If a type name no longer resolves, GetType returns null and null is added to
-                    // the list.
-                    InputObjectTypes.Add(Type.GetType(s));
+                    // If a type name no longer resolves, GetType returns null and the entry is
+                    // skipped.
+                    Type resolvedType = Type.GetType(s);
+                    if (resolvedType != null)
+                        InputObjectTypes.Add(resolvedType);
                 }
                 // Outputs are rebuilt from the saved types by going through InputObjectTypes, the
                 // same path a button press uses.
