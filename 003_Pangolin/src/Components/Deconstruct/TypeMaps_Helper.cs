@@ -43,9 +43,8 @@ namespace Pangolin.Components.Deconstruct
             {
                 var storedType = TypeMaps_Helper.StoredType(@object);
                 // StoredType returns null for non-generic collections and for types with two or
-                // more generic arguments, such as dictionaries, so a null check would be needed
-                // before IsValueType if such values can arrive here.
-                if (typeof(DalraVan.ModelObjects.General.IModelObject).IsAssignableFrom(storedType) || storedType == typeof(string) || storedType.IsValueType)
+                // more generic arguments, such as dictionaries, so those are not converted here.
+                if (typeof(DalraVan.ModelObjects.General.IModelObject).IsAssignableFrom(storedType) || storedType == typeof(string) || (storedType != null && storedType.IsValueType))
                 {
                     var list = new List<IGH_Goo>();
                     var objList = ConvertObjectToObjectList(@object);
