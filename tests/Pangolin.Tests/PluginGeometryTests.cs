@@ -199,6 +199,9 @@ namespace Pangolin.Tests
             var model = PluginHost.Add<NorroRexModelComponent>().Set(0, invalid).Set(1, "Empty").Solve().Out<NorroRexModel>().Single();
             Assert.Equal("Empty", model.Name);
             Assert.Empty(model.GetObjectList<Line>());
+
+            // Of several names, the first is taken.
+            Assert.Equal("A", PluginHost.Add<NorroRexModelComponent>().Set(0, invalid).Set(1, "A", "B").Solve().Out<NorroRexModel>().Single().Name);
         }
 
         [Fact]

@@ -110,7 +110,7 @@ namespace Pangolin.Components.General
             {
                 return new InputParameters()
                 {
-                    Name = nameTree.FlattenData().Single().Value,
+                    Name = nameTree.FlattenData().FirstOrDefault()?.Value ?? model.Name,
                     Model = model,
                     Objects = objects,
                     CollectReferences = collectReferences,
