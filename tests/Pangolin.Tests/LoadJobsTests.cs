@@ -59,6 +59,8 @@ namespace Pangolin.Tests
         private static Polygon Rectangle(double x0, double y0, double x1, double y1) => new(new IEdge[]
             { new Line(P(x0, y0), P(x1, y0)), new Line(P(x1, y0), P(x1, y1)), new Line(P(x1, y1), P(x0, y1)), new Line(P(x0, y1), P(x0, y0)) });
 
+        private static Polygon Outline(params Point3D[] corners) => new(corners.Select((p, i) => (IEdge)new Line(p, corners[(i + 1) % corners.Length])).ToArray());
+
         private Beam Beam(double x0, double y0, double x1, double y1)
         {
             var steel = DefaultModel.GetObjectList<Steel>().First();
@@ -228,6 +230,8 @@ namespace Pangolin.Tests
             Assert.Equal((-5.0, eDirectionType.Global, "Dead load"), (s1.Z, s1.DirectionType, s1.LoadCase.Name));
             Assert.Same(plate, s1.LoadBearingObject);
             Assert.Same(part, s1.Polygon);
+            // An outline that touches the plate's edge is still on the plate.
+            One<SurfaceLoad>(Add<CSSurfaceLoadComponent>().Set(1, Case("Dead load")).Set(2, plate).Set(3, Rectangle(0, 0, 2000, 2000)).Set(8, -5.0).Solve());
             var s2 = Assert.IsType<UniformSurfaceLoad>(One<SurfaceLoad>(onLts));
             Assert.Same(lts, s2.LoadBearingObject);
             Assert.Same(lts.Polygon, s2.Polygon);
@@ -240,6 +244,12 @@ namespace Pangolin.Tests
             var component = Add<CSSurfaceLoadComponent>().Set(1, Case("Dead load")).Set(2, Plate()).Set(3, Rectangle(3000, 3000, 5000, 5000)).Set(8, -5.0).Solve();
 
             Refused(component, "specified polygon is not completely inside the original loadbearing surface");
+
+            // An L-shaped plate and an outline whose corners all lie on it, but whose edge cuts across the re-entrant corner.
+            var lShape = new Plate(Outline(P(0, 0), P(4000, 0), P(4000, 2000), P(2000, 2000), P(2000, 4000), P(0, 4000)), DefaultModel.GetObjectList<Steel>().First(), 20, 500, "L");
+            var acrossTheCorner = Outline(P(1000, 1000), P(3500, 1000), P(3500, 1500), P(1500, 3500), P(1000, 3500));
+            Refused(Add<CSSurfaceLoadComponent>().Set(1, Case("Dead load")).Set(2, lShape).Set(3, acrossTheCorner).Set(8, -5.0).Solve(),
+                "specified polygon is not completely inside the original loadbearing surface");
         }
 
         [Fact]

@@ -382,15 +382,18 @@ namespace Pangolin.Components.Load
             var containment = Curve.PlanarClosedCurveRelationship(outerCurve, innerCurve, outerPlane, Float_Error);
 
             // Fallback when the region test does not report BInsideA: every NURBS control point of
-            // the outline must lie inside or on the outer curve. Either test passing lets the
-            // outline through.
+            // the outline must lie inside or on the outer curve, and no control point of the outer
+            // curve may lie strictly inside the outline (else an outline edge cuts across a
+            // re-entrant corner). Either test passing lets the outline through.
             bool overlap =
                 innerCurve.ToNurbsCurve().Points.ToList()
                 .All(point =>
                 {
                     var pointContainment = outerCurve.Contains(new Point3d(point.X, point.Y, point.Z), outerPlane, Float_Error);
                     return pointContainment == PointContainment.Coincident || pointContainment == PointContainment.Inside;
-                });
+                })
+                && !outerCurve.ToNurbsCurve().Points.Any(point =>
+                    innerCurve.Contains(new Point3d(point.X, point.Y, point.Z), outerPlane, Float_Error) == PointContainment.Inside);
 
             if (containment != RegionContainment.BInsideA && !overlap)
             {
