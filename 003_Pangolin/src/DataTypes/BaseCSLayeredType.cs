@@ -21,7 +21,7 @@ namespace Pangolin.DataTypes
         /// </summary>
         public void DrawViewportMeshes(GH_PreviewMeshArgs args)
         {
-            var argsM = new GH_PreviewMeshArgs(args.Viewport, args.Pipeline, args.Material, args.MeshingParameters);
+            var argsM = new GH_PreviewMeshArgs(args.Viewport, args.Pipeline, new Rhino.Display.DisplayMaterial(args.Material), args.MeshingParameters);
             Color color = Color.Black;
             // The layer colour is used only when the global override is on and the layer has its
             // own style; emission is set to black so the tint is not washed out.

@@ -42,6 +42,11 @@ namespace Rhino.Display
 	{
 		public DisplayMaterial() : this(Color.White, 0) { }
 
+		public DisplayMaterial(DisplayMaterial other) : this(other.Diffuse, other.Transparency)
+		{
+			Emission = other.Emission;
+		}
+
 		public DisplayMaterial(Color diffuse, double transparency)
 		{
 			Diffuse = diffuse;
