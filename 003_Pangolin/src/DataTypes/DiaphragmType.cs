@@ -96,12 +96,12 @@ namespace Pangolin.DataTypes
             }
 
             // Plot the display proxy
-            surfaceDisplayProxy.DrawViewportWires(args);
+            surfaceDisplayProxy?.DrawViewportWires(args);
         }
 
         public void DrawViewportMeshes(GH_PreviewMeshArgs args)
         {
-            surfaceDisplayProxy.DrawViewportMeshes(args);
+            surfaceDisplayProxy?.DrawViewportMeshes(args);
         }
         public override string TypeName => DiaphragmNick;
 
