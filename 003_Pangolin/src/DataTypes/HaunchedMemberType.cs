@@ -44,10 +44,10 @@ namespace Pangolin.DataTypes
             get
             {
                 // Built once per value. CalculateMesh can return null for a rolled section without
-                // exactly one matching back reference, and the Transform call would then throw.
+                // exactly one matching back reference, so an empty mesh stands in for it then.
                 if (_meshCache == null)
                 {
-                    _meshCache = CalculateMesh(Value);
+                    _meshCache = CalculateMesh(Value) ?? new Mesh();
                     // The profile is built in the XY plane with length along Z; this quarter turn
                     // about X is applied only here, not inside CalculateMesh.
                     _meshCache.Transform(Transform.RotationZYX(0, 0,-Math.PI / 2));
