@@ -183,6 +183,14 @@ namespace Pangolin.Tests
             deconstruct.Set(0, new DalraVan.ModelObjects.Load.LoadCombination("ULS 1")).Solve();
             ClickButton(deconstruct);
             Assert.Equal(new object[] { "ULS_Other" }, Out<object>(deconstruct.Solve(), "Type"));
+
+            // A load transfer surface hands out all its beams.
+            var beams = new[] { BeamAlongX(0, 5), BeamAlongX(5, 10) };
+            Point3D[] corners = { new(0, -1000, 0), new(10000, -1000, 0), new(10000, 1000, 0), new(0, 1000, 0) };
+            var polygon = new Polygon(corners.Select((p, i) => (IEdge)new Line(p, corners[(i + 1) % 4])).ToList());
+            deconstruct.Set(0, new DalraVan.ModelObjects.Load.LoadTransferSurface(polygon, beams, "LTS", eBeamDefType.BySelection)).Solve();
+            ClickButton(deconstruct);
+            Assert.Equal(beams, Out<object>(deconstruct.Solve(), "Beams"));
         }
 
         [Fact]

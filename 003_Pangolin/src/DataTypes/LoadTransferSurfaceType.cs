@@ -53,7 +53,7 @@ namespace Pangolin.DataTypes
                     Name = LTS.Beams_Name,
                     NickName = LTS.Beams_NickName,
                     Description = LTS.Beams_Description,
-                    Access = GH_ParamAccess.item
+                    Access = GH_ParamAccess.list
                 })
             );
 
