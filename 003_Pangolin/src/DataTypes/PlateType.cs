@@ -161,9 +161,9 @@ namespace Pangolin.DataTypes
         public override string TypeDescription => PlateResource.Plate_Name;
 
         /// <summary>
-        /// Throws if the solid could not be built, because the cache is then null.
+        /// Empty if the solid could not be built, because the cache is then null.
         /// </summary>
-        public override BoundingBox Boundingbox => BrepCache.GetBoundingBox(false);
+        public override BoundingBox Boundingbox => BrepCache?.GetBoundingBox(false) ?? BoundingBox.Empty;
 
         /// <summary>
         /// Null when the plate's layer is not a Layer instance.
