@@ -398,6 +398,11 @@ namespace Pangolin.Tests
             var se = One<SupportEdge>(onBeam.Solve());
             Assert.Same(beam.Out<Beam>().Single().Edge, se.Edge);
             Assert.Equal(eDirectionType.Global, se.DirectionType);
+            // A support edge wired into a support input hands on its support.
+            var again = Add<SupportEdgeComponent>();
+            beam.Wire(0, again, 1);
+            onBeam.Wire(0, again, 2);
+            Assert.Same(One<SupportEdge>(again.Solve()).Support, onBeam.Out<SupportEdge>().Single().Support);
             var sp = One<SupportEdge>(onPlate);
             var edge = Assert.IsType<DalraVan.ModelObjects.Geometry.Line>(sp.Edge);
             Assert.Equal((2000.0, 4000.0), (Math.Round(Math.Min(edge.StartNode.Value.X, edge.EndNode.Value.X), 3), Math.Round(Math.Max(edge.StartNode.Value.X, edge.EndNode.Value.X), 3)));
