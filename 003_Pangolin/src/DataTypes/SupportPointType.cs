@@ -123,8 +123,8 @@ namespace Pangolin.DataTypes
             switch (target)
             {
                 case CSPointType p:
-                    // This hands back the wrapped CSPoint itself rather than a new instance.
-                    target = (Q)(object)Value.CSPoint;
+                    // This wraps the CSPoint itself rather than a copy of it.
+                    target = (Q)(object)new CSPointType(Value.CSPoint);
                     return true;
 
                 case GH_Point p:
