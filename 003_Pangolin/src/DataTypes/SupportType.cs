@@ -211,7 +211,7 @@ namespace Pangolin.DataTypes
 
             // GlobalScalingFactor multiplies both branches, so changing it resizes every support
             // symbol at once.
-            var transform = Transform.Scale(point, scale * GlobalScalingFactor);
+            var transform = Transform.Translation(point - Point3d.Origin) * Transform.Scale(Point3d.Origin, scale * GlobalScalingFactor);
 
             BoundingBox bbox = InitialBBox;
             bbox.Transform(transform);
