@@ -268,6 +268,7 @@ namespace Pangolin.DataTypes {
                 // value changing.
                 if( _displayProxy == null || _displayProxy.GlobalScalingFactorUsed != LoadDisplayProxy.ScalingFactor ) {
                     CalculateDisplayProxy();
+                    _displayProxy ??= new SurfaceLoadDisplayProxy(LoadDisplayProxy.ScalingFactor);
                 }
                 return _displayProxy!;
             }
