@@ -28,6 +28,7 @@ namespace DalraVan.Connection
     {
 
         public static string PipeName { get; set; } = "toNorroRexPipe";
+        [ThreadStatic]
         private static NamedPipeClientStream toNorroRexPipe = null;
 
         /// <returns>List of available Pipe server names. Server pipes are the ones with "NorroRex" in their name.</returns>
@@ -53,8 +54,8 @@ namespace DalraVan.Connection
             // If no timeout is given, the connect timeout is 600 seconds. The callers without a
             // timeout parameter use this value, and they are not wrapped in WithTimeout.
             TimeSpan timeout = _timeout ?? TimeSpan.FromSeconds(600);
-            // Each command opens a new client stream in the shared static field. Concurrent calls
-            // would overwrite one another's connection.
+            // Each command opens a new client stream in the per-thread static field, so a command
+            // only uses the connection opened on its own thread.
             toNorroRexPipe = new NamedPipeClientStream(".", PipeName, PipeDirection.InOut, PipeOptions.None);
             toNorroRexPipe.Connect((int)timeout.TotalMilliseconds);
         }
@@ -111,7 +112,7 @@ namespace DalraVan.Connection
                         ms1.Position = 0;
                         // The names are collected in a memory stream first because the length
                         // prefix must be known before any name is sent.
-                        ms1.CopyTo(toNorroRexPipe, (int)ms1.Length);
+                        ms1.CopyTo(toNorroRexPipe);
                     }
 
                 }
