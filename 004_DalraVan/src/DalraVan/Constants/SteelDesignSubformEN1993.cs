@@ -24,15 +24,15 @@ namespace DalraVan.Constants
             protected PureForms(int value, string name) : base(value, name) { }
 
             /// <summary>
-            /// These Values are literal numbers and do not follow the SteelDesignSubform enum.
+            /// These Values are literal numbers, the same as the SteelDesignSubform enum's.
             /// </summary>
-            public static PureForms PureTension = new PureForms(1, "PureTension");
-            public static PureForms PureCompression = new PureForms(2, "PureCompression");
-            public static PureForms PureBendY = new PureForms(3, "PureBendY");
-            public static PureForms PureBendZ = new PureForms(4, "PureBendZ");
-            public static PureForms PureShearY = new PureForms(5, "PureShearY");
-            public static PureForms PureShearZ = new PureForms(6, "PureShearZ");
-            public static PureForms PureTorsion = new PureForms(7, "PureTorsion");
+            public static PureForms PureTension = new PureForms(2, "PureTension");
+            public static PureForms PureCompression = new PureForms(3, "PureCompression");
+            public static PureForms PureBendY = new PureForms(4, "PureBendY");
+            public static PureForms PureBendZ = new PureForms(5, "PureBendZ");
+            public static PureForms PureShearY = new PureForms(6, "PureShearY");
+            public static PureForms PureShearZ = new PureForms(7, "PureShearZ");
+            public static PureForms PureTorsion = new PureForms(8, "PureTorsion");
         }
     }
 }
