@@ -113,13 +113,13 @@ namespace Pangolin.Tests
             var globalSettings = global.Out<GlobalSettingsObject>().Single();
             Assert.Equal(("Dead", 5.0), (globalSettings.SelfWeightCase.Name, globalSettings.EigenValueLimit));
 
-            // The file's GLOBAL object holds the limit; the reader keeps it as an attribute it does not restore.
+            // The file's GLOBAL object holds the limit, and loading restores it.
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".elrofen");
             ElrofenIOHandler.Save(new NorroRexModel(globalSettings), path);
             var loaded = ElrofenIOHandler.LoadImportFile(path, out var errors, out _, out _);
             File.Delete(path);
             Assert.Empty(errors.Errors);
-            Assert.Equal(5.0, loaded.GlobalSettingsObject.DynamicAttrs["GLOBAL_Buckling_LimitEigenVal"].Value);
+            Assert.Equal(5.0, loaded.GlobalSettingsObject.EigenValueLimit);
         }
 
         [Fact]

@@ -392,6 +392,9 @@ namespace DalraVan.Serialization {
                         // handler rather than throwing here.
                         proxy.SelfWeightCase = reader.GetObject<ModelObjects.Load.LoadCase>(attr, specificErrorHandler);
                         break;
+                    case AttributeName.GLOBAL_Buckling_LimitEigenVal:
+                        proxy.EigenValueLimit = reader.GetDouble(attr);
+                        break;
 
                     default:
                         DeserializeCommonAttribs(reader, proxy, attr);

@@ -85,6 +85,8 @@ namespace DalraVan.ModelObjects.General
 
             public Load.LoadCase SelfWeightCase { get; set; }
 
+            public double EigenValueLimit { get; set; } = 10;
+
             /// <summary>
             /// A settings proxy always counts as set, so a settings object is always produced on
             /// load.
@@ -93,11 +95,12 @@ namespace DalraVan.ModelObjects.General
 
             protected override GlobalSettingsObject DeserializeDerived()
             {
-                // Only the self-weight case is restored; the other settings keep their defaults
-                // here.
+                // The self-weight case and the eigenvalue limit, the settings a file holds, are
+                // restored; the others keep their defaults.
                 var gs = new GlobalSettingsObject()
                 {
-                    SelfWeightCase = SelfWeightCase
+                    SelfWeightCase = SelfWeightCase,
+                    EigenValueLimit = EigenValueLimit
                 };
 
                 // Applied afterwards and non-recursively, so the referenced load case keeps its
