@@ -33,8 +33,8 @@ namespace DalraVan.ModelObjects.General
         protected ModelObject()
         {
             InitGUIDs();
-            // One inner dictionary per reference type value, so later code can index _backRefs by
-            // any reference type without a missing key.
+            // One inner dictionary per reference type value. RemoveBackReference may drop an entry,
+            // so lookups use TryGetValue.
             foreach (var refType in Enum.GetValues(typeof(eReferenceType)).Cast<eReferenceType>())
                 _backRefs.Add(refType, new Dictionary<Type, List<IModelObjectRef>>());
         }
@@ -54,7 +54,9 @@ namespace DalraVan.ModelObjects.General
         public IEnumerable<IModelObjectRef> BackRefs => _backRefs.SelectMany(kv => kv.Value).SelectMany(kv => kv.Value);
 
         public IEnumerable<IModelObjectRef> GetBackRefsWhere(eReferenceType referenceType) =>
-            _backRefs[referenceType].SelectMany(kv => kv.Value);
+            _backRefs.TryGetValue(referenceType, out var typeDict)
+                ? typeDict.SelectMany(kv => kv.Value)
+                : Enumerable.Empty<IModelObjectRef>();
 
         public List<IModelObjectRef> GetBackRefsWhere(Func<IModelObjectRef, bool> predicate)
         {
@@ -182,9 +184,8 @@ namespace DalraVan.ModelObjects.General
                     if (modelObjectRefList.Count == 0)
                         backRefTypesDict.Remove(referenceHolderType);
                 }
-                // Removing an empty reference type entry means later indexers on _backRefs for
-                // that type throw; GetBackRefsWhere(eReferenceType) and ModObjRef.Set index
-                // directly.
+                // An empty reference type entry is removed; GetBackRefsWhere(eReferenceType) and
+                // ModObjRef.Set handle a missing entry.
                 if (backRefTypesDict.Count == 0)
                     _backRefs.Remove(referenceType);
             }
@@ -264,12 +265,12 @@ namespace DalraVan.ModelObjects.General
         public void Dispose()
         {
             ValueChanged = null;
-            // References and back references are disposed before the collections are cleared; the
-            // loops iterate the live collections, which Dispose of a reference does not change
-            // because it only drops its event handlers.
+            // References and back references are disposed before the collections are cleared;
+            // disposing a reference detaches it from its target, so back references are iterated
+            // over a copy.
             foreach (var r in Refs)
                 r.Dispose();
-            foreach (var backRef in BackRefs)
+            foreach (var backRef in BackRefs.ToList())
                 backRef?.Dispose();
             _refs.Clear();
             _backRefs.Clear();
@@ -359,10 +360,14 @@ namespace DalraVan.ModelObjects.General
                 if (_referencedObject != null)
                 {
                     var otherRefedObj = _referencedObject.AsModelObject;
-                    // Indexing here, not TryGetValue, relies on every reference type having an
-                    // entry, which the constructor creates; RemoveBackReference can drop an entry,
-                    // after which a new reference of that type throws KeyNotFoundException.
-                    if (otherRefedObj._backRefs[ReferenceType]
+                    // RemoveBackReference can drop the entry of a reference type, so a missing
+                    // entry is created again here.
+                    if (!otherRefedObj._backRefs.TryGetValue(ReferenceType, out var typeDict))
+                    {
+                        typeDict = new Dictionary<Type, List<IModelObjectRef>>();
+                        otherRefedObj._backRefs.Add(ReferenceType, typeDict);
+                    }
+                    if (typeDict
                        .TryGetValue(this.ReferenceHolder.GetType(), out List<IModelObjectRef> backRefList))
                     {
                         backRefList.Add(this);
@@ -370,7 +375,7 @@ namespace DalraVan.ModelObjects.General
                     else
                     {
                         List<IModelObjectRef> newBackRefList = new List<IModelObjectRef>();
-                        otherRefedObj._backRefs[ReferenceType].Add(this.ReferenceHolder.GetType(), newBackRefList);
+                        typeDict.Add(this.ReferenceHolder.GetType(), newBackRefList);
                         newBackRefList.Add(this);
                     }
                     // Subscribing to the target's ValueChanged makes any change of the referenced
@@ -414,6 +419,12 @@ namespace DalraVan.ModelObjects.General
             public void Dispose()
             {
                 ValueChanged = null;
+                if (_referencedObject != null)
+                {
+                    var mdlObj = _referencedObject.AsModelObject;
+                    mdlObj.RemoveBackReference(this);
+                    mdlObj.ValueChanged -= OnValueChanged;
+                }
             }
         }
 
@@ -435,16 +446,16 @@ namespace DalraVan.ModelObjects.General
             public Guid AsGuidAttr(Action<IAttrProxy> failwith) => Get?.InstanceGuid ?? Guid.Empty;
 
             /// <summary>
-            /// Compares by instance Guid, not by object identity; a null target on either side
-            /// throws.
+            /// Compares by instance Guid, not by object identity; a null target equals only a
+            /// null target.
             /// </summary>
             public bool ValueEquals(IAttrProxy other) => other is DynamicModObjRef dymyref_other
-               ? Get.InstanceGuid == dymyref_other.Get.InstanceGuid
+               ? Get?.InstanceGuid == dymyref_other.Get?.InstanceGuid
                : false;
 
             public override string ToString()
             {
-                return ReferenceHolder.ToString() + "->" + Get.ToString();
+                return ReferenceHolder.ToString() + "->" + Get?.ToString();
             }
         }
 
@@ -646,8 +657,8 @@ namespace DalraVan.ModelObjects.General
             public override string ToString()
             {
                 return "RefHolder: " + ReferenceHolder.ToString() + "References: " +
-                       (from r in this
-                        select r.ToString()).Aggregate((a, b) => a + Environment.NewLine + b);
+                       string.Join(Environment.NewLine, from r in this
+                        select r?.ToString());
             }
 
             public void Dispose()
