@@ -185,11 +185,14 @@ public static class NorroRexModelReferenceHandler
     /// Collects all directly referenced model objects from a given model object instance via reflection.
     /// </summary>
     public static HashSet<ModelObject> AddReferencedModelObjects(ModelObject modelObject)
+        => AddReferencedModelObjects(modelObject, []);
+
+    private static HashSet<ModelObject> AddReferencedModelObjects(ModelObject modelObject, HashSet<ModelObject> references)
     {
         // Null properties and null inputs contribute nothing.
         if (modelObject is null) return [];
-        // Seeding the set with the object itself keeps a direct self-reference from recursing.
-        var references = new HashSet<ModelObject> { modelObject };
+        // Adding the object to the shared set keeps a self-reference or a cycle from recursing.
+        references.Add(modelObject);
 
         // get all properties from an object
         var properties = modelObject.GetType().GetProperties();
@@ -210,11 +213,11 @@ public static class NorroRexModelReferenceHandler
             if (references.Contains(value)) continue;
 
             // store reference and do it recursively
-            references.UnionWith(AddReferencedModelObjects(value));
+            AddReferencedModelObjects(value, references);
         }
 
-        // Each recursive call keeps its own set, so a cycle longer than one step (A to B to A) is
-        // not caught here and keeps recursing.
+        // All recursive calls share one set, so a cycle longer than one step (A to B to A) stops
+        // at an object already seen.
         return references;
     }
 }
