@@ -29,7 +29,7 @@ public class ModelPortion : ModelObject, IPortionFolderItem
     /// The portion type (e.g. simple portion or storey).
     /// </summary>
     [CustomSerializedName("SYS_PORTION_Type")]
-    public PortionType Type { get; }
+    public PortionType Type { get; set; }
 
     /// <summary>
     /// The height of the portion.
