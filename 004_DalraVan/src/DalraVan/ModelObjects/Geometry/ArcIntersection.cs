@@ -25,10 +25,10 @@ namespace DalraVan.ModelObjects.Geometry
             // Point on this arc's circle facing the other centre; it is the touching point when
             // the distance equals the sum of the radii.
             Point3D emb1 = arc.OrigoPoint + distVector * arc.Radius;
-            // Circles that are farther apart than the sum of their radii, or only touch within
-            // tolerance from outside, give no crossing here; exact outer touching is caught by the
-            // next check only when this test does not return first.
-            if (distance + tolerance > (arc.Radius + other.Radius))
+            // Circles that are farther apart than the sum of their radii by more than the
+            // tolerance give no crossing here; outer touching within tolerance is caught by the
+            // next check.
+            if (distance - tolerance > (arc.Radius + other.Radius))
                 return result;
 
             if (MathUtil.EqualsWithTolerance(distance, arc.Radius + other.Radius, tolerance)
@@ -105,13 +105,13 @@ namespace DalraVan.ModelObjects.Geometry
             // line at distance distA from this arc's centre.
             if (arc.IsOnPlane(other.OrigoPoint, other.LocalCoordinateSystem.Z, tolerance))
             {
-                // distA splits the centre distance in proportion to the radii, e.g. radii 2 and 3
-                // with distance 4 give distA 1.6.
-                double distA = arc.Radius * distance / (arc.Radius + other.Radius);
+                // distA is the distance from this centre to the chord foot point, e.g. radii 2 and 3
+                // with distance 4 give distA 1.375.
+                double distA = (distance * distance + arc.Radius * arc.Radius - other.Radius * other.Radius) / (2 * distance);
                 Point3D iPoint = arc.OrigoPoint + distVector * distA;
                 Vector3D intNorm = (arc.LocalCoordinateSystem.Z).CrossProduct(distVector);
                 Line planeLine = new Line(iPoint, iPoint + intNorm);
-                // Half chord length from the foot point; e.g. radius 2 and distA 1.6 give 1.2.
+                // Half chord length from the foot point; e.g. radius 2 and distA 1.375 give about 1.452.
                 double dist = Math.Sqrt((arc.Radius * arc.Radius) - (distA * distA));
                 Point3D p1 = iPoint + planeLine.LineVector.UnitVector * dist;
                 Point3D p2 = iPoint + planeLine.LineVector.UnitVector * dist * -1;
@@ -196,7 +196,7 @@ namespace DalraVan.ModelObjects.Geometry
                     if (intersections[0].SinglePoint.HasValue)
                     {
                         Point3D p = intersections[0].SinglePoint.Value;
-                        if (otherArc.IsPointOnEdge(p, tol))
+                        if (checkedArc.IsPointOnEdge(p, tol) && otherArc.IsPointOnEdge(p, tol))
                             result.Add(new IntersectionData(checkedArc, otherArc, p, true, tol));
                     }
                     return true;
