@@ -653,7 +653,7 @@ namespace DalraVan.ModelObjects.Geometry
             }
             // The new polygon gets its coordinate system recomputed from the transformed edges by
             // the constructor, and it receives a copy of the layer, owner and dynamic attributes.
-            Polygon p = new Polygon(edges)
+            Polygon p = new Polygon(edges, PolygonType)
             {
                 Layer = Layer,
                 OwnerGuid = OwnerGuid
@@ -662,6 +662,7 @@ namespace DalraVan.ModelObjects.Geometry
             {
                 p.DynamicAttrs.Add(attr.Key, attr.Value);
             }
+            p.SetHoles(Holes.Select(h => h.Transform(transformation)).ToList());
             return p;
         }
 
