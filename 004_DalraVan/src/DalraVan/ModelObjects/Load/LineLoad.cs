@@ -64,17 +64,17 @@ namespace DalraVan.ModelObjects.Load
             get => _directionType;
             set
             {
+                _directionType = value;
                 if (value == eDirectionType.Local)
                 {
-                    // Called before _directionType is stored, so HandleValueChange still sees the
-                    // old direction and only rederives if the load was already Local.
+                    // Called after _directionType is stored, so HandleValueChange sees the new
+                    // direction and derives the Local frame.
                     HandleValueChange(this, EventArgs.Empty);
                 }
                 else
                 {
                     _localCoordSys.Set(new CoordinateSystem(Plane.GlobalXY, OwnerGuid));
                 }
-                _directionType = value;
             }
         }
         [CustomSerializedUnit(Unit.kN_over_m)]
@@ -280,7 +280,7 @@ namespace DalraVan.ModelObjects.Load
             return (LocalCoordinateSystem?.IsValid() ?? false)
                 && (LoadCase?.IsValid() ?? false)
                 && (StructuralObject?.IsValid() ?? false)
-                && (LoadCase?.IsValid() ?? false)
+                && (Edge?.IsValid() ?? false)
                 && End1 != eEnd.Relative
                 && Multiplier != 0
                 && ((X1 != 0) || (Y1 != 0) || (Z1 != 0) || (X2 != 0) || (Y2 != 0) || (Z2 != 0));
@@ -347,13 +347,23 @@ namespace DalraVan.ModelObjects.Load
 
             GetForcesAtPoint(point, out var x1, out var y1, out var z1);
 
-            // Only eccentricity, load case, name, direction and forces are copied; multiplier,
-            // ends, positions, EccType and structural object keep their defaults on the pieces.
+            // Eccentricity, load case, name, direction, multiplier, EccType, structural object,
+            // user frame and forces are copied; each piece spans its whole new edge from EndA to EndB.
             endLoad.EccY = startLoad.EccY = EccY;
             endLoad.EccZ = startLoad.EccZ = EccZ;     
             endLoad.LoadCase = startLoad.LoadCase = LoadCase;
             endLoad.Name = startLoad.Name = Name;
             endLoad.DirectionType = startLoad.DirectionType = DirectionType;
+            endLoad.Multiplier = startLoad.Multiplier = Multiplier;
+            endLoad.EccType = startLoad.EccType = EccType;
+            endLoad.End1 = startLoad.End1 = eEnd.EndA;
+            endLoad.End2 = startLoad.End2 = eEnd.EndB;
+            endLoad.StructuralObject = startLoad.StructuralObject = StructuralObject;
+            if (DirectionType == eDirectionType.UserCoordSys)
+            {
+                startLoad.SetUserCoordinateSystem(LocalCoordinateSystem.Value);
+                endLoad.SetUserCoordinateSystem(LocalCoordinateSystem.Value);
+            }
             startLoad.X1 = X1;  startLoad.Y1 = Y1; startLoad.Z1 = Z1;
             // The force interpolated at the split point closes the first piece and opens the
             // second, so the combined profile stays continuous.
@@ -389,9 +399,16 @@ namespace DalraVan.ModelObjects.Load
             endLoad = new LineLoad();
 
             var startPoint = Edge.StartNode.Value;
-            // The points are ordered by straight-line distance from the edge start, which matches
-            // order along a line.
-            if ((startPoint - firstPoint).Length > (startPoint - secondPoint).Length)
+            // The points are ordered by straight-line distance from the edge start on a line and
+            // by swept angle from the start on an arc.
+            var swap = (startPoint - firstPoint).Length > (startPoint - secondPoint).Length;
+            if (Edge is Arc orderArc)
+            {
+                orderArc.GetRadianAtPoint(firstPoint, out var firstRadian);
+                orderArc.GetRadianAtPoint(secondPoint, out var secondRadian);
+                swap = firstRadian > secondRadian;
+            }
+            if (swap)
             {
                 var tempPoint = firstPoint;
                 firstPoint = secondPoint;
@@ -407,9 +424,7 @@ namespace DalraVan.ModelObjects.Load
             // split runs on whichever load is returned.
             SplitLoadByPoint(firstPoint, out startLoad, out var nextPortion);
 
-            nextPortion.SplitLoadByPoint(secondPoint, out midLoad, out endLoad);
-
-            return true;
+            return nextPortion.SplitLoadByPoint(secondPoint, out midLoad, out endLoad);
         }
 
         public bool SplitLoadByPolygon(Polygon polygon, out List<LineLoad> overlappedLoads, out List<LineLoad> remainedLoads)
@@ -427,28 +442,36 @@ namespace DalraVan.ModelObjects.Load
             var loadStartPoint = Edge.StartNode.Value;
             var loadEndPoint = Edge.EndNode.Value;
 
-            // Cuts are sorted by distance from the load start, so each split acts on the remaining
-            // tail.
-            res.Sort((p1, p2) => (p1 - loadStartPoint).Length.CompareTo((p2 - loadStartPoint).Length));
-            // The inside or outside state is taken from the first stretch of the edge and then
-            // flips at every crossing.
+            // Cuts are sorted by distance from the load start on a line and by swept angle on an
+            // arc, so each split acts on the remaining tail.
+            if (Edge is Arc sortArc)
+                res.Sort((p1, p2) => { sortArc.GetRadianAtPoint(p1, out var r1); sortArc.GetRadianAtPoint(p2, out var r2); return r1.CompareTo(r2); });
+            else
+                res.Sort((p1, p2) => (p1 - loadStartPoint).Length.CompareTo((p2 - loadStartPoint).Length));
+            // The inside or outside state of each stretch is taken from just after its start.
             bool isLoadOverlapsPolygon = LoadBetweenTwoIntersectionPointIsOverlap(polygon);
             LineLoad startLoad = this;
+            Point3D? lastPoint = null;
             foreach (Point3D point in res)
             {
                 if (MathUtil.EqualsWithTolerance(point, loadStartPoint, 0.0001)) continue;
+                if (lastPoint.HasValue && MathUtil.EqualsWithTolerance(point, lastPoint.Value, 0.0001)) continue;
+                lastPoint = point;
                 if (MathUtil.EqualsWithTolerance(point, loadEndPoint, 0.0001)) break;
                 // The first output is the finished piece before the point; the loop carries on
                 // with the tail after it.
                 startLoad.SplitLoadByPoint(point, out var midLoad, out startLoad);
                 if (isLoadOverlapsPolygon)
                 {
-                    // Pieces outside the polygon that come before the last cut are not added to
-                    // remainedLoads.
+                    // Pieces outside the polygon are added to remainedLoads.
                     overlappedLoads.Add(midLoad);
                 }
+                else
+                {
+                    remainedLoads.Add(midLoad);
+                }
 
-                isLoadOverlapsPolygon = !isLoadOverlapsPolygon;
+                isLoadOverlapsPolygon = startLoad?.LoadBetweenTwoIntersectionPointIsOverlap(polygon) ?? false;
                 // A null tail means the point reached the end node and nothing is left to split.
                 if (startLoad == null) break;
             }
