@@ -185,10 +185,10 @@ namespace DalraVan.ModelObjects.Load
                 get => EigenValueNum > 0;
                 set
                 {
-                    // The flag changes the count only after a count has been read; while the count
-                    // is still -1, a true or false flag is ignored. Once set, true gives 10 and
-                    // false gives 0, so true overwrites an explicit count such as 4 with 10.
-                    if (EigenValueNum != -1)
+                    // The flag sets the count only while no explicit count has been read: true
+                    // gives 10 and false gives 0. An explicit count such as 4 is kept, whichever
+                    // comes first.
+                    if (EigenValueNum == -1)
                     {
                         EigenValueNum = value ? 10 : 0;
                     }
