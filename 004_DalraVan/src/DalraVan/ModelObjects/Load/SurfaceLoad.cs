@@ -88,9 +88,9 @@ namespace DalraVan.ModelObjects.Load
 
 		protected override void SetOwnerGuidRecursiveDerived(Guid ownerGuid, HashSet<ModelObject> alreadyDone)
 		{
-			// Only Global and Projected loads get their coordinate system re-owned here; in Local
-			// mode the system is the polygon's.
-			if (DirectionType == eDirectionType.Global || DirectionType == eDirectionType.Projected)
+			// Every direction but Local gets its own coordinate system re-owned here; in Local mode
+			// the system is the polygon's.
+			if (DirectionType != eDirectionType.Local)
 				ModelObject.SetOwnerGuidRecursive(ownerGuid, LocalCoordinateSystem, alreadyDone);
 
 			base.SetOwnerGuidRecursiveDerived(ownerGuid, alreadyDone);
