@@ -21,7 +21,11 @@ namespace DalraVan.ModelObjects.Structural.Concrete
       public string Name { get; set; }
 
       [CustomSerializedName("ColumnReinforcement_SectionID")]
-      public Section Section => _section;
+      public Section Section
+      {
+         get => _section.Get;
+         set => _section.Set(value);
+      }
 
       [CustomSerializedName("ColumnReinforcement_MaterialID")]
       public IMaterial Material
@@ -31,7 +35,11 @@ namespace DalraVan.ModelObjects.Structural.Concrete
       }
 
       [CustomSerializedName("ColumnReinforcement_StirrupID")]
-      public Stirrup Stirrup => _stirrup;
+      public Stirrup Stirrup
+      {
+         get => _stirrup.Get;
+         set => _stirrup.Set(value);
+      }
 
       [CustomSerializedName("ColumnReinforcement_ConcreteCover")]
       public float ConcreteCover { get; set; }
