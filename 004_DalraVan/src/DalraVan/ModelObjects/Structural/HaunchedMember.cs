@@ -187,7 +187,7 @@ namespace DalraVan.ModelObjects.Structural
       if (Beam != null && 
           ((Type == HaunchType.HaunchRolled && Section != null && Section.IsValid() && (Section.GetBackRefHoldersWhere<SectionMacro>(eReferenceType.eOwnedBy).SingleOrDefault() as RolledIorH)?.FlangeThickness <= HeightEnd)
           || (Type == HaunchType.HaunchCustom && Section == null && Tf > 0 && Tw > 0 && B > 0))
-          && L >= 100 && HeightStart > HeightEnd && CanBeHaunched(Beam?.Section?.GetBackRefHoldersWhere<SectionMacro>(eReferenceType.eOwnedBy).First().SectionMacroCode ?? default(SectionMacroCode)))
+          && L >= 100 && HeightStart > HeightEnd && CanBeHaunched(Beam?.Section?.GetBackRefHoldersWhere<SectionMacro>(eReferenceType.eOwnedBy).FirstOrDefault()?.SectionMacroCode ?? default(SectionMacroCode)))
         return true;
 
       return false;
