@@ -108,8 +108,8 @@ namespace DalraVan.ModelObjects.Structural.Purlin
         public override bool IsValid() => 
             this.PurlinSupportZone != null &&
             this.PurlinSupportZone.IsValid() &&
-            this.SleeveSection != null &&
-            this.SleeveSection.IsValid() &&
+            (this.EPurlinJointType != EPurlinJointType.PurlinJoint_Sleeve ||
+            (this.SleeveSection != null && this.SleeveSection.IsValid())) &&
             !String.IsNullOrEmpty(this.Name) &&
             (this.EPurlinJointType == EPurlinJointType.PurlinJoint_Overlap || this.EPurlinJointType == EPurlinJointType.PurlinJoint_Sleeve)
             ;
