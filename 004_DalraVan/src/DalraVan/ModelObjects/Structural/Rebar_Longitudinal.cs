@@ -89,9 +89,9 @@ namespace DalraVan.ModelObjects.Structural
         /// <inheritdoc />
         public override bool IsValid()
         {
-            // Only Middle and Top positions count as valid, so any other RebarPosition value makes
+            // Only Middle, Top and Bottom positions count as valid, so any other RebarPosition value makes
             // the rebar invalid. Diameter, Area, Number and the positions are not checked here.
-            return Position == Constants.RebarPosition.Middle || Position == Constants.RebarPosition.Top;
+            return Position == Constants.RebarPosition.Middle || Position == Constants.RebarPosition.Top || Position == Constants.RebarPosition.Bottom;
         }
 
         /// <summary>
