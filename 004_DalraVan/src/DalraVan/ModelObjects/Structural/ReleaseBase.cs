@@ -273,13 +273,13 @@ namespace DalraVan.ModelObjects.Structural
             // Name must be non-empty, and Name is non-null by default because it starts as "". No
             // axis may report ContactNegative.
             return  Name.Length > 0 &&
-                    (X != double.NaN && X_type != eReleaseType.ContactNegative) &&
-                    (Y != double.NaN && Y_type != eReleaseType.ContactNegative) &&
-                    (Z != double.NaN && Z_type != eReleaseType.ContactNegative) &&
-                    (XX != double.NaN && XX_type != eReleaseType.ContactNegative) &&
-                    (YY != double.NaN && YY_type != eReleaseType.ContactNegative) &&
-                    (ZZ != double.NaN && ZZ_type != eReleaseType.ContactNegative) &&
-                    (W != double.NaN && W_type != eReleaseType.ContactNegative);
+                    (!double.IsNaN(X) && X_type != eReleaseType.ContactNegative) &&
+                    (!double.IsNaN(Y) && Y_type != eReleaseType.ContactNegative) &&
+                    (!double.IsNaN(Z) && Z_type != eReleaseType.ContactNegative) &&
+                    (!double.IsNaN(XX) && XX_type != eReleaseType.ContactNegative) &&
+                    (!double.IsNaN(YY) && YY_type != eReleaseType.ContactNegative) &&
+                    (!double.IsNaN(ZZ) && ZZ_type != eReleaseType.ContactNegative) &&
+                    (!double.IsNaN(W) && W_type != eReleaseType.ContactNegative);
         }
         /// <inheritdoc />
         public override string ToString()
