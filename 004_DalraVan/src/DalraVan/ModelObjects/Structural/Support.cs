@@ -76,13 +76,13 @@ namespace DalraVan.ModelObjects.Structural
             // Unlike ReleaseBase, Z may be ContactNegative. All the other axes must still not be
             // ContactNegative.
             return  Name.Length > 0 &&
-                    (X != double.NaN && X_type != eReleaseType.ContactNegative) &&
-                    (Y != double.NaN && Y_type != eReleaseType.ContactNegative) &&
-                    (Z != double.NaN ) &&
-                    (XX != double.NaN && XX_type != eReleaseType.ContactNegative) &&
-                    (YY != double.NaN && YY_type != eReleaseType.ContactNegative) &&
-                    (ZZ != double.NaN && ZZ_type != eReleaseType.ContactNegative) &&
-                    (W != double.NaN && W_type != eReleaseType.ContactNegative);
+                    (!double.IsNaN(X) && X_type != eReleaseType.ContactNegative) &&
+                    (!double.IsNaN(Y) && Y_type != eReleaseType.ContactNegative) &&
+                    (!double.IsNaN(Z) ) &&
+                    (!double.IsNaN(XX) && XX_type != eReleaseType.ContactNegative) &&
+                    (!double.IsNaN(YY) && YY_type != eReleaseType.ContactNegative) &&
+                    (!double.IsNaN(ZZ) && ZZ_type != eReleaseType.ContactNegative) &&
+                    (!double.IsNaN(W) && W_type != eReleaseType.ContactNegative);
         }
 
         /// <summary>
