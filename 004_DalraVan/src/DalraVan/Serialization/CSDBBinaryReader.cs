@@ -27,8 +27,9 @@ namespace DalraVan.Serialization
         public List<Guid> NotFoundReferences { get; set; } = new List<Guid>();
 
         /// <summary>
-        /// Per enum type, stored integer code to program value. The map is built on the first
-        /// GetEnum call for a type and reused for every later attribute of that type.
+        /// Per enum type, stored integer code to program value from the schema's named table. The
+        /// map is built on the first GetEnum call for a type and reused for every later attribute
+        /// of that type.
         /// </summary>
         private Dictionary<Type, Dictionary<int, Enum>> enumValCache = new Dictionary<Type, Dictionary<int, Enum>>();
         private IReadOnlyDictionary<string, IReadOnlyDictionary<string, int>> EnumContext { get; } = new Dictionary<string, IReadOnlyDictionary<string, int>>();
@@ -207,6 +208,17 @@ namespace DalraVan.Serialization
             if (attr.AttrValueType != AttrValueType.eINT)
                 throw new NotImplementedException(attr.AttrValueType.ToString());
             int enumIndex = Reader.ReadInt32();
+            // The fixed tables depend on the attribute, not only on T, so they are built per read
+            // and kept out of the cache.
+            if (attr.EnumType == "")
+            {
+                var fixedValues = new Dictionary<int, Enum>();
+                FillEnumValues(attr, fixedValues);
+                if (fixedValues.TryGetValue(enumIndex, out Enum fixedResult)) return (T) fixedResult;
+                if (defaultValue != null) return (T) defaultValue;
+                errorHandler.NoEnumValueDefinitionInSchema<T>(attr, enumIndex);
+                return default(T);
+            }
             // The cache is keyed only by T. Whichever attribute first reads a given T decides its
             // mapping for every later attribute of that T, even one with a different EnumType.
             if (!enumValCache.ContainsKey(typeof(T)))
