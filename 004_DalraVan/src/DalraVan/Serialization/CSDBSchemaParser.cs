@@ -194,11 +194,11 @@ namespace DalraVan.Serialization
         {
             if (unKnownObj)
             {
-                // The element type is taken from the runtime collection's single generic argument;
-                // Single throws for arrays or collections that are not generic with one argument.
-                if (!Schema.EnumTypes.Contains(value.GetType().GetGenericArguments().Single()))
-                    Schema.EnumTypes.Add(value.GetType().GetGenericArguments().Single());
-                Schema.ObjDescs[currentObjID].AddAttrDesc(new DynamicAttrDesc(attrName, Unit.noUnit, attrValueType, value.GetType().GetGenericArguments().Single().ToString()));
+                // The element type is taken from the generic argument T, whatever the runtime
+                // collection type is.
+                if (!Schema.EnumTypes.Contains(typeof(T)))
+                    Schema.EnumTypes.Add(typeof(T));
+                Schema.ObjDescs[currentObjID].AddAttrDesc(new DynamicAttrDesc(attrName, Unit.noUnit, attrValueType, typeof(T).ToString()));
             }
         }
 
