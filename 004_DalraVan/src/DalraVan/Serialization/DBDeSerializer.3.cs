@@ -120,10 +120,9 @@ namespace DalraVan.Serialization {
                     // is converted.
                     propertyTargetType = converter.GetParameters()[0].ParameterType;
 
-                    // The converter is invoked by reflection with a null target, so it must be a
-                    // static method; a lambda that captures state has an instance target and fails
-                    // here.
-                    setter = (a, b) => originalSetter(a, converter.Invoke(null, new[] { b }));
+                    // The converter is invoked by reflection on the registered delegate's target,
+                    // so both static methods and lambdas work here.
+                    setter = (a, b) => originalSetter(a, converter.Invoke(_propertyConverters[singleProp].Target, new[] { b }));
                 }
 
                 // The checks ask whether the target type can hold the read value, so an
@@ -190,7 +189,7 @@ namespace DalraVan.Serialization {
                     var converter = _propertyConverters[singleCollection].GetMethodInfo();
                     collectionElementType = converter.GetParameters()[0].ParameterType;
 
-                    collectionAdder = (a, b) => originalAdder(a, converter.Invoke(null, new[] { b }));
+                    collectionAdder = (a, b) => originalAdder(a, converter.Invoke(_propertyConverters[singleCollection].Target, new[] { b }));
                 }
 
                 if (collectionElementType.IsAssignableFrom(typeof(int))) {
