@@ -307,10 +307,10 @@ namespace DalraVan.Serialization {
                 // no entry. Callers must treat a missing key as an unsupported kind, not expect a
                 // null value.
                 if (f != null) {
-                    // Each entry pairs the reader with a Type taken from the delegate's generic
-                    // arguments. The reader itself is stored unchanged.
+                    // Each entry pairs the reader with the model type its method returns. The
+                    // reader itself is stored unchanged.
                     d.Add(type, new KeyValuePair<Type, Func<ICSDBReader, ObjDesc, BasicErrorHandler, ModelObject>>(
-                        f.GetType().GetTypeInfo().GenericTypeArguments[2], f));
+                        f.GetMethodInfo().ReturnType, f));
                 }
             }
             // The property is set only here, after the whole map is built. Readers therefore never
