@@ -40,9 +40,9 @@ public class AttrDesc : DynamicAttrDesc
         try
         {
             string unitVal = Unit.ToString();
-            // Replaces the unit whenever EnumType is not null, and the constructors shown pass ""
-            // by default, so an empty field can appear instead of the unit.
-            if (EnumType != null) unitVal = EnumType;
+            // Replaces the unit only when EnumType holds a value; the constructors shown pass ""
+            // by default, which keeps the unit.
+            if (!string.IsNullOrEmpty(EnumType)) unitVal = EnumType;
             // Output form: {Name;ValueType;UnitOrEnum}.
             return SchemaDesc.groupBegin + AttributeName.ToString() + SchemaDesc.delimiter +
                    AttrValueType.ToString() + SchemaDesc.delimiter + unitVal + SchemaDesc.groupEnd;
