@@ -68,6 +68,21 @@ namespace DalraVan.Serialization.Diff
 			return diffRules;
 		}
 
+		private static void ReadFully(Stream source, byte[] buffer)
+		{
+			source.Position = 0;
+			int offset = 0;
+			while (offset < buffer.Length)
+			{
+				int read = source.Read(buffer, offset, buffer.Length - offset);
+				if (read <= 0)
+				{
+					throw new EndOfStreamException();
+				}
+				offset += read;
+			}
+		}
+
 		/// <summary>
 		/// Reads and prepares an entire stream to a list of objects that can be accessed by attributes dynamically.
 		/// </summary>
@@ -79,7 +94,7 @@ namespace DalraVan.Serialization.Diff
 		{
 			// Has to do this so it's not locked by the filesystem which causes an error later when PortableZip opens the file
 			byte[] streamBytes = new byte[elrofenFile.Length];
-			elrofenFile.Read(streamBytes, 0, (int)elrofenFile.Length);
+			ReadFully(elrofenFile, streamBytes);
 			MemoryStream streamCopy = new MemoryStream(streamBytes, false);
 			Dictionary<Guid, IModelObject> looseReferenceTable = new Dictionary<Guid, IModelObject>();
 			List<ObjProxy> objects = new List<ObjProxy>();
@@ -114,8 +129,8 @@ namespace DalraVan.Serialization.Diff
 			// Has to do this so it's not locked by the filesystem which causes an error later when PortableZip opens the file
 			byte[] aBytes = new byte[aSource.Length];
 			byte[] bBytes = new byte[bSource.Length];
-			aSource.Read( aBytes, 0, (int) aSource.Length);
-			bSource.Read( bBytes, 0, (int) bSource.Length);
+			ReadFully(aSource, aBytes);
+			ReadFully(bSource, bBytes);
 			MemoryStream aStreamCopy = new MemoryStream(aBytes, false);
 			MemoryStream bStreamCopy = new MemoryStream(bBytes, false);
 
