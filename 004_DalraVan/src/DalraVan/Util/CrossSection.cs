@@ -36,10 +36,10 @@ namespace DalraVan.Util
                 GetTriangulation(sectionPolygon);
                 var area = sectionPolygon.GetArea();
                 totalArea += area;
-                totalAreaWithDecidedDirection += totalArea;
+                totalAreaWithDecidedDirection += area;
                 localCenterOfMass = sectionPolygon.GetCentroid();
-                centerOfMass.X += (localCenterOfMass.X * totalArea);
-                centerOfMass.Y += (localCenterOfMass.Y * totalArea);
+                centerOfMass.X += (localCenterOfMass.X * area);
+                centerOfMass.Y += (localCenterOfMass.Y * area);
                 sectionPolygons.Add(sectionItem, sectionPolygon);
             }
             // With no section items the divisor is zero, so the coordinates come out as NaN.
@@ -48,7 +48,7 @@ namespace DalraVan.Util
             // first added point sets both corners.
             this.BoundingBox = new BoundingBox(new Point3D(float.MaxValue, float.MaxValue, 0), new Point3D(float.MinValue, float.MinValue, float.MinValue));
 
-            foreach (var section_sectionPoly in SectionPolygons)
+            foreach (var section_sectionPoly in sectionPolygons)
             {
                 foreach (var p in section_sectionPoly.Value.Points)
                 {
