@@ -43,7 +43,7 @@ public static class MeshFactory
         {
             if (!TryGetBeamCrossSectionPlaneAtPoint(beam, beam.Edge.StartNode.Value, out Plane startPlane,
                     sectionCache) ||
-                !TryGetBeamCrossSectionPlaneAtPoint(beam, beam.Edge.StartNode.Value, out Plane endPlane,
+                !TryGetBeamCrossSectionPlaneAtPoint(beam, beam.Edge.EndNode.Value, out Plane endPlane,
                     sectionCache))
                 return false;
             beamCrossSectionsPlanes.Add(startPlane);
