@@ -10,7 +10,7 @@ namespace DalraVan.Util.Other
         {
             // With null parameterTypes, GetMethod throws AmbiguousMatchException when the name is
             // overloaded.
-            method = type.GetMethod(methodName, parameterTypes);
+            method = parameterTypes == null ? type.GetMethod(methodName) : type.GetMethod(methodName, parameterTypes);
             if (method != null)
             {
                 return true;
