@@ -204,8 +204,7 @@ namespace DalraVan.ModelObjects.Sections
             public eSectionShape SectionShape { get; set; }
             public eShapingMethod ShapingMethod { get; set; }
             /// <summary>
-            /// NaN marks that no value was read. The comparison with float.NaN in IsSetDerived is
-            /// always true, so NaN does not stop IsSet.
+            /// NaN marks that no value was read, and then stops IsSet.
             /// </summary>
             public float Hd { get; set; } = float.NaN;
             public eThicknessToleranceType ThicknessToleranceType { get; set; }
@@ -216,7 +215,7 @@ namespace DalraVan.ModelObjects.Sections
             /// Must match the private constructor's needs: Section and the listed enums have to be
             /// present for a deserialized object to be made.
             /// </summary>
-            protected override bool IsSetDerived => Section != null && DesignCode_GlobalBuckling != DesignCode.INVALID && DesignCode_LocalBuckling != DesignCode.INVALID && DesignCode_Strength != DesignCode.INVALID && BucklingCurveY != BucklingCurve.INVALID && BucklingCurveZ != BucklingCurve.INVALID && LTB_CalcMode != eLTB_CalcMode.INVALID && SectionType != SectionGeometryClosedness.INVALID && ShapingMethod != eShapingMethod.INVALID && Hd != float.NaN && ThicknessToleranceValue != float.NaN;
+            protected override bool IsSetDerived => Section != null && DesignCode_GlobalBuckling != DesignCode.INVALID && DesignCode_LocalBuckling != DesignCode.INVALID && DesignCode_Strength != DesignCode.INVALID && BucklingCurveY != BucklingCurve.INVALID && BucklingCurveZ != BucklingCurve.INVALID && LTB_CalcMode != eLTB_CalcMode.INVALID && SectionType != SectionGeometryClosedness.INVALID && ShapingMethod != eShapingMethod.INVALID && !float.IsNaN(Hd) && !float.IsNaN(ThicknessToleranceValue);
 
             protected override SectionDesignParam_Steel DeserializeDerived()
             {
