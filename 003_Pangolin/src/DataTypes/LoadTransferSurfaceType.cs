@@ -201,15 +201,15 @@ namespace Pangolin.DataTypes
 
         public void DrawViewportWires(GH_PreviewWireArgs args)
         {
-            DisplayProxy.DrawViewportWires(args);
+            DisplayProxy?.DrawViewportWires(args);
         }
 
         public void DrawViewportMeshes(GH_PreviewMeshArgs args)
         {
-            DisplayProxy.DrawViewportMeshes(args);
+            DisplayProxy?.DrawViewportMeshes(args);
         }
 
-        public BoundingBox ClippingBox => DisplayProxy.ClippingBox;
+        public BoundingBox ClippingBox => DisplayProxy?.ClippingBox ?? BoundingBox.Empty;
 
         #endregion
 
