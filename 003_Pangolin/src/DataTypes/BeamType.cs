@@ -692,6 +692,7 @@ namespace Pangolin.DataTypes
                 foreach (var haunch in haunches)
                 {
                     var mesh = HaunchedMemberType.CalculateMesh(haunch);
+                    if (mesh == null) continue;
                     if (haunch.Placement == Placement.Centric || haunch.Placement == Placement.Top)
                     {
                         // The front haunch is placed at the section top (bbox Max.Y), horizontally
