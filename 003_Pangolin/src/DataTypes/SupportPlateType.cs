@@ -159,7 +159,7 @@ namespace Pangolin.DataTypes
     {
       switch (target)
       {
-        case SupportType _:
+        case var _ when typeof(Q).IsAssignableFrom(typeof(SupportType)):
           target = (Q)(object)new SupportType(Value?.Support);
           return true;
       }

@@ -131,7 +131,7 @@ namespace Pangolin.DataTypes
                     target = (Q)(object)new GH_Point(Util.Adapter.Point3dToPoint3d(Value.Point));
                     return true;
 
-                case SupportType p:
+                case var _ when typeof(Q).IsAssignableFrom(typeof(SupportType)):
                     target = (Q)(object)new SupportType(Value?.Support);
                     return true;
 
