@@ -449,8 +449,8 @@ namespace DalraVan.ModelObjects.General
             /// Compares by instance Guid, not by object identity; a null target equals only a
             /// null target.
             /// </summary>
-            public bool ValueEquals(IAttrProxy other) => other is DynamicModObjRef dymyref_other
-               ? Get?.InstanceGuid == dymyref_other.Get?.InstanceGuid
+            public bool ValueEquals(IAttrProxy other) => other is DynamicModObjRef otherRef
+               ? Get?.InstanceGuid == otherRef.Get?.InstanceGuid
                : false;
 
             public override string ToString()
@@ -482,15 +482,15 @@ namespace DalraVan.ModelObjects.General
 
 			public bool ValueEquals(IAttrProxy other)
 			{
-                if (other is DynamicModObjRefList dymyrefList)
+                if (other is DynamicModObjRefList otherRefList)
                 {
-                    if (dymyrefList.Count != this.Count)
+                    if (otherRefList.Count != this.Count)
                         return false;
                     for (int i = 0; i < this.Count; i++)
                     {
                         // Positions holding null compare equal only to null at the same position.
                         var thisGuid = this[i]?.InstanceGuid;
-                        var otherGuid = dymyrefList[i]?.InstanceGuid;
+                        var otherGuid = otherRefList[i]?.InstanceGuid;
                         if (thisGuid != otherGuid)
                             return false;
                     }

@@ -327,17 +327,17 @@ namespace DalraVan.ModelObjects.Sections.SectionBuilders
                 return null;
             }
             //Local function
-            Section bsborc(bool isRotated, string sectionname, SectionMacro secMacro, out string SectionProblems) => BuildSectionByMacro(secMacro, material, sectionname, shapingMethod, out SectionProblems, isRotated ? null : toBeModified, sectionType, thTolerance, origin, isRotated);
+            Section BuildSection(bool isRotated, string sectionname, SectionMacro secMacro, out string SectionProblems) => BuildSectionByMacro(secMacro, material, sectionname, shapingMethod, out SectionProblems, isRotated ? null : toBeModified, sectionType, thTolerance, origin, isRotated);
 
             Section mySection;
             Section rotatedCopy;
             string problemsNonrotated;
-            mySection = bsborc(false, name, sectionMacro, out problemsNonrotated);
+            mySection = BuildSection(false, name, sectionMacro, out problemsNonrotated);
             string problemsRotated;
             // The rotated build works on a deep copy, because BuildSectionByMacro overwrites the
             // macro's Section and stiffener slots. Only the plain build resets toBeModified; the
             // rotated build always creates a new section.
-            rotatedCopy = bsborc(true, name + " - Rotated", sectionMacro.DeepValueCopy(), out problemsRotated);
+            rotatedCopy = BuildSection(true, name + " - Rotated", sectionMacro.DeepValueCopy(), out problemsRotated);
             // Either build can fail and return null, which is still wrapped in the group; problems
             // simply joins both texts.
             problems = problemsNonrotated + problemsRotated;
