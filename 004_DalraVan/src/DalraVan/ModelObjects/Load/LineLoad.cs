@@ -398,17 +398,8 @@ namespace DalraVan.ModelObjects.Load
             midLoad = new LineLoad();
             endLoad = new LineLoad();
 
-            var startPoint = Edge.StartNode.Value;
-            // The points are ordered by straight-line distance from the edge start on a line and
-            // by swept angle from the start on an arc.
-            var swap = (startPoint - firstPoint).Length > (startPoint - secondPoint).Length;
-            if (Edge is Arc orderArc)
-            {
-                orderArc.GetRadianAtPoint(firstPoint, out var firstRadian);
-                orderArc.GetRadianAtPoint(secondPoint, out var secondRadian);
-                swap = firstRadian > secondRadian;
-            }
-            if (swap)
+            // The points are ordered along the edge.
+            if (PositionAlongEdge(firstPoint) > PositionAlongEdge(secondPoint))
             {
                 var tempPoint = firstPoint;
                 firstPoint = secondPoint;
@@ -442,12 +433,8 @@ namespace DalraVan.ModelObjects.Load
             var loadStartPoint = Edge.StartNode.Value;
             var loadEndPoint = Edge.EndNode.Value;
 
-            // Cuts are sorted by distance from the load start on a line and by swept angle on an
-            // arc, so each split acts on the remaining tail.
-            if (Edge is Arc sortArc)
-                res.Sort((p1, p2) => { sortArc.GetRadianAtPoint(p1, out var r1); sortArc.GetRadianAtPoint(p2, out var r2); return r1.CompareTo(r2); });
-            else
-                res.Sort((p1, p2) => (p1 - loadStartPoint).Length.CompareTo((p2 - loadStartPoint).Length));
+            // Cuts are sorted along the edge, so each split acts on the remaining tail.
+            res.Sort((p1, p2) => PositionAlongEdge(p1).CompareTo(PositionAlongEdge(p2)));
             // The inside or outside state of each stretch is taken from just after its start.
             bool isLoadOverlapsPolygon = LoadBetweenTwoIntersectionPointIsOverlap(polygon);
             LineLoad startLoad = this;
@@ -508,6 +495,20 @@ namespace DalraVan.ModelObjects.Load
             }
 
             return points;
+        }
+
+        /// <summary>
+        /// Orders points along the edge: the distance from the start on a line, the angle swept
+        /// from the start on an arc.
+        /// </summary>
+        private double PositionAlongEdge(Point3D point)
+        {
+            if (Edge is Arc arc)
+            {
+                arc.GetRadianAtPoint(point, out var radian);
+                return radian;
+            }
+            return (point - Edge.StartNode.Value).Length;
         }
 
         private bool LoadBetweenTwoIntersectionPointIsOverlap(Polygon intersectionPolygon)
