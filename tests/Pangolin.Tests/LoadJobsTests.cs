@@ -56,8 +56,7 @@ namespace Pangolin.Tests
 
         private static Point3D P(double x, double y, double z = 0) => new(x, y, z);
 
-        private static Polygon Rectangle(double x0, double y0, double x1, double y1) => new(new IEdge[]
-            { new Line(P(x0, y0), P(x1, y0)), new Line(P(x1, y0), P(x1, y1)), new Line(P(x1, y1), P(x0, y1)), new Line(P(x0, y1), P(x0, y0)) });
+        private static Polygon Rectangle(double x0, double y0, double x1, double y1) => Outline(P(x0, y0), P(x1, y0), P(x1, y1), P(x0, y1));
 
         private static Polygon Outline(params Point3D[] corners) => new(corners.Select((p, i) => (IEdge)new Line(p, corners[(i + 1) % corners.Length])).ToArray());
 

@@ -141,12 +141,7 @@ namespace Pangolin.Tests
             Assert.Equal(deconstruct.Params.Output.Select(p => p.Name), reloaded.Params.Output.Select(p => p.Name));
 
             // A saved type that no longer resolves is left out when the document opens.
-            var archive = new GH_Archive();
-            archive.AppendObject(deconstruct, "Component");
-            var edited = new GH_Archive();
-            edited.Deserialize_Xml(archive.Serialize_Xml().Replace("!" + typeof(Beam).FullName + ",", "!Gone.Beam,"));
-            var opened = PluginHost.Add<DeconstructNorrorexModel>();
-            Assert.True(edited.ExtractObject(opened, "Component"));
+            var opened = deconstruct.SaveAndReload(saved => saved.Replace("!" + typeof(Beam).FullName + ",", "!Gone.Beam,"));
             Assert.Equal(types.Skip(1), opened.OutputObjectTypes);
         }
 

@@ -56,13 +56,15 @@ namespace Pangolin.Tests
             return component;
         }
 
-        /// <summary>Saves the component into an archive (as a document is saved) and reads it into a new instance.</summary>
-        public static T SaveAndReload<T>(this T component) where T : GH_Component
+        /// <summary>Saves the component into an archive (as a document is saved) and reads it into a new instance; editSaved, if
+        /// given, changes the saved text first.</summary>
+        public static T SaveAndReload<T>(this T component, Func<string, string> editSaved = null) where T : GH_Component
         {
             var archive = new GH_Archive();
             archive.AppendObject(component, "Component");
             var reloaded = new GH_Archive();
-            reloaded.Deserialize_Xml(archive.Serialize_Xml());
+            var saved = archive.Serialize_Xml();
+            reloaded.Deserialize_Xml(editSaved?.Invoke(saved) ?? saved);
             var copy = Add<T>();
             Xunit.Assert.True(reloaded.ExtractObject(copy, "Component"));
             return copy;
