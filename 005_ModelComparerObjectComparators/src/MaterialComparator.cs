@@ -49,6 +49,7 @@ internal class MaterialComparator : IModelObjectComparator
         // Material values are compared exactly with ==, unlike loads and geometry elsewhere, so
         // tiny rounding differences make two materials unequal.
         return a.Elasticity == b.Elasticity &&
+               a.GammacE == b.GammacE &&
                a.Fck == b.Fck &&
                a.Fctk == b.Fctk &&
                a.FinalCreep == b.FinalCreep &&

@@ -44,7 +44,7 @@ namespace Pangolin.Tests
         {
             var layer = new Layer("Frames", true, false, false);
             var steel = new Steel("S235", 210000, 0.3, 1.2e-5, 1.4e-5, 7850, 235, 215, 360, 340, 40, 80);
-            var concrete = new Concrete { Name = "C30/37" };
+            var concrete = new Concrete { Name = "C30/37", GammacE = 1.5 };
             var section = Build(new Section.DeserializationProxy { Name = "IPE200", SecType = SectionType.Steel_Standard, Material = steel });
             var line = new Line(new Point3D(0, 0, 0), new Point3D(6000, 0, 0)) { Layer = layer };
             var arc = new Arc(1000, 0, Math.PI / 2, Plane.GlobalXY, false);
@@ -93,7 +93,7 @@ namespace Pangolin.Tests
             Assert.Same(b, Single<LineLoad>(loaded).StructuralObject);
             Assert.Equal(eBool.FALSE, Single<Arc>(loaded).Clockwise);
             var plate = Single<Plate>(loaded);
-            Assert.Equal((200.0, "C30/37"), (plate.Thickness, ((Concrete)plate.Material).Name));
+            Assert.Equal((200.0, "C30/37", 1.5), (plate.Thickness, ((Concrete)plate.Material).Name, ((Concrete)plate.Material).GammacE));
             Assert.Equal(POLYGON_type.hole, plate.Polygon.Holes.Single().PolygonType);
             Assert.Equal(4, plate.Polygon.Edges.Count);
             Assert.Same(plate, Single<UniformSurfaceLoad>(loaded).LoadBearingObject);

@@ -118,10 +118,10 @@ namespace Pangolin.Tests
         [Fact]
         public void Concrete_AllInputsReachTheMaterial()
         {
-            var concrete = Concrete().Set(9, ConcreteMaterialModelType.DiagramBilinear.ToString()).Set(16, 1.8).Solve();
+            var concrete = Concrete().Set(3, 1.5).Set(9, ConcreteMaterialModelType.DiagramBilinear.ToString()).Set(16, 1.8).Solve();
 
             var c = One<Concrete>(concrete);
-            Assert.Equal(("C30/37", 2500.0, 27085.0, 0.2, 1e-5), (c.Name, c.Density, c.Elasticity, c.Poisson, c.Thermal));
+            Assert.Equal(("C30/37", 2500.0, 27085.0, 1.5, 0.2, 1e-5), (c.Name, c.Density, c.Elasticity, c.GammacE, c.Poisson, c.Thermal));
             Assert.Equal((30.0, 1.1, 2.1, ConcreteMaterialModelType.DiagramBilinear, 1.8), (c.Fck, c.Fctk, c.FinalCreep, c.ModelType, c.Exponent));
             Assert.Equal((0.0007, 0.0035, 0.0007, 0.0035, 0.0007, 0.0035), (c.EpsC1, c.EpsCu1, c.EpsC2, c.EpsCu2, c.EpsC3, c.EpsCu3));
             Assert.Equal(concrete.InstanceGuid, c.OwnerGuid);

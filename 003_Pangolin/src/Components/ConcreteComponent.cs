@@ -156,6 +156,7 @@ namespace Pangolin.Components
                 newObject.Name = name;
                 newObject.Name = name;
                 newObject.Elasticity = elastic;
+                newObject.GammacE = elasticSaftyFactor;
                 newObject.Poisson = poisson;
                 newObject.Thermal = thermal;
                 newObject.Fck = fck;
@@ -177,6 +178,7 @@ namespace Pangolin.Components
                 {
                     Name = name,
                     Elasticity = elastic,
+                    GammacE = elasticSaftyFactor,
                     Poisson = poisson,
                     Exponent = exponent,
                     Thermal = thermal,

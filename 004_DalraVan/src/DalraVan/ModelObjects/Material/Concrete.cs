@@ -38,6 +38,9 @@ namespace DalraVan.ModelObjects.Material
         [CustomSerializedUnit(Unit.N_Over_mm2)]
         [CustomSerializedName("CONCRETE_Elasticity")]
         public double Elasticity { get; set; }
+        /// <summary>Elastic safety factor gamma.cE [-]</summary>
+        [CustomSerializedName("CONCRETE_GammacE")]
+        public double GammacE { get; set; }
         /// <summary>Characteristic value of concrete compressive strength at 28 days [N/mm2]</summary>
         [CustomSerializedUnit(Unit.N_Over_mm2)]
         [CustomSerializedName("CONCRETE_Fck")]
