@@ -190,7 +190,8 @@ namespace Pangolin.Tests
         public void LineLoad_OnABeamUsesItsEdgeAndOnAPlateTheEdgesPartOnThePlate()
         {
             var beam = Beam(0, 0, 6000, 0);
-            var onBeam = Add<CSLineLoadComponent>().Set(0, "L1").Set(1, Case("Dead load")).Set(2, beam).Set(8, -2.0).Set(11, -3.0)
+            // An edge given with a beam is ignored, with a warning.
+            var onBeam = Add<CSLineLoadComponent>().Set(0, "L1").Set(1, Case("Dead load")).Set(2, beam).Set(3, new Line(P(0, 1000), P(6000, 1000))).Set(8, -2.0).Set(11, -3.0)
                 .Set(16, "EndA").Set(17, 1000.0).Set(18, "EndB").Set(19, 500.0);
             var plate = Plate();
             var onPlate = Add<CSLineLoadComponent>().Set(1, Case("Live load")).Set(2, plate).Set(3, new Line(P(1000, -1000), P(1000, 2000))).Set(6, 4.0);
@@ -198,6 +199,7 @@ namespace Pangolin.Tests
 
             var l1 = One<LineLoad>(onBeam);
             Assert.Same(beam.Edge, l1.Edge);
+            Assert.Contains("Provided edge is only taken into account in case of structural plates", Messages(onBeam));
             Assert.Same(Case("Dead load"), l1.LoadCase);
             Assert.Equal((0.0, -2.0, -3.0, eEnd.EndA, 1000.0, eEnd.EndB, 500.0), (l1.X1, l1.Z1, l1.Z2, l1.End1, l1.Pos1, l1.End2, l1.Pos2));
             var l2 = One<LineLoad>(onPlate);

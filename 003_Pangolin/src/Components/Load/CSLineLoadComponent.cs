@@ -316,12 +316,11 @@ namespace Pangolin.Components.Load
             // Check inputs
             if (structObj is Beam beam) // Structural beam
             {
-                // For beams a supplied edge aborts this iteration even though the message is only
-                // a warning; the load always uses the beam's own edge.
+                // For beams a supplied edge is ignored with a warning; the load always uses the
+                // beam's own edge.
                 if (actionEdge != null)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"Warning: Provided edge is only taken into account in case of structural plates. In case of structural beams, the line load always acts on the beam's reference edge. On iteration: {DA.Iteration}");
-                    return null;
                 }
                 actionEdge = beam.Edge;
             }
