@@ -74,7 +74,7 @@ public class LineLoadType : BaseCSLoadType<LineLoad>
             Description = DirectionType_Description,
             Access = GH_ParamAccess.item
         }));
-        types.Add(new(typeof(LineLoad).GetProperty(nameof(LineLoad.LocalCoordinateSystem))!, new EnumParam<eDirectionType>(eDirectionType.Global)
+        types.Add(new(typeof(LineLoad).GetProperty(nameof(LineLoad.LocalCoordinateSystem))!, new Param_Plane()
         {
             Name = LocalCoordinateSys_Name,
             NickName = LocalCoordinateSys_NickName,

@@ -64,7 +64,7 @@ namespace Pangolin.DataTypes
                     }),
                 new NorroRexPropertyParameter(
                     typeof(NodeLoad).GetProperty(nameof(NodeLoad.LocalCoordinateSystem)),
-                    new EnumParam<eDirectionType>(eDirectionType.Local)
+                    new Param_Plane()
                     {
                         Name = Strings.Loads.NodeLoad.LocalCoordinateSystem_Name,
                         NickName = Strings.Loads.NodeLoad.LocalCoordinateSystem_NickName,

@@ -53,11 +53,9 @@ public class PrescribedDisplacementType : BaseCSLoadType<PrescribedDisplacement>
                 Access = Grasshopper.Kernel.GH_ParamAccess.item
             }));
 
-        // The local coordinate system is exposed as a direction-type enum that defaults to Global,
-        // not as a plane.
         parameterList.Add(new NorroRexPropertyParameter(
             typeof(PrescribedDisplacement).GetProperty(nameof(PrescribedDisplacement.LocalCoordinateSystem)),
-            new EnumParam<eDirectionType>(eDirectionType.Global) {
+            new Param_Plane {
                 Name = Pangolin.Resources.Strings.Loads.PrescribedDisplacement.CoordinateSys_Name,
                 NickName = Pangolin.Resources.Strings.Loads.PrescribedDisplacement.CoordinateSys_NickName,
                 Description = Pangolin.Resources.Strings.Loads.PrescribedDisplacement.CoordinateSys_Description,

@@ -57,7 +57,7 @@ namespace Pangolin.DataTypes
                 NickName = SupportPointStrings.Support_NickName,
                 Description = SupportPointStrings.Support_Description
             }));
-            p.Add(new NorroRexPropertyParameter(typeof(SupportPoint).GetProperty(nameof(SupportPoint.LocalCoordinateSystem)), new EnumParam<eDirectionType>(eDirectionType.Global)
+            p.Add(new NorroRexPropertyParameter(typeof(SupportPoint).GetProperty(nameof(SupportPoint.LocalCoordinateSystem)), new Param_Plane()
 
             {
                 Access = GH_ParamAccess.item,

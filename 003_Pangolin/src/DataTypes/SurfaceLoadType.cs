@@ -67,7 +67,7 @@ namespace Pangolin.DataTypes {
                 Description = SurfaceLoad.DirectionType_Description,
                 Access = GH_ParamAccess.item
             }));
-            parameters.Add(new NorroRexPropertyParameter(typeof(SurfaceLoadModel).GetProperty(nameof(SurfaceLoadModel.LocalCoordinateSystem))!, new EnumParam<eDirectionType>(eDirectionType.Global)
+            parameters.Add(new NorroRexPropertyParameter(typeof(SurfaceLoadModel).GetProperty(nameof(SurfaceLoadModel.LocalCoordinateSystem))!, new Param_Plane()
             {
                 Name = SurfaceLoad.LocalCoordinateSystem_Name,
                 NickName = SurfaceLoad.LocalCoordinateSystem_NickName,
@@ -145,7 +145,7 @@ namespace Pangolin.DataTypes {
                 Description = SurfaceLoad.DirectionType_Description,
                 Access = GH_ParamAccess.item
             }));
-            parameters.Add(new NorroRexPropertyParameter(typeof(LinearSurfaceLoad).GetProperty(nameof(LinearSurfaceLoad.LocalCoordinateSystem))!, new EnumParam<eDirectionType>(eDirectionType.Global)
+            parameters.Add(new NorroRexPropertyParameter(typeof(LinearSurfaceLoad).GetProperty(nameof(LinearSurfaceLoad.LocalCoordinateSystem))!, new Param_Plane()
             {
                 Name = SurfaceLoad.LocalCoordinateSystem_Name,
                 NickName = SurfaceLoad.LocalCoordinateSystem_NickName,
