@@ -95,6 +95,11 @@ namespace Pangolin.Tests
             var loaded = PluginHost.Add<ElrofenLoaderComponent>().Set(0, path).Solve().Out<NorroRexModel>().Single().GetObjectList<Arc>().Single();
             File.Delete(path);
             Assert.Equal(0, (loaded.StartNode.Value - circle.StartNode.Value).Length, 6);
+
+            // Its local system turns in its plane as asked.
+            var turned = new DalraVan.CsMath.Plane(circle.Plane.O, circle.Plane.Y, -1.0 * circle.Plane.X);
+            circle.SetLocalCSCoordSysOrientation(turned);
+            Assert.Equal(0, (circle.LocalCoordinateSystem.Value.X - turned.X).Length, 6);
         }
 
         [Fact]

@@ -325,8 +325,7 @@ namespace DalraVan.ModelObjects.Geometry
         }
 
         /// <summary>
-        /// Only called while detached from the local system's change event, and it also detaches
-        /// itself. For an open arc, X runs along the chord from start to end, the origin sits at
+        /// Detaches itself from the local system's change event while it writes. For an open arc, X runs along the chord from start to end, the origin sits at
         /// the chord middle, and Y lies in the arc plane perpendicular to the chord.
         /// </summary>
         private void CalcLocalCoordSys()
@@ -346,15 +345,15 @@ namespace DalraVan.ModelObjects.Geometry
 
         /// <summary>
         /// Listeners are detached while the nodes and the local system are rewritten from the
-        /// angles, so that the writes do not call this handler again. The angles, radius and plane
-        /// are the source of truth, and values put directly on a node are overwritten.
+        /// angles, so that the writes do not call this handler again; CalcLocalCoordSys detaches
+        /// and reattaches the local system's own. The angles, radius and plane are the source of
+        /// truth, and values put directly on a node are overwritten.
         /// </summary>
         protected void HandleValueChange(object sender, EventArgs e)
         {
             _startCSPoint.ValueChanged -= HandleValueChange;
             _endCSPoint.ValueChanged -= HandleValueChange;
             _origoCSPoint.ValueChanged -= HandleValueChange;
-            LocalCoordinateSystem.ValueChanged -= HandleValueChange;
 
             _startCSPoint.Value = StartPoint;
             _endCSPoint.Value = EndPoint;
@@ -365,7 +364,6 @@ namespace DalraVan.ModelObjects.Geometry
             _startCSPoint.ValueChanged += HandleValueChange;
             _endCSPoint.ValueChanged += HandleValueChange;
             _origoCSPoint.ValueChanged += HandleValueChange;
-            LocalCoordinateSystem.ValueChanged += HandleValueChange;
         }
         public override bool IsValid()
         {
