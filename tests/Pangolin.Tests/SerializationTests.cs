@@ -63,7 +63,7 @@ namespace Pangolin.Tests
             var combResult = Build(new LoadCombinationResult.DeserializationProxy { LoadCombination = combination, FirstOrderDispl = displacement });
             var beamResult = Build(new BeamResult.DeserializationProxy { Beam = beam, Params = { 0, 1 }, LoadCombinationResults = { combResult } });
             // The item is reached only through the combination it own-references, as the plug-in builds it.
-            var model = new NorroRexModel(new ModelObject[] { arc, beam, plate, supportPoint, combination, nodeLoad, lineLoad, surfaceLoad, beamResult });
+            var model = new NorroRexModel(new ModelObject[] { arc, beam, plate, supportPoint, combination, nodeLoad, lineLoad, surfaceLoad, beamResult, new DalraVan.ModelObjects.Sections.RCMacro.RectangularLegacy(400, 200) { Section = section } });
             return (model, beam);
         }
 
@@ -109,6 +109,7 @@ namespace Pangolin.Tests
             Assert.Same(b, result.Beam);
             Assert.Same(item.LoadCombination, result.LoadCombinationResults.Single().LoadCombination);
             Assert.Equal(new[] { 0f, -1.5f }, result.LoadCombinationResults.Single().FirstOrderDisplacement.Z);
+            Assert.Equal(400, Assert.IsType<DalraVan.ModelObjects.Sections.RCMacro.RectangularLegacy>(b.Section.GetBackRefHoldersWhere<NorroRex.ModelObjects.Sections.SectionMacro>(eReferenceType.eOwnedBy).Single()).Height);
         }
 
         [Fact]

@@ -280,10 +280,9 @@ namespace DalraVan.ModelObjects.Sections.RCMacro
     public sealed class RectangularLegacy : SectionMacro
     {
         /// <summary>
-        /// Three slots: height, width and cover a. The attribute declares code 406, but the base
-        /// constructor is given 802.
+        /// Three slots: height, width and cover a.
         /// </summary>
-        public RectangularLegacy(float H = 500, float B = 250) : base(SectionMacroCode.eReinforcedRectangular_802, new float[3], 0)
+        public RectangularLegacy(float H = 500, float B = 250) : base(SectionMacroCode.eRectangular_406, new float[3], 0)
         {
             Height = H;
             Width = B;
