@@ -17,6 +17,7 @@ using Grasshopper.Kernel.Types;
 using NorroRex.ModelObjects.Sections;
 using Pangolin.Components;
 using Pangolin.Components.Deconstruct;
+using Pangolin.Components.General;
 using Pangolin.Components.Structural;
 using Pangolin.Components.Structure;
 using Xunit;
@@ -355,6 +356,14 @@ namespace Pangolin.Tests
 
             Assert.Equal(("Custom support", eSupportType.SupportEdge), (s.Name, s.SupportType));
             Assert.Equal((double.PositiveInfinity, 5.0, eReleaseType.ContactNegative), (s.X, s.Y, s.Z_type));
+        }
+
+        [Fact]
+        public void SupportEdge_InLocalDirectionsWithoutAnEdgeIsLeftOutOfTheModel()
+        {
+            var edge = new SupportEdge { Support = new Support("Fixed", eSupportType.SupportEdge, 1e10, 1e10, 1e10, 1e10, 1e10, 1e10, 0), DirectionType = eDirectionType.Local };
+
+            Assert.Empty(Add<NorroRexModelComponent>().Set(0, edge).Set(1, "M").Solve().Out<NorroRexModel>().Single().GetObjectList<SupportEdge>());
         }
 
         [Fact]

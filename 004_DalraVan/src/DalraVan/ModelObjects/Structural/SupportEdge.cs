@@ -26,8 +26,8 @@ namespace DalraVan.ModelObjects.Structural
             get
             {
                 // In Local mode the frame comes from the edge and _CSMatrix is ignored, so this
-                // getter throws if Edge is null while DirectionType is Local.
-                if (DirectionType == eDirectionType.Local) return Edge.LocalCoordinateSystem;
+                // getter gives null if Edge is null while DirectionType is Local.
+                if (DirectionType == eDirectionType.Local) return Edge?.LocalCoordinateSystem;
                 return _CSMatrix;
             }
             set
