@@ -472,6 +472,22 @@ namespace Pangolin.Tests
         }
 
         [Fact]
+        public void LinkLine_BetweenLinesEqualButForRoundingOrFacingOppositeWays()
+        {
+            // Lengths 50 and 49.99999999999999, the lines side by side in plan.
+            var link = Add<LinkLineComponent>().Set(1, "L2");
+            Line(0.1, 0.1, 0, 30.1, 40.1, 0).Wire(0, link, 2);
+            Line(40.1, -29.9, 0, 70.1, 10.1, 0).Wire(0, link, 3);
+            Release().Wire(0, link, 4);
+            Assert.IsType<LinkLine>(One<Link>(link.Solve()));
+
+            // The second line runs the other way and is shifted along its axis, as the first reversed would be.
+            var hinge = new DalraVan.ModelObjects.Structural.Release("Hinge", 0, 0, 0, 0, 0, 0, 0);
+            var reversed = new LinkLine(new(new(0, 0, 0), new(3000, 0, 0)), new(new(3500, 0, 500), new(500, 0, 500)), hinge, 0.5, "L3");
+            Assert.Single(Add<NorroRexModelComponent>().Set(0, reversed).Set(1, "M").Solve().Out<NorroRexModel>().Single().GetObjectList<LinkLine>());
+        }
+
+        [Fact]
         public void LinkLine_NonParallelLinesAreRefused()
         {
             var link = Add<LinkLineComponent>();

@@ -102,9 +102,8 @@ namespace Pangolin.Components
                 return null;
             }
 
-            // Uses exact floating-point equality, so lengths that differ only by rounding are
-            // rejected.
-            if (a.Length != b.Length)
+            // Lengths that differ only by rounding count as equal.
+            if (!a.Length.EqualsWithTolerance(b.Length, 0.0001))
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Lines must be of equal length!");
                 return null;
@@ -122,7 +121,7 @@ namespace Pangolin.Components
             var bE = b.EndNode.Value;
 
             //both lines on same X and Y, but other is translated along it's axis
-            if ((aS - bS != aE - bE) || (aS - bE == aE - bS))
+            if (!(aS - bS).EqualsWithTolerance(aE - bE) || (aS - bE == aE - bS))
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Lines must be not translated in axis direction relative to each other. (eg, they must form a rectangle, wtih their ends connected)");
                 return null;

@@ -243,9 +243,9 @@ namespace DalraVan.ModelObjects.Structural
             {
                 if (LinkB?.IsValid() ?? false)
                 {
-                    // Lines must have exactly equal lengths (no tolerance) and be parallel within
-                    // 0.0001 before the endpoint pairing is compared.
-                    if ((Release?.IsValid() ?? false) && LinkA.Length == LinkB.Length && LinkA.IsParalell(LinkB.LineVector, 0.0001))
+                    // Lines must have equal lengths and be parallel, both within 0.0001, before
+                    // the endpoint pairing is compared.
+                    if ((Release?.IsValid() ?? false) && CsMath.MathUtil.EqualsWithTolerance(LinkA.Length, LinkB.Length, 0.0001) && LinkA.IsParalell(LinkB.LineVector, 0.0001))
                     {
                         Point3d startA = LinkA.StartNode.Value;
                         Point3d endA = LinkA.EndNode.Value;
@@ -254,14 +254,14 @@ namespace DalraVan.ModelObjects.Structural
                         Point3d endB = LinkB.EndNode.Value;
 
                         CsMath.Vector3D v3D = LinkB.LineVector - LinkA.LineVector;
-                        // Equal direction vectors lead to a test that pairs start with opposite
+                        // Opposite direction vectors lead to a test that pairs start with opposite
                         // end; if that fails, start-to-start and end-to-end distances are compared
                         // instead.
-                        if (v3D == CsMath.Vector3D.globalO)
+                        if (v3D != CsMath.Vector3D.globalO)
                         {
-                            if ((startA - endB).Length == (endA - startB).Length) return true;
+                            if (CsMath.MathUtil.EqualsWithTolerance((startA - endB).Length, (endA - startB).Length, 0.0001)) return true;
                         }
-                        if ((startA - startB).Length == (endA - endB).Length) return true;
+                        if (CsMath.MathUtil.EqualsWithTolerance((startA - startB).Length, (endA - endB).Length, 0.0001)) return true;
                     }
                 }
             }
