@@ -37,16 +37,17 @@ namespace Pangolin.Tests
     public sealed class NorroRexServerFixture : IDisposable
     {
         public readonly string Pipe;
-        public string ModelFile => Path.Combine(Path.GetTempPath(), Pipe + ".elrofen");
+        public readonly string ModelFile;
         private readonly List<string> log = new List<string>();
         private readonly Process server;
 
         public NorroRexServerFixture() : this("") { }
 
-        /// <summary>A second NorroRex, with a model of its own.</summary>
-        internal NorroRexServerFixture(string name)
+        /// <summary>A second NorroRex, with a model of its own (in the temp folder, named by its pipe, unless given).</summary>
+        internal NorroRexServerFixture(string name, string modelFile = null)
         {
             Pipe = "PangolinTests" + name + "NorroRex" + Process.GetCurrentProcess().Id;
+            ModelFile = modelFile ?? Path.Combine(Path.GetTempPath(), Pipe + ".elrofen");
             var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NorroRexServer.exe");
             server = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" \"{ModelFile}\" {Pipe}") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             server.OutputDataReceived += (_, e) => { lock (log) if (e.Data != null) log.Add(e.Data); };
@@ -298,6 +299,30 @@ namespace Pangolin.Tests
             Assert.Empty(Held(last).GetObjectList<StructuralGroup>());
             var read = input.SaveAndReload().Set(0, "StructuralGroup").Set(1, true).Solve();
             Assert.Contains(sent.InstanceGuid, Guids(Assert.Single(Values<NorroRexModel>(read, 0)).GetObjectList<StructuralGroup>()));
+        }
+
+        [Fact]
+        public void ConnectionAndLiveInputListModelsOfTheSameNameInTwoFolders()
+        {
+            var folders = new[] { TempPath(), TempPath() };
+            foreach (var folder in folders) Directory.CreateDirectory(folder);
+            using (var first = new NorroRexServerFixture("SameA", Path.Combine(folders[0], "Same.elrofen")))
+            using (var second = new NorroRexServerFixture("SameB", Path.Combine(folders[1], "Same.elrofen")))
+            {
+                // The model listed second is named by its path.
+                var pipes = ConnectionHandler.GetOpenPipeNames().Where(n => n == first.Pipe || n == second.Pipe).ToList();
+                var later = pipes[1] == first.Pipe ? first.ModelFile : second.ModelFile;
+                var input = PluginHost.Add<CSLiveInputComponent>().Set(0, "StructuralGroup").Set(1, true);
+                var group = new StructuralGroup("G9");
+                var connection = PluginHost.Add<ConnectionComponent>().Set(0, new NorroRexModelType(new NorroRexModel(group))).Set(1, true);
+                ChooseModel(input, "Same");
+                ChooseModel(connection, later);
+
+                Assert.Equal(("", ""), (Messages(input), Messages(connection)));
+                Assert.Contains(group.InstanceGuid, Guids(Held(pipes[1]).GetObjectList<StructuralGroup>()));
+                Assert.Empty(Held(pipes[0]).GetObjectList<StructuralGroup>());
+            }
+            foreach (var folder in folders) Directory.Delete(folder, true);
         }
 
         [Fact]

@@ -397,10 +397,10 @@ namespace Pangolin.Components
                 // Setting PipeName switches the shared connection so GetModelFileInfo queries that
                 // instance; afterwards it points back at the pipe of the active model.
                 PipeName = item;
-                string name = Path.GetFileNameWithoutExtension(GetModelFileInfo());
-                // Two open models with the same file name make Add throw a duplicate key
-                // exception.
-                modelPaths.Add(name, item);
+                string file = GetModelFileInfo();
+                string name = Path.GetFileNameWithoutExtension(file);
+                // A second open model with the same file name is listed by its full path.
+                modelPaths.Add(modelPaths.ContainsKey(name) ? file : name, item);
             }
             PipeName = modelPaths.TryGetValue(_activeModel, out var activePipe) ? activePipe : shownPipe;
         }

@@ -550,10 +550,11 @@ namespace Pangolin.Components
                 // PipeName is global state on ConnectionHandler, and it is switched here to ask
                 // each pipe for its model file.
                 ConnectionHandler.PipeName = name;
-                var modelName = Path.GetFileNameWithoutExtension(ConnectionHandler.GetModelFileInfo());
-                // Add throws if two open pipes report the same file name without extension, for
-                // example the same model name in two folders.
-                modelPaths.Add(modelName, name);
+                var file = ConnectionHandler.GetModelFileInfo();
+                var modelName = Path.GetFileNameWithoutExtension(file);
+                // A second open pipe reporting the same file name without extension, for example
+                // the same model name in two folders, is listed by its full path.
+                modelPaths.Add(modelPaths.ContainsKey(modelName) ? file : modelName, name);
             }
             // After the loop it points back at the pipe of the active model.
             ConnectionHandler.PipeName = modelPaths.TryGetValue(_activeModel, out var activePipe) ? activePipe : shownPipe;
