@@ -27,11 +27,6 @@ public class AttrDesc : DynamicAttrDesc
         AttributeName = attributeName;
     }
 
-    /// <summary>
-    /// The name always comes from AttributeName, so with the string constructor it reads
-    /// "Dynamic_Attr", not the name passed in.
-    /// </summary>
-    public override string AttrName => AttributeName.ToString();
     public override AttributeName AttributeName { get; }
 
 
@@ -44,7 +39,7 @@ public class AttrDesc : DynamicAttrDesc
             // by default, which keeps the unit.
             if (!string.IsNullOrEmpty(EnumType)) unitVal = EnumType;
             // Output form: {Name;ValueType;UnitOrEnum}.
-            return SchemaDesc.groupBegin + AttributeName.ToString() + SchemaDesc.delimiter +
+            return SchemaDesc.groupBegin + AttrName + SchemaDesc.delimiter +
                    AttrValueType.ToString() + SchemaDesc.delimiter + unitVal + SchemaDesc.groupEnd;
         }
         catch (Exception)
