@@ -79,7 +79,6 @@ namespace DalraVan.Util
             }
 
             this.SectionPolygons = sectionPolygons;
-            this.CenterOfMass = BoundingBox.Min;
         }
 
         /// <summary>
