@@ -111,8 +111,8 @@ namespace Pangolin.Components
                 output.W = WWarping;
             }
             else output = new Support(name, type, XTranslation, YTranslation, ZTranslation, XRotation, YRotation, ZRotation, WWarping);
-            // Only ever sets compression-only; when false, Z_type is left as it was, including on
-            // a reused object.
+            // Only ever sets compression-only; when false, Z_type follows the Z stiffness set
+            // above, on a reused object too.
             if (CompressionOnly) output.Z_type = eReleaseType.ContactNegative;
             return new SupportType(output);
         }
