@@ -325,8 +325,9 @@ namespace DalraVan.ModelObjects.Geometry
         }
 
         /// <summary>
-        /// Detaches itself from the local system's change event while it writes. For an open arc, X runs along the chord from start to end, the origin sits at
-        /// the chord middle, and Y lies in the arc plane perpendicular to the chord.
+        /// Detaches itself from the local system's change event while it writes. For an open arc,
+        /// X runs along the chord from start to end, the origin sits at the chord middle, and Y
+        /// lies in the arc plane perpendicular to the chord.
         /// </summary>
         private void CalcLocalCoordSys()
         {
